@@ -1,0 +1,73 @@
+using UnityEngine;
+using DG.Tweening;
+/// <summary>
+/// 检测距离
+/// </summary>
+public class SkillTrigger_CheckDistanceAnimation : SkillTrigger_CheckDistance
+{
+    float _changeTime;
+    float _disStart;
+    float _disEnd;
+    float _curTime;
+    int value = 1;
+    float _baseScale = 1f;
+
+    public SkillTrigger_CheckDistanceAnimation(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition, float disStart, float disEnd, float changeTime, float checkInterval, bool update = false) : base(index, subSkillBase, condition, disStart, checkInterval, update)
+    {
+        _disStart = disStart;
+        _disEnd = disEnd;
+        _changeTime = changeTime;
+        _checkInterval = checkInterval;
+        value = 1;
+    }
+
+    public override void Start()
+    {
+        base.Start();
+        _checkDis = _disStart;
+        // Ratio of the current radius to the base radius; it is stored but not used in the shown
+        // code.
+        _baseScale = _subSkill.Ctrl.ppData.ModelRadius / _subSkill.Ctrl.ppData.BaseRadius;
+    }
+
+    public override void Action()
+    {
+        if (_subSkill.Ctrl.HasDead)
+        {
+            End(); return;
+        }
+
+        // The time rises to the duration, then falls back to zero, making the range grow and then
+        // shrink.
+        _curTime += Time.deltaTime * value;
+        if (value == 1)
+        {
+            if (_curTime >= _changeTime)
+            {
+                value = -1;
+            }
+        }
+        else
+        {
+            // On the way down the time is taken off a second time, so shrinking runs twice as fast
+            // as growing.
+            _curTime += Time.deltaTime * value;
+            if (_curTime <= 0)
+            {
+                value = 1;
+                End();
+            }
+        }
+
+        // Over the duration the range goes from the start distance to the end distance; at half
+        // time with 2 and 6 it is 4.
+        _checkDis = Mathf.Lerp(_disStart, _disEnd, _curTime / _changeTime);
+        CheckDis();
+    }
+
+    public override void End()
+    {
+        base.End();
+        SubSkill.Notify.broadcast(SkillNotifyType.OnEvent_DartSkillResult, true);
+    }
+}
