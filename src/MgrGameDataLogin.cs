@@ -99,10 +99,10 @@ public class MgrGameDataLogin
         {
             OnInitData();
 
-            EventReportManager.ins.ReportLevel(GameDataManager.PlayerLevel);
+            EventReportManager.Ins.ReportLevel(GameDataManager.PlayerLevel);
         }
 
-        EventReportManager.ins.ReportUser(GameDataManager.PlayerID);
+        EventReportManager.Ins.ReportUser(GameDataManager.PlayerID);
 
         //新的赛季
         BaseMgrSingleton<MgrSeasonPass>.Instance.Init();

@@ -1,0 +1,25 @@
+public enum EquipType
+{
+    Weapon = 1,
+    SubWeapon = 2,
+}
+
+public enum RewardType
+{
+    Gold = 1,
+    Diamond = 2,
+    Key_1 = 3,
+    Key_2 = 4,
+    Equip = 5,
+    Chest = 6,
+    Item = 7,
+}
+
+/// <summary>
+/// 游戏模式
+/// </summary>
+public enum RoomType
+{
+    BlateSolo = 1,
+    BlateEndless = 2,
+}

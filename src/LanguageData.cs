@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class LanguageData
+{
+    public int ItemId;
+    public string Name;
+    public string English;
+    public string Traditional;
+}

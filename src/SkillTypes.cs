@@ -1,0 +1,10 @@
+namespace IO.Operations
+{
+    public enum MySkillType
+    {
+    }
+
+    public enum SkillActiveType
+    {
+    }
+}
