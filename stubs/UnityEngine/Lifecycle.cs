@@ -23,7 +23,8 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; set; }
 
-        /// <summary>Runs one frame: Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate (each fixed step followed by the trigger callbacks), Update, Invoke,
+        /// coroutines, Animators (clip events), LateUpdate, end of frame, destroys.</summary>
         public static void Step() => Engine.Frame();
 
         public static void Run(int frames)
@@ -56,6 +57,8 @@ namespace UnityEngine
             Random.Reset();
             PlayerPrefs.DropCache();
             Application.ClearLogHandlers();
+            Physics.Reset();
+            Animator.DropClips();
             QuitRequested = false;
         }
     }
@@ -416,6 +419,7 @@ namespace UnityEngine
                 try
                 {
                     CallAll("FixedUpdate");
+                    Physics.Step();
                     RunCoroutines(Phase.Fixed);
                 }
                 finally
@@ -426,6 +430,7 @@ namespace UnityEngine
             CallAll("Update");
             RunInvokes();
             RunCoroutines(Phase.Update);
+            Animator.UpdateAll();
             CallAll("LateUpdate");
             _inEndOfFrame = true;
             try
@@ -510,7 +515,7 @@ namespace UnityEngine
             return m == null ? null : Call(m, target, null);
         }
 
-        private static object Call(MethodInfo m, object target, object[] args)
+        internal static object Call(MethodInfo m, object target, object[] args)
         {
             try
             {
@@ -523,7 +528,7 @@ namespace UnityEngine
             }
         }
 
-        private static MethodInfo[] MethodsNamed(Type type, string name)
+        internal static MethodInfo[] MethodsNamed(Type type, string name)
         {
             if (!_byName.TryGetValue((type, name), out MethodInfo[] found))
             {

@@ -371,25 +371,4 @@ namespace UnityEngine
             return so;
         }
     }
-
-    /// <summary>Base of the physics shapes; the shapes and the queries come with the physics stand-in.</summary>
-    public class Collider : Component
-    {
-        [SerializeField]
-        private bool _enabled = true;
-        [SerializeField]
-        private bool _isTrigger;
-
-        public bool enabled
-        {
-            get => _enabled;
-            set => _enabled = value;
-        }
-
-        public bool isTrigger
-        {
-            get => _isTrigger;
-            set => _isTrigger = value;
-        }
-    }
 }
