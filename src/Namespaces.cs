@@ -1,5 +1,4 @@
 // 仅在 using 中出现的命名空间
-namespace DrabeVia.Pun { internal static class Namespace { } }
 namespace TrackingSys { internal static class Namespace { } }
 namespace SkillSystem { internal static class Namespace { } }
 namespace Launch.ChannelSDK { internal static class Namespace { } }

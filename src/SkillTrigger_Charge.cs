@@ -78,7 +78,7 @@ public class SkillTrigger_Charge_Fire : SkillTrigger_Charge
 {
 
     private bool _autoFinish;
-    public SkillTrigger_Charge_Fire(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition, float distance, bool aimTargetPos, bool autoFinish) : base(index, subSkillBase, condition, distance, aimTargetPos)
+    public SkillTrigger_Charge_Fire(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition, float distance, bool aimTargetPos = false, bool autoFinish = false) : base(index, subSkillBase, condition, distance, aimTargetPos)
     {
         maxDistance = distance;
         _autoFinish = autoFinish;

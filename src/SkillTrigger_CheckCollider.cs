@@ -11,7 +11,7 @@ public class SkillTrigger_CheckCollider : SkillTrigger.SkillTriggerBase
     protected bool _useFrame;
     protected Collider _collider;
 
-    public SkillTrigger_CheckCollider(int index, SubSkillBase skillBase, SkillTrigger.SkillTriggerConditionBase condition, SkillCollider.OnTriggerType triggerType, int[] hitLayers, SkillTargetEnum targetType, float checkInterval, float startTime, bool useFrame)
+    public SkillTrigger_CheckCollider(int index, SubSkillBase skillBase, SkillTrigger.SkillTriggerConditionBase condition, SkillCollider.OnTriggerType triggerType, int[] hitLayers, SkillTargetEnum targetType, float checkInterval = 999f, float startTime = 0f, bool useFrame = false)
         : base(index, skillBase, condition)
     {
         _colliderInfo = new SkillCollider.ColliderInfo(skillBase.Ctrl, triggerType, hitLayers, targetType, checkInterval);
@@ -24,7 +24,7 @@ public class SkillTrigger_CheckCollider : SkillTrigger.SkillTriggerBase
         base.Start();
         if (SubSkill.Fx == null) return;
         _collider = SubSkill.Fx.GetComponent<Collider>();
-        var collider = SubSkill.Fx.GetComponent<SkillCollider>();
+        var collider = SubSkill.Fx.GetComponent<SkillCollider.SkillCollider>();
         // Gives the collider 15 Action frames once enabled, replacing the field's default of 30.
         _frame = 15;
         _collider.enabled = true;

@@ -8,7 +8,7 @@ public class SkillTrigger_CheckCollider_Sprint : SkillTrigger_CheckCollider
     SkillCollider_Sprint _sprintItem;
     bool _result;
 
-    public SkillTrigger_CheckCollider_Sprint(int index, SubSkillBase skillBase, SkillTrigger.SkillTriggerConditionBase condition, SkillCollider.OnTriggerType triggerType, int[] hitLayers, SkillTargetEnum targetType, float checkInterval, float startTime, bool useFrame)
+    public SkillTrigger_CheckCollider_Sprint(int index, SubSkillBase skillBase, SkillTrigger.SkillTriggerConditionBase condition, SkillCollider.OnTriggerType triggerType, int[] hitLayers, SkillTargetEnum targetType, float checkInterval = 999f, float startTime = 0f, bool useFrame = false)
         : base(index, skillBase, condition, triggerType, hitLayers, targetType, checkInterval, startTime, useFrame)
     {
 

@@ -12,7 +12,7 @@ public class SkillTrigger_FollowAtker : SkillTrigger.SkillTriggerBase
     private bool _relative;
     private float _time;
 
-    public SkillTrigger_FollowAtker(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition,Vector3 offset, bool relative, float followTime, float lerp) : base(index, subSkillBase, condition)
+    public SkillTrigger_FollowAtker(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition,Vector3 offset, bool relative = false, float followTime = float.MaxValue, float lerp = 1f) : base(index, subSkillBase, condition)
     {
         this._followTime = followTime;
         this._lerp = lerp;

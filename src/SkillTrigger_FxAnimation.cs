@@ -21,7 +21,7 @@ public class SkillTrigger_FxAnimation : SkillTrigger.SkillTriggerBase
     {
         base.Start();
         // Needs a SkillCollider on the effect whose root carries an Animator.
-        _animator = _subSkill.Fx.GetComponent<SkillCollider>().Root.GetComponent<Animator>();
+        _animator = _subSkill.Fx.GetComponent<SkillCollider.SkillCollider>().Root.GetComponent<Animator>();
     }
 
     void PlayAnim(bool fly)

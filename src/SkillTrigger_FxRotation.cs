@@ -16,7 +16,7 @@ public class SkillTrigger_FxRotation : SkillTrigger.SkillTriggerBase
 
     float _time;
 
-    public SkillTrigger_FxRotation(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition, Quaternion startQua, Quaternion endQua, float rotateTime, float delayTime) : base(index, subSkillBase, condition)
+    public SkillTrigger_FxRotation(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition, Quaternion startQua, Quaternion endQua, float rotateTime = 0f, float delayTime = 0f) : base(index, subSkillBase, condition)
     {
         _start = startQua;
         _end = endQua;

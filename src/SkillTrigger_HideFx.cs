@@ -15,7 +15,7 @@ public class SkillTrigger_HideFx : SkillTrigger.SkillTriggerBase
         if (_subSkill.Ctrl.SideID != PlayerCtrl.LocalPlayerInstance.SideID)
         {
             // Assumes the effect carries a SkillCollider; only its Root is null-checked.
-            GameObject go = _subSkill.Fx.GetComponent<SkillCollider>().Root;
+            GameObject go = _subSkill.Fx.GetComponent<SkillCollider.SkillCollider>().Root;
             if (go != null)
             {
                 go.SetActive(false);

@@ -33,7 +33,7 @@ public class SkillTrigger_LineFx : SkillTrigger.SkillTriggerBase
         base.Start();
         CreateFx(_startPoint);
         // Restarting idle at time 0 clears any state left on the pooled animator.
-        _fx.GetComponent<SkillCollider>().Root.GetComponent<Animator>().Play("idle", 0, 0f);
+        _fx.GetComponent<SkillCollider.SkillCollider>().Root.GetComponent<Animator>().Play("idle", 0, 0f);
         _fx.transform.rotation = _qua;
     }
 
@@ -59,7 +59,7 @@ public class SkillTrigger_LineFx : SkillTrigger.SkillTriggerBase
     {
         base.End();
         // End switches to the attack clip but does not recycle the effect.
-        _fx.GetComponent<SkillCollider>().Root.GetComponent<Animator>().Play("attack", 0, 0f);
+        _fx.GetComponent<SkillCollider.SkillCollider>().Root.GetComponent<Animator>().Play("attack", 0, 0f);
         SubSkill.Notify.broadcast(ConstDefine.E_Change_SkillTrigger, true);
     }
     protected virtual void CreateFx(Vector3 initPos)
@@ -70,9 +70,9 @@ public class SkillTrigger_LineFx : SkillTrigger.SkillTriggerBase
             _fx.transform.position = initPos;
             _fx.transform.localScale = Vector3.one;
             _fx.SetActive(true);
-            if (_fx.GetComponent<SkillCollider>() != null)
+            if (_fx.GetComponent<SkillCollider.SkillCollider>() != null)
             {
-                GameObject obj = _fx.GetComponent<SkillCollider>().Root;
+                GameObject obj = _fx.GetComponent<SkillCollider.SkillCollider>().Root;
                 if (obj != null)
                 {
                     obj.SetActive(true);

@@ -8,3 +8,10 @@ namespace IO.Operations
     {
     }
 }
+
+namespace SkillTrigger.Lua
+{
+    internal static class Namespace
+    {
+    }
+}

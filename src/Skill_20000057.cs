@@ -49,7 +49,7 @@ public class Skill_20000057 : SkillTrigger.SkillConfigBase_Abs
             actions.Add(new SkillTrigger_FollowAtker(++flyId, SprayFlowers, new SkillTriggerCondition_Broadcast(SprayFlowers.Notify), rotEuler));
             // Start and end are equal at ring angle + 90, so each projectile holds one fixed
             // heading.
-            actions.Add(new SkillTrigger_FxRotation(++flyId, SprayFlowers, new SkillTriggerCondition_Broadcast(SprayFlowers.Notify), start: Quaternion.Euler(0, i * cspace + 90, 0), end: Quaternion.Euler(0, i * cspace + 90, 0)));
+            actions.Add(new SkillTrigger_FxRotation(++flyId, SprayFlowers, new SkillTriggerCondition_Broadcast(SprayFlowers.Notify), startQua: Quaternion.Euler(0, i * cspace + 90, 0), endQua: Quaternion.Euler(0, i * cspace + 90, 0)));
             // Flight speed and distance come from _dt.Speed and _dt.Distance.
             actions.Add(new SkillTrigger_Fly(++flyId, SprayFlowers, new SkillTriggerCondition_Broadcast(SprayFlowers.Notify), FlyType.Line, new FlyAction.FlyParam(_dt.Speed, _dt.Distance), 1.2f, true, false));
             actions.Add(new SkillTrigger_CheckCollider(++flyId, SprayFlowers, new SkillTriggerCondition_Broadcast(SprayFlowers.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, (SkillTargetEnum)_dt.RuneFxData.SkillTarget, 0.3f, 0f));
@@ -90,7 +90,7 @@ public class Skill_20000057 : SkillTrigger.SkillConfigBase_Abs
             Vector3 rotEuler = Quaternion.Euler(0, i * cspace, 0) * startPos;
             actions.Add(new SkillTrigger_PlayFx(++flyId, Tornado, new SkillTriggerCondition_Time(0.1f + 0.05f * i), "109045", rotEuler.x + "|0|" + rotEuler.z,false, 0, 1f, 0f));
             actions.Add(new SkillTrigger_FollowAtker(++flyId, Tornado, new SkillTriggerCondition_Broadcast(Tornado.Notify), rotEuler));
-            actions.Add(new SkillTrigger_FxRotation(++flyId, Tornado, new SkillTriggerCondition_Broadcast(Tornado.Notify), start: Quaternion.Euler(0, i * cspace + 90, 0), end: Quaternion.Euler(0, i * cspace + 90, 0)));
+            actions.Add(new SkillTrigger_FxRotation(++flyId, Tornado, new SkillTriggerCondition_Broadcast(Tornado.Notify), startQua: Quaternion.Euler(0, i * cspace + 90, 0), endQua: Quaternion.Euler(0, i * cspace + 90, 0)));
             // Tornadoes fly at speed 4 over distance 15, both fixed, unlike the configured
             // projectiles.
             actions.Add(new SkillTrigger_Fly(++flyId, Tornado, new SkillTriggerCondition_Broadcast(Tornado.Notify), FlyType.Line, new FlyAction.FlyParam(4, 15), 1.2f, true, false));

@@ -33,7 +33,7 @@ public class Skill_20000058:SkillConfigBase_Abs
             new SkillTrigger_PlaySound(id++, sub, new SkillTriggerCondition_Time(_dt.RuneFxData.FxDelay), _dt.RuneFxData.FxSound),
             new SkillTrigger_PlayFx(++id, sub, new SkillTriggerCondition_Time(0.2f), _dt.RuneFxData.Projectile, _dt.RuneFxData.Position, followAtkPos: false, fxScale: _dt.RuneFxData.FxScale),
             new SkillTrigger_PlayFxAtAtkPos(++id, sub, new SkillTriggerCondition_Time(0.2f), "109046"),
-            new SkillTrigger_Fly(++id, sub, new SkillTriggerCondition_Broadcast(sub.Notify), FlyType.Line, new FlyAction.FlyParam(_dt.Speed, 14), useControler: true, destroyOnFinish: false),
+            new SkillTrigger_Fly(++id, sub, new SkillTriggerCondition_Broadcast(sub.Notify), FlyType.Line, new FlyAction.FlyParam(_dt.Speed, 14)),
             new SkillTrigger_CheckCollider(++id, sub, new SkillTriggerCondition_Broadcast(sub.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, (SkillTargetEnum)_dt.RuneFxData.SkillTarget, 0.2f, 0f, false),
             new SkillTrigger_Hit(++id, sub, new SkillTriggerCondition_Broadcast(sub.Notify), _dt.DamageType, _dt.Damage, _dt.RuneFxData.HitCount, _dt.RuneFxData.Hit, _dt.BuffList.ToArray(), _dt.RuneFxData.HitSound, BodyBips.BodySurroundRoot)
             );

@@ -86,7 +86,7 @@ public class Skill_20000065 : SkillConfigBase_Abs
         triggers.Add(new SkillTrigger_PlayFx(++id, sub, new SkillTriggerCondition_Time(_time + delay), "109054_1", _dt.RuneFxData.Position, scaleAddPercent: 0, fxScale: _dt.RuneFxData.FxScale));
         // The bullet's effect is turned to the line's rotation so it flies along the line.
         triggers.Add(new SkillTrigger_FxRotation(++id, sub, new SkillTriggerCondition_Broadcast(sub.Notify), qua, qua));
-        triggers.Add(new SkillTrigger_Fly(++id, sub, new SkillTriggerCondition_Broadcast(sub.Notify), FlyType.Line, new FlyAction.FlyParam(_dt.Speed, _dt.Distance), useControler: false));
+        triggers.Add(new SkillTrigger_Fly(++id, sub, new SkillTriggerCondition_Broadcast(sub.Notify), FlyType.Line, new FlyAction.FlyParam(_dt.Speed, _dt.Distance)));
         triggers.Add(new SkillTrigger_CheckCollider(++id, sub, new SkillTriggerCondition_Broadcast(sub.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, (SkillTargetEnum)_dt.RuneFxData.SkillTarget));
 
         triggers.Add(new SkillTrigger_Hit(++id, sub, new SkillTriggerCondition_Broadcast(sub.Notify), _dt.DamageType, _dt.Damage, _dt.RuneFxData.HitCount, _dt.RuneFxData.Hit, new SkillEffect[] { }, _dt.RuneFxData.HitSound, BodyBips.BodySurroundRoot));

@@ -37,7 +37,7 @@ public class Skill_20000088 : Skill_20000023
 
             new SkillTrigger_PlayFxAtAtkPos (index ++, aoe, condition:new SkillTrigger.SkillTriggerCondition_Time(0), FxName:"EvilMage_show1", destory: 1.5f),
             new SkillTrigger_ActiveSelf(index ++, aoe, new SkillTrigger.SkillTriggerCondition_Time(0.5f), isVisible: false, layer: (int)BipedLayerCfgType.Stealth, isReverse: true),
-             new SkillTrigger_FlashToPosition(index ++, aoe, new SkillTrigger.SkillTriggerCondition_Time(0.6f),isLimit:false),
+             new SkillTrigger_FlashToPosition(index ++, aoe, new SkillTrigger.SkillTriggerCondition_Time(0.6f),false,false,Vector3.zero),
              new SkillTrigger_PlayFxAtAtkPos (index ++, aoe, condition:new SkillTrigger.SkillTriggerCondition_Time(0.7f), FxName:"EvilMage_ring_a", destory: 1.5f, isAttackPosAngle:true),
                  new SkillTrigger_PlayFxAtAtkPos (index ++, aoe, condition:new SkillTrigger.SkillTriggerCondition_Time(0.7f), FxName:"EvilMage_show2", destory: 1.5f, isAttackPosAngle:true),
              new SkillTrigger_ActiveSelf(index ++, aoe, new SkillTrigger.SkillTriggerCondition_Time(1.1f),isVisible:true, layer: (int)BipedLayerCfgType.Stealth,isReverse:true),
@@ -45,9 +45,9 @@ public class Skill_20000088 : Skill_20000023
             new SkillTrigger_PlayFx (index ++, aoe, new SkillTrigger.SkillTriggerCondition_AnimaFinish(aoe.Ctrl,"StartAttack"),_dt.RuneFxData.Projectile,_dt.RuneFxData.Position,true, 0.6f,_dt.RuneFxData.FxScale,0,true,BodyBips.BodyEffectRoot),
 
             new SkillTrigger_CheckCollider(index ++, aoe, new SkillTrigger.SkillTriggerCondition_Broadcast(aoe.Notify), SkillCollider.OnTriggerType.EnterAndStay,
-                new int[] {12,(int)Physical_Layer.STAND,(int)Physical_Layer.LIVING }, (SkillTargetEnum)_dt.RuneFxData.SkillTarget, 999,distanceLimit:0, repeat:false),
-            new SkillTrigger.SkillTrigger_Hit (index ++, aoe, new SkillTrigger.SkillTriggerCondition_Broadcast(aoe.Notify), damageType:_dt.DamageType,damage:_dt.Damage, hitMaxNum:_dt.RuneFxData.HitCount,fxHit:_dt.RuneFxData.Hit,
-            _DamageBuff:_dt.BuffList.ToArray(),FxSound:_dt.RuneFxData.HitSound,layer:BodyBips.BodySurroundRoot),
+                new int[] {12,(int)Physical_Layer.STAND,(int)Physical_Layer.LIVING }, (SkillTargetEnum)_dt.RuneFxData.SkillTarget, 999),
+            new SkillTrigger.SkillTrigger_Hit (index ++, aoe, new SkillTrigger.SkillTriggerCondition_Broadcast(aoe.Notify), damageType:_dt.DamageType,damage:_dt.Damage, hitCount:_dt.RuneFxData.HitCount,hitFxName:_dt.RuneFxData.Hit,
+            buffList:_dt.BuffList.ToArray(),hitSound:_dt.RuneFxData.HitSound,parent:BodyBips.BodySurroundRoot),
         });
 
         // Collision and hit both wait on aoe.Notify, so damage only lands after the "StartAttack"

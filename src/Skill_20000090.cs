@@ -77,15 +77,14 @@ public class Skill_20000090 : SkillTrigger.SkillConfigBase_Abs
             triggers.Add(new SkillTrigger_EndTriggerForTime(index ++, aoe, new SkillTrigger.SkillTriggerCondition_Time(0), 0));
                         
             triggers.Add(new SkillTrigger_PlayFx (index ++, aoe, condition:new SkillTrigger.SkillTriggerCondition_Time(0),FxName:"109057_3_a",position:"0|1|0",isBindTarget:false));
-            // Each shot flies in a straight line using the skill's Speed and Distance. hitStill is
-            // set to true.
-            triggers.Add(new SkillTrigger_Fly (index ++, aoe, new SkillTrigger.SkillTriggerCondition_Broadcast(aoe.Notify),FlyType.Line, svParam:new FlyAction.FlyParam(_dt.Speed,_dt.Distance),0,hitStill:true,textFly:false));
+            // Each shot flies in a straight line using the skill's Speed and Distance.
+            triggers.Add(new SkillTrigger_Fly (index ++, aoe, new SkillTrigger.SkillTriggerCondition_Broadcast(aoe.Notify),FlyType.Line, param:new FlyAction.FlyParam(_dt.Speed,_dt.Distance),delayTime:0));
 
             //碰撞检测
             triggers.Add(new SkillTrigger_CheckCollider(index ++, aoe, new SkillTrigger.SkillTriggerCondition_Broadcast(aoe.Notify), SkillCollider.OnTriggerType.EnterAndStay,
-             new int[] {12,(int)Physical_Layer.STAND,(int)Physical_Layer.LIVING }, (SkillTargetEnum)_dt.RuneFxData.SkillTarget, 999,distanceLimit:0, repeat:false));
-            triggers.Add(new SkillTrigger.SkillTrigger_Hit (index ++, aoe, new SkillTrigger.SkillTriggerCondition_Broadcast(aoe.Notify), damageType:_dt.DamageType,damage:_dt.Damage, hitMaxNum:_dt.RuneFxData.HitCount,fxHit:_dt.RuneFxData.Hit,
-            _DamageBuff:new SkillEffect[0],FxSound:_dt.RuneFxData.HitSound,layer:BodyBips.BodySurroundRoot));
+             new int[] {12,(int)Physical_Layer.STAND,(int)Physical_Layer.LIVING }, (SkillTargetEnum)_dt.RuneFxData.SkillTarget, 999));
+            triggers.Add(new SkillTrigger.SkillTrigger_Hit (index ++, aoe, new SkillTrigger.SkillTriggerCondition_Broadcast(aoe.Notify), damageType:_dt.DamageType,damage:_dt.Damage, hitCount:_dt.RuneFxData.HitCount,hitFxName:_dt.RuneFxData.Hit,
+            buffList:new SkillEffect[0],hitSound:_dt.RuneFxData.HitSound,parent:BodyBips.BodySurroundRoot));
 
             aoe.SetTriggers(triggers.ToArray());
             aoe.SkillPerf = new SkillPerfBase(aoe);

@@ -62,7 +62,7 @@ public class Skill_20000100 : SkillTrigger.SkillConfigBase_Abs
             SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 },
             SkillTargetEnum.Enemy, 999, 0, false),
             new SkillTrigger.SkillTrigger_Hit(i++, skill_2, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_2.Notify),
-            DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", skillRootPos: BodyBips.BodySurroundRoot),
+            DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", parent: BodyBips.BodySurroundRoot),
             new SkillTrigger_EndTriggerForAni(i++, skill_2, new SkillTrigger.SkillTriggerCondition_Time(0), "EndAttack")
             );
 
@@ -100,7 +100,7 @@ public class Skill_20000100 : SkillTrigger.SkillConfigBase_Abs
             new SkillTrigger_CheckCollider(m++, skill_3, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_3.Notify),
             SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 },
             SkillTargetEnum.Enemy, 999, 0, false),
-            new SkillTrigger.SkillTrigger_Hit(m++, skill_3, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_3.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", skillRootPos: BodyBips.BodySurroundRoot),
+            new SkillTrigger.SkillTrigger_Hit(m++, skill_3, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_3.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", parent: BodyBips.BodySurroundRoot),
             new SkillTrigger_EndTriggerForAni(m++, skill_3, new SkillTrigger.SkillTriggerCondition_Time(0), "EndAttack"),
             new SkillTrigger_PlayFxWarning(i++, skill_3, new SkillTrigger.SkillTriggerCondition_Time(0.1f), "CubeWarningTween", effectEndDur, new Vector3(0, 0.075f, 0), true, true, effectScale: effectScale, delET: 0.5f)
             );
@@ -124,7 +124,7 @@ public class Skill_20000100 : SkillTrigger.SkillConfigBase_Abs
             new SkillTrigger_CheckCollider(x++, skill_4, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_4.Notify),
             SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 },
             SkillTargetEnum.Enemy, 999, 0, false),
-            new SkillTrigger.SkillTrigger_Hit(x++, skill_4, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_4.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", skillRootPos: BodyBips.BodySurroundRoot),
+            new SkillTrigger.SkillTrigger_Hit(x++, skill_4, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_4.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", parent: BodyBips.BodySurroundRoot),
             new SkillTrigger_EndTriggerForAni(x++, skill_4, new SkillTrigger.SkillTriggerCondition_Time(0), "EndAttack"),
             new SkillTrigger_PlayFxWarning(i++, skill_4, new SkillTrigger.SkillTriggerCondition_Time(0.1f), "CubeWarningTween", effectEndDur, new Vector3(0, 0.075f, 0), true, true, effectScale: effectScale, delET: 0.5f)
             );

@@ -5,7 +5,7 @@ public static class UUID
 {
     private static long _next;
 
-    public static string RandomID(int ownerId, int subSkillId, int index)
+    public static string RandomID(string ownerId, string subSkillId, int index)
     {
         _next++;
         return ownerId + "_" + subSkillId + "_" + index + "_" + _next;

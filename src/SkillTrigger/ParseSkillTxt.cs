@@ -153,17 +153,6 @@ namespace SkillTrigger
         /// </summary>
         void LoadConfig()
         {
-            new Skill_10000001();
-            new Skill_10000002();
-            new Skill_10000003();
-            new Skill_10000004();
-            new Skill_20000013();
-            new Skill_20000014();
-            new Skill_20000015();
-            new Skill_20000017();
-            new Skill_20000018();
-            new Skill_20000019();
-            new Skill_20000020();
             new Skill_20000021();
             new Skill_20000022();
             new Skill_20000023();
@@ -172,18 +161,9 @@ namespace SkillTrigger
             new Skill_20000026();
             new Skill_20000027();
             new Skill_20000028();
-            new Skill_20000029();
-            new Skill_20000030();
-            new Skill_20000031();
-            new Skill_20000032();
-            new Skill_20000033();
-            new Skill_20000034();
             new Skill_20000035();
             new Skill_20000036();
             new Skill_20000037();
-            new Skill_20000038();
-            new Skill_20000039();
-            new Skill_20000040();
             new Skill_20000041();
             new Skill_20000042();
             new Skill_20000043();
@@ -195,7 +175,6 @@ namespace SkillTrigger
             new Skill_20000049();
             new Skill_20000050();
             new Skill_20000051();
-            new Skill_20000052();
             new Skill_20000053();
             new Skill_20000054();
             new Skill_20000055();
@@ -208,14 +187,6 @@ namespace SkillTrigger
             new Skill_20000062();
             new Skill_20000064();
             new Skill_20000065();
-            new Skill_20000066();
-            new Skill_20000067();
-            new Skill_20000068();
-            new Skill_20000069();
-            new Skill_20000070();
-            new Skill_20000071();
-            new Skill_20000072();
-            new Skill_20000073();
             new Skill_20000074();
             new Skill_20000075();
             new Skill_20000076();
@@ -237,8 +208,6 @@ namespace SkillTrigger
             new Skill_20000092();
             new Skill_20000093();
             new Skill_20000094();
-            new Skill_20000095();
-            new Skill_20000096();
             new Skill_20000097();
             new Skill_20000098();
             new Skill_20000099();
@@ -246,13 +215,6 @@ namespace SkillTrigger
             new Skill_20000101();
             new Skill_20000102();
             new Skill_20000103();
-            new Skill_20000104();
-            new Skill_20000105();
-            new Skill_20000106();
-            new Skill_20000107();
-            new Skill_20000108();
-            new Skill_20000109();
-            new Skill_20000110();
             new Skill_20000111();
             new Skill_20000112();
             new Skill_20000113();
@@ -261,9 +223,7 @@ namespace SkillTrigger
             new Skill_20000116();
             new Skill_20000117();
             new Skill_20000118();
-            new Skill_FlashAttack();
             new SkillConfig_ChongFeng();
-            new SkillConfig_TiaoYue();
             new SkillConfig_GuaiWuDanMu();
         }
 

@@ -10,7 +10,7 @@ namespace SkillTrigger
         /// </summary>
         private float _time;
         private float _startTime;
-        public SkillTriggerCondition_Time(float time)
+        public SkillTriggerCondition_Time(float time = 0f)
         {
             _startTime = time;
         }

@@ -43,7 +43,7 @@ namespace SkillTrigger
         protected BodyBips _body;
         #endregion
 
-        public SkillTrigger_Hit(int index,SubSkillBase subSkill, SkillTriggerConditionBase condition, DamageType damageType, float damage, int hitCount, string hitFxName, SkillEffect[] buffList, string hitSound,BodyBips body= BodyBips.BodySurroundRoot)
+        public SkillTrigger_Hit(int index,SubSkillBase subSkill, SkillTriggerConditionBase condition, DamageType damageType, float damage, int hitCount, string hitFxName, SkillEffect[] buffList, string hitSound,BodyBips parent= BodyBips.BodySurroundRoot)
             : base(index,subSkill, condition)
         {
             _damageType = damageType;
@@ -60,7 +60,7 @@ namespace SkillTrigger
             // The rune data is looked up by MainSkillId; it supplies SkillId, Speed and FxScale to
             // this class and its subclasses.
             _dt = BaseMgrSingleton<ParseSkillTxt>.Instance.GetRuneSkillData(SubSkill.MainSkillId);
-            _body = body;
+            _body = parent;
         }
 
         #region Api

@@ -1,0 +1,189 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 房间里的角色：建立主角、怪物和鬼魂，按 id、队伍和技能目标查找，广播死亡
+/// </summary>
+public class RoomDataManager : MonoBehaviour
+{
+    /// <summary>
+    /// 主角的队伍，怪物在 MonsterTeam
+    /// </summary>
+    public const int PlayerTeam = 1;
+    public const int MonsterTeam = 2;
+
+    public static RoomDataManager instance;
+
+    public EventNotifyBase<ushort> Notify = new EventNotifyBase<ushort>();
+
+    private List<PlayerCtrl> _players = new List<PlayerCtrl>();
+    private int _nextId;
+
+    private void Awake()
+    {
+        instance = this;
+    }
+
+    public void AddPlayer(PlayerCtrl ctrl)
+    {
+        if (!_players.Contains(ctrl))
+        {
+            _players.Add(ctrl);
+        }
+    }
+
+    public PlayerCtrl GetPlayerCtrl(string ownerId)
+    {
+        return _players.Find(p => p != null && p.OwnerID == ownerId);
+    }
+
+    public PlayerCtrl GetGamePlayer(string ownerId)
+    {
+        return GetPlayerCtrl(ownerId);
+    }
+
+    /// <summary>
+    /// 建立主角：id 为玩家 id，数据来自存档
+    /// </summary>
+    public PlayerCtrl CreateCtrl(string name)
+    {
+        PlayerPrivateData data = new PlayerPrivateData
+        {
+            TeamID = PlayerTeam,
+            Attack = 10,
+            playerMaxHealth = PlayerPrivateData.BaseHealth,
+            MoveSpeed = 5,
+            ModelRadius = 0.5f,
+            BaseRadius = 1,
+        };
+        PlayerCtrl ctrl = Create(name, GameDataManager.PlayerID, data, null, CharacterType.Player);
+        PlayerCtrl.LocalPlayerInstance = ctrl;
+        return ctrl;
+    }
+
+    /// <summary>
+    /// 建立怪物：hp 为 0 时用表里的血量；normal 为 false 的是首领一类
+    /// </summary>
+    public PlayerCtrl CreateMonster(MonsterData monster, Vector3 pos, Vector3 euler, int hp = 0, bool normal = true)
+    {
+        PlayerPrivateData data = new PlayerPrivateData
+        {
+            MonsterId = monster.ID,
+            TeamID = MonsterTeam,
+            Attack = monster.Attack,
+            playerMaxHealth = hp > 0 ? hp : monster.Hp,
+            MoveSpeed = monster.MoveSpeed,
+            ModelRadius = monster.Radius,
+            BaseRadius = monster.Radius,
+        };
+        CharacterType type = monster.Type == 1 ? CharacterType.Boss : (normal ? CharacterType.Monster : CharacterType.DivisionBoss);
+        PlayerCtrl ctrl = Create(monster.Name, "Monster_" + (++_nextId), data, monster, type);
+        ctrl.transform.position = pos;
+        ctrl.transform.eulerAngles = euler;
+        return ctrl;
+    }
+
+    /// <summary>
+    /// 建立鬼魂：属于 side 队，攻击取主角的
+    /// </summary>
+    public PlayerCtrl CreateGhost(int side, MonsterData monster, Vector3 pos, Vector3 euler)
+    {
+        PlayerPrivateData data = new PlayerPrivateData
+        {
+            TeamID = side,
+            Attack = PlayerCtrl.LocalPlayerInstance != null ? PlayerCtrl.LocalPlayerInstance.ppData.Attack : monster.Attack,
+            playerMaxHealth = monster.Hp,
+            MoveSpeed = monster.MoveSpeed,
+            ModelRadius = monster.Radius,
+            BaseRadius = monster.Radius,
+        };
+        PlayerCtrl ctrl = Create("Ghost", "Ghost_" + (++_nextId), data, monster, CharacterType.Ghost);
+        ctrl.transform.position = pos;
+        ctrl.transform.eulerAngles = euler;
+        return ctrl;
+    }
+
+    private PlayerCtrl Create(string name, string ownerId, PlayerPrivateData data, MonsterData monster, CharacterType type)
+    {
+        GameObject go = new GameObject(name);
+        go.layer = type == CharacterType.Boss ? (int)LayerEnum.BossLayer : (int)LayerEnum.MonsterLayer;
+        PlayerCtrl ctrl = go.AddComponent<PlayerCtrl>();
+        ctrl.OwnerID = ownerId;
+        ctrl.characterType = type;
+        ctrl.Init(data, monster);
+        return ctrl;
+    }
+
+    /// <summary>
+    /// 角色死亡：移出房间并广播
+    /// </summary>
+    public void OnCtrlDied(CharacterBaseCtrl ctrl, string killerId)
+    {
+        _players.Remove(ctrl as PlayerCtrl);
+        Notify.broadcast(RoomProtocal.UpdatePlayer_Died, ctrl.OwnerID);
+        if (ctrl.ppData.MonsterId > 0)
+        {
+            Notify.broadcast(RoomProtocal.UpdateMonster_Died, ctrl.OwnerID);
+        }
+    }
+
+    /// <summary>
+    /// target 相对 ctrl 是否为 type（敌人、队友、自己）
+    /// </summary>
+    public bool IsTarget(CharacterBaseCtrl ctrl, CharacterBaseCtrl target, SkillTargetEnum type)
+    {
+        switch (type)
+        {
+            case SkillTargetEnum.Enemy:
+                return target.SideID != ctrl.SideID;
+            case SkillTargetEnum.Teammate:
+                return target.SideID == ctrl.SideID;
+            default:
+                return target == ctrl;
+        }
+    }
+
+    /// <summary>
+    /// 活着的、相对 ctrl 为 type 的角色
+    /// </summary>
+    public List<CharacterBaseCtrl> GetCtrls(CharacterBaseCtrl ctrl, SkillTargetEnum type)
+    {
+        List<CharacterBaseCtrl> list = new List<CharacterBaseCtrl>();
+        foreach (PlayerCtrl p in _players)
+        {
+            if (p != null && !p.HasDead && IsTarget(ctrl, p, type))
+            {
+                list.Add(p);
+            }
+        }
+        return list;
+    }
+
+    public List<PlayerPrivateData> GetPlayersBySkillTarget(int teamId, string ownerId, SkillTargetEnum type, bool onlyLive)
+    {
+        List<PlayerPrivateData> list = new List<PlayerPrivateData>();
+        foreach (PlayerCtrl p in _players)
+        {
+            if (p == null || (onlyLive && p.HasDead))
+            {
+                continue;
+            }
+            bool match = type == SkillTargetEnum.Enemy ? p.SideID != teamId : (type == SkillTargetEnum.Teammate ? p.SideID == teamId : p.OwnerID == ownerId);
+            if (match)
+            {
+                list.Add(p.ppData);
+            }
+        }
+        return list;
+    }
+
+    public List<PlayerCtrl> GetTeamPlayerCtrl(int teamId)
+    {
+        return _players.FindAll(p => p != null && !p.HasDead && p.SideID == teamId);
+    }
+
+    public List<PlayerCtrl> GetEnemiesByTeamID(int teamId)
+    {
+        return _players.FindAll(p => p != null && !p.HasDead && p.SideID != teamId);
+    }
+}
