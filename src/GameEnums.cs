@@ -23,3 +23,15 @@ public enum RoomType
     BlateSolo = 1,
     BlateEndless = 2,
 }
+
+/// <summary>
+/// 装备品质
+/// </summary>
+public enum EquipQuality
+{
+    WHITE = 1,
+    GREEN = 2,
+    BLUE = 3,
+    PURPLE = 4,
+    ORANGE = 5,
+}

@@ -31,7 +31,7 @@ public class RefLanguageList : BaseRefDataSingleton<RefLanguageList, LanguageDat
     }
 
     /// <summary>
-    /// Only "English" reads the English column; every other SystemLanguage value reads Name. An
+    /// "English" reads the English column, "Chinese2" Traditional; every other value reads Name. An
     /// unknown id gives an empty string. When arguments are passed, the text is used as a
     /// string.Format pattern, so stray braces in it throw FormatException.
     /// </summary>
@@ -42,7 +42,7 @@ public class RefLanguageList : BaseRefDataSingleton<RefLanguageList, LanguageDat
         {
             if (refList[i].ItemId == _Id)
             {
-                if (GameDataManager.SystemLanguage == "Chinese" || GameDataManager.SystemLanguage == "Chinese2")
+                if (GameDataManager.SystemLanguage == "Chinese")
                 {
                     _text = refList[i].Name;
                     break;

@@ -28,13 +28,12 @@ public class ModelData
     public int LvlUpExp;
 
     /// <summary>
-    /// Only "English" reads English; every other language, Chinese2 included, reads Name.
+    /// "English" reads English, "Chinese2" reads Traditional; every other language reads Name.
     /// </summary>
     public string GetName()
     {
         string result = "";
-        if (GameDataManager.SystemLanguage == "Chinese"
-            || GameDataManager.SystemLanguage == "Chinese2")
+        if (GameDataManager.SystemLanguage == "Chinese")
         {
             result = Name;
         }
@@ -54,14 +53,13 @@ public class ModelData
     }
 
     /// <summary>
-    /// Only "English" reads DescriptionEnglish; every other language, Chinese2 included, reads
-    /// DescriptionChinese.
+    /// "English" reads DescriptionEnglish, "Chinese2" reads DescriptionChinese2; every other language
+    /// reads DescriptionChinese.
     /// </summary>
     public string GetDesc()
     {
         string result = "";
-        if (GameDataManager.SystemLanguage == "Chinese"
-            || GameDataManager.SystemLanguage == "Chinese2")
+        if (GameDataManager.SystemLanguage == "Chinese")
         {
             result = DescriptionChinese;
         }

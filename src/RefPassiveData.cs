@@ -186,8 +186,7 @@ public class RefPassiveDataList : BaseRefDataSingleton<RefPassiveDataList, Passi
         {
             if (refList[i].Id == _Id)
             {
-                if (GameDataManager.SystemLanguage == "Chinese"
-                    || GameDataManager.SystemLanguage == "Chinese2")
+                if (GameDataManager.SystemLanguage == "Chinese")
                 {
                     _text = refList[i].Name;
                     break;
@@ -215,8 +214,7 @@ public class RefPassiveDataList : BaseRefDataSingleton<RefPassiveDataList, Passi
     public string GetName(PassiveData passive)
     {
         string result;
-        if (GameDataManager.SystemLanguage == "Chinese"
-            || GameDataManager.SystemLanguage == "Chinese2")
+        if (GameDataManager.SystemLanguage == "Chinese")
         {
             result = passive.Name;
         }
@@ -241,8 +239,7 @@ public class RefPassiveDataList : BaseRefDataSingleton<RefPassiveDataList, Passi
     public string GetDesc(PassiveData passive, params string[] values)
     {
         string result;
-        if (GameDataManager.SystemLanguage == "Chinese"
-            || GameDataManager.SystemLanguage == "Chinese2")
+        if (GameDataManager.SystemLanguage == "Chinese")
         {
             result = passive.Description;
         }

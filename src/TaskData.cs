@@ -17,12 +17,12 @@ public class TaskData
     public string Rewards;
     public int sortNum;
     /// <summary>
-    /// Only English selects a different column; every other language returns Name.
+    /// English and Chinese2 select their own columns; every other language returns Name.
     /// </summary>
     public string GetName ()
     {
         string result = "";
-        if (GameDataManager.SystemLanguage == "Chinese" || GameDataManager.SystemLanguage == "Chinese2") {
+        if (GameDataManager.SystemLanguage == "Chinese") {
             result = Name;
         }else if (GameDataManager.SystemLanguage == "English") {
             result = English;
@@ -37,7 +37,7 @@ public class TaskData
     public string GetDesc ()
     {
         string val = "";
-        if (GameDataManager.SystemLanguage == "Chinese" || GameDataManager.SystemLanguage == "Chinese2") {
+        if (GameDataManager.SystemLanguage == "Chinese") {
             val = Desc;
         }else if (GameDataManager.SystemLanguage == "English") {
             val = DescEnglish;

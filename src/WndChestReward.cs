@@ -146,6 +146,8 @@ public class WndChestReward : BaseWndSingleton<WndChestReward, WndChestRewardMon
     {
         OnOpen();
         openType = type;
+        // 十连由调用方用钻石支付：按付费开启掷掉落，不沿用上一次开启的 openCost
+        openCost = 1;
 
         CommonFunction.SetObjActive(mono.btnOpen.gameObject, false);
         CommonFunction.SetObjActive(mono.goReward, false);

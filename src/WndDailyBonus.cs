@@ -22,7 +22,7 @@ public class WndDailyBonus : BaseWndSingleton<WndDailyBonus, WndDailyBonusMono>
                 return false;
             }
             else
-                return CommonFunction.GetDays(CommonFunction.GetLongTime(System.DateTime.Now), GameDataManager.SystemLoginDate) > 0;
+                return CommonFunction.GetIntTime(System.DateTime.Now) > GameDataManager.SystemLoginDate;
         }
     }
 

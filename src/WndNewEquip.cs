@@ -266,14 +266,14 @@ public class WndNewEquip : BaseWndSingleton<WndNewEquip, WndNewEquipMono>
     }
 
     /// <summary>
-    /// Matches against _playerEquips from the last RefreshData, not the freshly parsed equips.
+    /// Matches against the freshly parsed equips.
     /// </summary>
     public string GetEquipPart(string id)
     {
         var equips = JsonUtilityPlus.ToObject(GameDataManager.PlayerEquips);
         foreach (var x in m_dic)
         {
-            if (_playerEquips.Get(x.Key).GetString() == id)
+            if (equips.Get(x.Key).GetString() == id)
             {
                 return x.Key;
             }

@@ -1,6 +1,7 @@
-// Plain stand-in for DOTween: the settings and the transform shortcuts the game calls.
+// Plain stand-in for DOTween: the settings and the transform and UI shortcuts the game calls.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace DG.Tweening
 {
@@ -80,6 +81,18 @@ namespace DG.Tweening
                 Vector3 start = target.localPosition;
                 return e => target.localPosition = e >= 1 ? start : start + UnityEngine.Random.insideUnitSphere * strength * (1 - e);
             }, duration).SetEase(Ease.Linear);
+        }
+
+        /// <summary>
+        /// Fades the colour's alpha of an image or a text to endValue.
+        /// </summary>
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+        {
+            return new Tweener(() =>
+            {
+                Color start = target.color;
+                return e => target.color = new Color(start.r, start.g, start.b, Mathf.LerpUnclamped(start.a, endValue, e));
+            }, duration);
         }
     }
 }

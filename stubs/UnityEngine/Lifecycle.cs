@@ -16,9 +16,9 @@ namespace UnityEngine
         /// <summary>Root folder that Resources.Load reads from.</summary>
         public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        /// <summary>Builds the prefab at a Resources path (for example from "&lt;ResourcesPath&gt;/&lt;path&gt;.prefab.json"), or
+        /// <summary>Builds the prefab at a Resources path (by default from "&lt;ResourcesPath&gt;/&lt;path&gt;.prefab.json"), or
         /// returns null to fall back to a blank placeholder. Objects it creates are assets: no lifecycle, not in the scene.</summary>
-        public static Func<string, GameObject> ViewLoader { get; set; }
+        public static Func<string, GameObject> ViewLoader { get; set; } = Views.Load;
 
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; set; }
