@@ -11,7 +11,7 @@ public class PlayerPrivateData
     /// <summary>
     /// 主角的基础血量
     /// </summary>
-    public static int BaseHealth = 100;
+    public const int BaseHealth = 100;
 
     public int MonsterId;
     public int TeamID;
