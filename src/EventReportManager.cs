@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -16,5 +17,25 @@ public class EventReportManager
     public void ReportLevel(int level)
     {
         Debug.Log("Report level " + level);
+    }
+
+    public void Report(ReportType type)
+    {
+        Debug.Log("Report " + type);
+    }
+
+    /// <summary>
+    /// 按广告类型累计播放次数（存在 PlayerPrefs）并上报
+    /// </summary>
+    public void ReportAdsCountByType(ADType type)
+    {
+        int count = PlayerPrefs.GetInt("AdsCount_" + type, 0) + 1;
+        PlayerPrefs.SetInt("AdsCount_" + type, count);
+        Debug.Log("Report ads " + type + " count " + count);
+    }
+
+    public void ReportTapDB(string eventName, params KeyValuePair<string, object>[] properties)
+    {
+        Debug.Log("Report " + eventName + " " + string.Join(",", properties));
     }
 }

@@ -111,10 +111,9 @@ public class GDT_Android : MonoBehaviour
     /// <returns></returns>
     public bool IsRewardVedioReady()
     {
-        // Reports ready whenever running on Android without asking the Java side.
         if (Android2Unity.InAndroid)
         {
-            return true;
+            return localJavaObject.Call<bool>("IsRewardVideoReady");
         }
         return false;
     }
@@ -166,6 +165,7 @@ public class GDT_Android : MonoBehaviour
     public void OnSDKInitDown(string s)
     {
         DebugGame.Log("广告初始化完成！" + s);
+        Android2Unity.SDK_InitDown = true;
         // Once the SDK is up, ad loading starts with check code 0.
         AdsManager.instance.LoadAdAndCheck(0);
     }

@@ -35,3 +35,31 @@ public enum EquipQuality
     PURPLE = 4,
     ORANGE = 5,
 }
+
+/// <summary>
+/// 广告类型（传给广告 SDK 的整数）
+/// </summary>
+public enum ADType
+{
+    None = 0,
+    Reward = 1,
+}
+
+/// <summary>
+/// 上报的事件
+/// </summary>
+public enum ReportType
+{
+    Ads_Play,
+    Ads_Finish,
+    Data_LevelCompleted,
+    Init_TutorialFinish,
+}
+
+/// <summary>
+/// 渠道
+/// </summary>
+public enum ChannelName
+{
+    None = 0,
+}

@@ -63,6 +63,7 @@ public class McDebug : MonoBehaviour {
                 isShow = false;
                 McDebugCheat.isShow = true;
             }
+            GUI.Label(new Rect(xOffset, yOffset + height, width, height), fps);
             if (GUI.Button(new Rect(xOffset, yOffset + 2 * height, width, height), "AllHero"))
             {
                 // The mail payload is built but not sent anywhere in this method.

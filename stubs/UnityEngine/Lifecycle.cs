@@ -8,7 +8,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     /// <summary>What the host (the example, the tests) drives the engine with.</summary>
-    public static class Host
+    public static partial class Host
     {
         /// <summary>The fixed length of one frame in seconds (unscaled).</summary>
         public static float FrameTime { get; set; } = 1f / 30f;
@@ -23,7 +23,7 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; set; }
 
-        /// <summary>Runs one frame: Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, OnGUI, end of frame, destroys.</summary>
         public static void Step() => Engine.Frame();
 
         public static void Run(int frames)
@@ -56,6 +56,7 @@ namespace UnityEngine
             Random.Reset();
             PlayerPrefs.DropCache();
             Application.ClearLogHandlers();
+            GUI.Clear();
             QuitRequested = false;
         }
     }
@@ -427,6 +428,9 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(Phase.Update);
             CallAll("LateUpdate");
+            GUI.BeginPass();
+            CallAll("OnGUI");
+            GUI.EndPass();
             _inEndOfFrame = true;
             try
             {

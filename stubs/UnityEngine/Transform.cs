@@ -11,7 +11,7 @@ namespace UnityEngine
     }
 
     /// <summary>Local position, rotation and scale under a parent; world values are composed up the chain.</summary>
-    public class Transform : Component, IEnumerable
+    public partial class Transform : Component, IEnumerable
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();

@@ -13,7 +13,8 @@ namespace UnityEngine
     /// Builds a view: { "name", "active", "position", "rotation" (euler), "scale", "components": [ { "type", "fields" } ],
     /// "children": [ ... ] }; a child { "view": "Other", "name": ... } nests another view file. A field holding an engine
     /// object is a path from the view's root ("" = the root, "A/B"), resolved to that object, its transform or its
-    /// component of the field's type; other values go through Newtonsoft (vectors and colours as arrays).
+    /// component of the field's type; an asset (a material) is a Resources path, or an object of its fields (a mesh);
+    /// other values go through Newtonsoft (vectors and colours as arrays).
     /// </summary>
     internal static class Views
     {
@@ -127,9 +128,9 @@ namespace UnityEngine
             {
                 return null;
             }
-            if (typeof(Object).IsAssignableFrom(type))
+            if (typeof(Object).IsAssignableFrom(type) && !(token is JObject))
             {
-                return Reference((string)token, type, root);
+                return typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) ? Reference((string)token, type, root) : Resources.Load((string)token, type);
             }
             Type element = FieldRules.ElementType(type);
             if (element != null && token is JArray items)
@@ -149,7 +150,7 @@ namespace UnityEngine
                 }
                 return list;
             }
-            if (token is JObject obj && !type.IsValueType)
+            if (token is JObject obj && !type.IsValueType && !typeof(Component).IsAssignableFrom(type))
             {
                 object value = Activator.CreateInstance(type, true);
                 InitEmpty(value);
