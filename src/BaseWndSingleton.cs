@@ -57,7 +57,6 @@ public abstract class BaseWndSingleton<TWnd, TMono> : BaseWnd where TWnd : BaseW
             AddListener();
         }
         wnd.SetActive(true);
-        OnMidOpen();
     }
 
     public override void OnClose()
@@ -68,7 +67,6 @@ public abstract class BaseWndSingleton<TWnd, TMono> : BaseWnd where TWnd : BaseW
             RemoveListener();
         }
         wnd.SetActive(false);
-        OnMidClose();
     }
 
     public override void OnMidOpen()

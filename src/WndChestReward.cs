@@ -146,7 +146,8 @@ public class WndChestReward : BaseWndSingleton<WndChestReward, WndChestRewardMon
     {
         OnOpen();
         openType = type;
-        // 十连由调用方用钻石支付：按付费开启掷掉落，不沿用上一次开启的 openCost
+        // The caller pays for the ten with diamonds: they roll as a paid open, not with the cost
+        // left from an earlier open.
         openCost = 1;
 
         CommonFunction.SetObjActive(mono.btnOpen.gameObject, false);
