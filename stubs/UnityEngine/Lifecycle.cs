@@ -8,7 +8,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     /// <summary>What the host (the example, the tests) drives the engine with.</summary>
-    public static class Host
+    public static partial class Host
     {
         /// <summary>The fixed length of one frame in seconds (unscaled).</summary>
         public static float FrameTime { get; set; } = 1f / 30f;
@@ -24,7 +24,7 @@ namespace UnityEngine
         public static bool QuitRequested { get; set; }
 
         /// <summary>Runs one frame: Start, FixedUpdate (each fixed step followed by the trigger callbacks), Update, Invoke,
-        /// coroutines, Animators (clip events), LateUpdate, end of frame, destroys.</summary>
+        /// coroutines, Animators (clip events), LateUpdate, OnGUI, end of frame, destroys.</summary>
         public static void Step() => Engine.Frame();
 
         public static void Run(int frames)
@@ -59,6 +59,7 @@ namespace UnityEngine
             Application.ClearLogHandlers();
             Physics.Reset();
             Animator.DropClips();
+            GUI.Clear();
             QuitRequested = false;
         }
     }
@@ -432,6 +433,9 @@ namespace UnityEngine
             RunCoroutines(Phase.Update);
             Animator.UpdateAll();
             CallAll("LateUpdate");
+            GUI.BeginPass();
+            CallAll("OnGUI");
+            GUI.EndPass();
             _inEndOfFrame = true;
             try
             {
