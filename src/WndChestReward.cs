@@ -146,6 +146,9 @@ public class WndChestReward : BaseWndSingleton<WndChestReward, WndChestRewardMon
     {
         OnOpen();
         openType = type;
+        // The caller pays for the ten with diamonds: they roll as a paid open, not with the cost
+        // left from an earlier open.
+        openCost = 1;
 
         CommonFunction.SetObjActive(mono.btnOpen.gameObject, false);
         CommonFunction.SetObjActive(mono.goReward, false);

@@ -8,7 +8,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     /// <summary>What the host (the example, the tests) drives the engine with.</summary>
-    public static class Host
+    public static partial class Host
     {
         /// <summary>The fixed length of one frame in seconds (unscaled).</summary>
         public static float FrameTime { get; set; } = 1f / 30f;
@@ -16,15 +16,15 @@ namespace UnityEngine
         /// <summary>Root folder that Resources.Load reads from.</summary>
         public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        /// <summary>Builds the prefab at a Resources path (for example from "&lt;ResourcesPath&gt;/&lt;path&gt;.prefab.json"), or
+        /// <summary>Builds the prefab at a Resources path (by default from "&lt;ResourcesPath&gt;/&lt;path&gt;.prefab.json"), or
         /// returns null to fall back to a blank placeholder. Objects it creates are assets: no lifecycle, not in the scene.</summary>
-        public static Func<string, GameObject> ViewLoader { get; set; }
+        public static Func<string, GameObject> ViewLoader { get; set; } = Views.Load;
 
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; set; }
 
         /// <summary>Runs one frame: Start, FixedUpdate (each fixed step followed by the trigger callbacks), Update, Invoke,
-        /// coroutines, Animators (clip events), LateUpdate, end of frame, destroys.</summary>
+        /// coroutines, Animators (clip events), LateUpdate, OnGUI, end of frame, destroys.</summary>
         public static void Step() => Engine.Frame();
 
         public static void Run(int frames)
@@ -59,6 +59,7 @@ namespace UnityEngine
             Application.ClearLogHandlers();
             Physics.Reset();
             Animator.DropClips();
+            GUI.Clear();
             QuitRequested = false;
         }
     }
@@ -432,6 +433,9 @@ namespace UnityEngine
             RunCoroutines(Phase.Update);
             Animator.UpdateAll();
             CallAll("LateUpdate");
+            GUI.BeginPass();
+            CallAll("OnGUI");
+            GUI.EndPass();
             _inEndOfFrame = true;
             try
             {
