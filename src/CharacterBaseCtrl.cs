@@ -13,9 +13,12 @@ public class PlayerPrivateData
     /// </summary>
     public const int BaseHealth = 100;
 
+    public string PlayerID;
     public int MonsterId;
     public int TeamID;
-    public float Attack;
+    public bool AutoSkillAI;
+    public int PassivePoint;
+    public int Attack;
     public int playerMaxHealth;
     public float MoveSpeed;
     public float ModelRadius;
@@ -53,13 +56,19 @@ public class CharacterBaseCtrl : MonoBehaviour
     public bool LockRotateWhenMove;
     public bool IsGround = true;
     public float moveSpeedDefault;
+    public int AiLevel;
+    public bool isRobot;
+    public bool InitDown;
 
     protected EventNotifyBase<ushort> _notify = new EventNotifyBase<ushort>();
     protected int health;
     protected TotalAddition _totalAddition = new TotalAddition();
-    protected BuffManager _buffManager;
-    protected SkillComponent_Normal _skillComponent;
-    protected MoveComponent _moveComponent;
+    protected HpBar _hp;
+    protected NetSyncBase _netSycn;
+    private BuffManager _buffManager;
+    private SkillComponent_Normal _skillComponent;
+    private MoveComponent _moveComponent;
+    private AiComponent _aiComponent;
     private Animator _characterAni;
 
     public EventNotifyBase<ushort> Notify
@@ -108,19 +117,49 @@ public class CharacterBaseCtrl : MonoBehaviour
         get { return _totalAddition; }
     }
 
+    /// <summary>
+    /// 头上的血条
+    /// </summary>
+    public HpBar Hp
+    {
+        get { return _hp; }
+    }
+
+    // 组件在第一次用到时建立（Init 之后，事件挂在 Init 建立的 Notify 上）
     public BuffManager BuffManager
     {
-        get { return _buffManager; }
+        get { return _buffManager ?? (_buffManager = new BuffManager(this)); }
     }
 
     public SkillComponent_Normal SkillComponent
     {
-        get { return _skillComponent; }
+        get
+        {
+            if (_skillComponent == null)
+            {
+                _skillComponent = new SkillComponent_Normal();
+                _skillComponent.Init(this, new string[0]);
+            }
+            return _skillComponent;
+        }
     }
 
     public MoveComponent MoveComponent
     {
-        get { return _moveComponent; }
+        get
+        {
+            if (_moveComponent == null)
+            {
+                _moveComponent = new MoveComponent_Normal();
+                _moveComponent.Init(this);
+            }
+            return _moveComponent;
+        }
+    }
+
+    public AiComponent AiComponent
+    {
+        get { return _aiComponent; }
     }
 
     /// <summary>
@@ -154,15 +193,42 @@ public class CharacterBaseCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// 建立 buff、技能和移动组件
+    /// 用私有数据和怪物表行（主角为 null）初始化：模型、碰撞体、血量，加入房间
     /// </summary>
-    protected void InitComponents(string[] skillIds)
+    public virtual void Init(PlayerPrivateData ppData, MonsterData monster)
     {
-        _buffManager = new BuffManager(this);
-        _moveComponent = new MoveComponent_Normal();
-        _moveComponent.Init(this);
-        _skillComponent = new SkillComponent_Normal();
-        _skillComponent.Init(this, skillIds);
+        this.ppData = ppData;
+        ppData.BaseCtrl = this;
+        HasDead = false;
+        LoadModel(monster != null ? monster.Model : GameDataManager.GetRoleModeName());
+        CapsuleCollider collider = gameObject.AddComponent<CapsuleCollider>();
+        collider.isTrigger = true;
+        collider.center = Vector3.up;
+        collider.radius = Mathf.Max(0.1f, ppData.ModelRadius);
+        CtrlController = collider;
+        Rigidbody rigid = gameObject.AddComponent<Rigidbody>();
+        rigid.useGravity = false;
+        rigid.isKinematic = true;
+        moveSpeedDefault = ppData.MoveSpeed;
+        health = MaxHealth = Mathf.RoundToInt(ppData.playerMaxHealth * (1 + _totalAddition.Add.PlayerHpPer));
+        RoomDataManager.instance.AddPlayer(this as PlayerCtrl);
+        InitDown = true;
+    }
+
+    /// <summary>
+    /// 主角的 AI：自动放技能，不自动走（移动由摇杆控制）
+    /// </summary>
+    public void InitPlayerAI()
+    {
+        _aiComponent = new AiComponent(this, new string[0], false);
+    }
+
+    /// <summary>
+    /// 怪物的 AI：aiIds 是 AI 表的条件，追着最近的敌人
+    /// </summary>
+    public void InitMonsterAI(string[] aiIds)
+    {
+        _aiComponent = new AiComponent(this, aiIds, true);
     }
 
     /// <summary>
@@ -191,6 +257,10 @@ public class CharacterBaseCtrl : MonoBehaviour
         {
             _buffManager.OnUpdate();
         }
+        if (_aiComponent != null)
+        {
+            _aiComponent.OnUpdate();
+        }
         if (_skillComponent != null)
         {
             _skillComponent.OnUpdate();
@@ -214,7 +284,7 @@ public class CharacterBaseCtrl : MonoBehaviour
         {
             SkillEffectSelfCheck(effects);
         }
-        if (_buffManager.HaveBuff(SkillEffectType.Invincible))
+        if (BuffManager.HaveBuff(SkillEffectType.Invincible))
         {
             return;
         }
@@ -240,7 +310,7 @@ public class CharacterBaseCtrl : MonoBehaviour
     {
         if (!HasDead)
         {
-            _buffManager.AddBuff(buffId, effect);
+            BuffManager.AddBuff(buffId, effect);
         }
     }
 
@@ -261,9 +331,9 @@ public class CharacterBaseCtrl : MonoBehaviour
     /// </summary>
     public void Base_RefreshState(bool refresh)
     {
-        if (characterAni != null && _buffManager != null)
+        if (characterAni != null)
         {
-            characterAni.speed = _buffManager.HaveBuff(SkillEffectType.Freeze) ? 0 : 1;
+            characterAni.speed = BuffManager.HaveBuff(SkillEffectType.Freeze) ? 0 : 1;
         }
     }
 
@@ -278,8 +348,8 @@ public class CharacterBaseCtrl : MonoBehaviour
         }
         HasDead = true;
         health = 0;
-        _buffManager.RemoveAllBuff();
-        _skillComponent.Clear();
+        BuffManager.RemoveAllBuff();
+        SkillComponent.Clear();
         RoomDataManager.instance.OnCtrlDied(this, killerId);
     }
 }
@@ -292,18 +362,92 @@ public class PlayerCtrl : CharacterBaseCtrl
     public static PlayerCtrl LocalPlayerInstance;
 
     /// <summary>
-    /// 用私有数据和怪物表行（主角为 null）初始化
+    /// 锁定的目标
     /// </summary>
-    public virtual void Init(PlayerPrivateData ppData, MonsterData monster)
+    public CharacterBaseCtrl Target;
+    public JoyStick JoyStick;
+    public WponComponent WponComponent = new WponComponent();
+
+    /// <summary>
+    /// 绑定摇杆：之后每帧按摇杆方向移动
+    /// </summary>
+    public void BindJoyStick()
     {
-        this.ppData = ppData;
-        ppData.BaseCtrl = this;
+        JoyStick = new JoyStick();
+        if (this == LocalPlayerInstance)
+        {
+            WponComponent.Init(this);
+        }
+    }
+
+    protected override void Update()
+    {
+        if (JoyStick != null && !HasDead)
+        {
+            MoveComponent.SmartMove(JoyStick.Direction);
+        }
+        base.Update();
+    }
+
+    /// <summary>
+    /// 复活：满血，回到房间，复活类被动再触发
+    /// </summary>
+    public void Reborn()
+    {
         HasDead = false;
-        LoadModel(monster != null ? monster.Model : GameDataManager.GetRoleModeName());
-        InitComponents(monster != null ? ValueParseTool.ToStrs(monster.Skills, '|') : new string[0]);
-        moveSpeedDefault = ppData.MoveSpeed;
-        health = MaxHealth = Mathf.RoundToInt(ppData.playerMaxHealth * (1 + _totalAddition.Add.PlayerHpPer));
+        health = MaxHealth;
         RoomDataManager.instance.AddPlayer(this);
+        _notify.broadcast(UtilEvent.OnPassive_Player_Reborn, ConditionType.Reborn, true);
+    }
+
+    /// <summary>
+    /// 读存档：血量和学会的被动技能
+    /// </summary>
+    public void ResumeOfflineData(GameProgressData data, RoomType roomType)
+    {
+        MaxHealth = data.MaxHealth;
+        health = data.Health;
+        foreach (string id in ValueParseTool.ToStrs(data.PassiveSkill, '|'))
+        {
+            SkillComponent.AddSkill(id, true);
+        }
+        foreach (string learned in ValueParseTool.ToStrs(data.LearnSkill, '|'))
+        {
+            string[] pair = learned.Split(';');
+            GameModeManager.Instance.UIFightBase.LearnDic[pair[0]] = ValueParseTool.ToInt(pair[1]);
+        }
+    }
+
+    protected void SetFightState(AI.AIFightState state)
+    {
+        if (AiComponent != null)
+        {
+            AiComponent.Pause = state == AI.AIFightState.Idle;
+        }
+    }
+
+    /// <summary>
+    /// 模式结束时停下技能
+    /// </summary>
+    protected void SetModeState(GameModeBase.ModeState state)
+    {
+        if (state == GameModeBase.ModeState.End)
+        {
+            SkillComponent.StopActiveSkill();
+        }
+    }
+}
+
+/// <summary>
+/// 摇杆：方向取自输入的 Horizontal/Vertical 轴（x 为左右，z 为前后）
+/// </summary>
+public class JoyStick
+{
+    public Transform thumbTransform;
+
+    public Vector3 Direction
+    {
+        get { return new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical")); }
     }
 }
 

@@ -260,4 +260,25 @@ public static class CommonFunction
     {
         return "Icon_Type_" + type;
     }
+
+    /// <summary>
+    /// 地面上的点：从上方往下打到地面（第 18 层），打不到时高度为 0
+    /// </summary>
+    public static Vector3 GetGroundPoint(Vector3 pos)
+    {
+        if (Physics.Raycast(new Ray(pos + Vector3.up * 50f, Vector3.down), out RaycastHit hit, 100f, 1 << 18))
+        {
+            return hit.point;
+        }
+        return new Vector3(pos.x, 0, pos.z);
+    }
+
+    /// <summary>
+    /// 从 from 看向 to 的水平角度（0 到 360，0 为 z 轴正向，顺时针）
+    /// </summary>
+    public static float GetAngle_360(Vector3 from, Vector3 to)
+    {
+        float angle = Mathf.Atan2(to.x - from.x, to.z - from.z) * Mathf.Rad2Deg;
+        return angle < 0 ? angle + 360 : angle;
+    }
 }

@@ -19,9 +19,9 @@ public class EventReportManager
         Debug.Log("Report level " + level);
     }
 
-    public void Report(ReportType type)
+    public void Report(ReportType type, params object[] args)
     {
-        Debug.Log("Report " + type);
+        Debug.Log("Report " + type + (args.Length > 0 ? " " + string.Join(",", args) : ""));
     }
 
     /// <summary>

@@ -78,6 +78,13 @@ public class GamePool
 public class FxDuration : MonoBehaviour
 {
     public float DestroyTime;
+
+    /// <summary>
+    /// 清掉拖尾（拖尾是美术，这里没有可清的点）
+    /// </summary>
+    public void ClearTrailRenderPoint()
+    {
+    }
 }
 
 /// <summary>

@@ -1,11 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// 游戏启动：加载配置表，登录，刷新登录数据
+/// 游戏启动：加载配置表，登录，刷新登录数据，然后进入游戏模式（有存档进度时按存档的模式，否则按 Endless）
 /// </summary>
 public class LaunchManager : MonoBehaviour
 {
     public static LaunchManager instance;
+
+    /// <summary>
+    /// 新开一局时进入无尽模式（场景里设置）
+    /// </summary>
+    public bool Endless;
 
     private void Awake()
     {
@@ -23,7 +28,20 @@ public class LaunchManager : MonoBehaviour
             {
                 MgrGameDataLogin.Instance.OnRefreshLogin();
                 Debug.Log("Login done: player " + GameDataManager.PlayerID + ", gold " + GameDataManager.PlayerCurrencyGD + ", level " + GameDataManager.CurrentLevel);
+                GameProgressData progress = MgrNewMain.GameProgressData;
+                RoomType mode = progress != null ? progress.GameMode : (Endless ? RoomType.BlateEndless : RoomType.BlateSolo);
+                new GameObject("GameModeManager").AddComponent<GameModeManager>().StartMode(mode);
             });
         });
+    }
+
+    /// <summary>
+    /// 游戏结束：清掉存档的进度，退出
+    /// </summary>
+    public void SetGameOverDelegate()
+    {
+        GameDataManager.GameProgressData = "";
+        Debug.Log("Game over");
+        Application.Quit();
     }
 }

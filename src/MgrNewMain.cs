@@ -9,6 +9,18 @@ using UnityEngine;
 public class GameParams
 {
     public int LotteryAdsTimes;
+    /// <summary>
+    /// 关卡难度：每关加的血量倍数和总的倍数
+    /// </summary>
+    public float LevelDifficulty;
+    public float LevelDifficultyPercent;
+    /// <summary>
+    /// 无尽模式：每波加的怪物血量、攻击、总血量倍数，每波的金币
+    /// </summary>
+    public float EndlessAdd;
+    public float EndlessAtkAdd;
+    public float EndlessLevelAdd;
+    public int EndlessRewardGold;
 }
 
 /// <summary>
@@ -19,6 +31,18 @@ public class MgrNewMain : MonoBehaviour
     public static MgrNewMain instance;
 
     public GameParams Params;
+
+    /// <summary>
+    /// 存档里的进度（没有时为 null）
+    /// </summary>
+    public static GameProgressData GameProgressData
+    {
+        get
+        {
+            string json = GameDataManager.GameProgressData;
+            return string.IsNullOrEmpty(json) ? null : JsonUtility.FromJson<GameProgressData>(json);
+        }
+    }
 
     private Dictionary<int, int> _records = new Dictionary<int, int>();
 

@@ -8,6 +8,5 @@ namespace CSProtocal { internal static class Namespace { } }
 namespace Tiger.Timers { internal static class Namespace { } }
 namespace Table { internal static class Namespace { } }
 namespace NewMain.DataType { internal static class Namespace { } }
-namespace GCenter.Pun { internal static class Namespace { } }
 namespace Battle { internal static class Namespace { } }
 namespace SkillData { internal static class Namespace { } }

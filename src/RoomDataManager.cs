@@ -43,74 +43,60 @@ public class RoomDataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 建立主角：id 为玩家 id，数据来自存档
+    /// 建立主角：id 为玩家 id；由模式用它的数据 Init
     /// </summary>
     public PlayerCtrl CreateCtrl(string name)
     {
-        PlayerPrivateData data = new PlayerPrivateData
-        {
-            TeamID = PlayerTeam,
-            Attack = 10,
-            playerMaxHealth = PlayerPrivateData.BaseHealth,
-            MoveSpeed = 5,
-            ModelRadius = 0.5f,
-            BaseRadius = 1,
-        };
-        PlayerCtrl ctrl = Create(name, GameDataManager.PlayerID, data, null, CharacterType.Player);
+        GameObject go = new GameObject(name);
+        go.layer = (int)LayerEnum.MonsterLayer;
+        PlayerCtrl ctrl = go.AddComponent<AstarCtrl>();
+        ctrl.OwnerID = GameDataManager.PlayerID;
+        ctrl.characterType = CharacterType.Player;
         PlayerCtrl.LocalPlayerInstance = ctrl;
         return ctrl;
     }
 
     /// <summary>
-    /// 建立怪物：hp 为 0 时用表里的血量；normal 为 false 的是首领一类
+    /// 建立怪物：hp 为 0 时用表里的血量；normal 为 false 的是首领一类；学会表里的技能，带 AI
     /// </summary>
     public PlayerCtrl CreateMonster(MonsterData monster, Vector3 pos, Vector3 euler, int hp = 0, bool normal = true)
     {
-        PlayerPrivateData data = new PlayerPrivateData
-        {
-            MonsterId = monster.ID,
-            TeamID = MonsterTeam,
-            Attack = monster.Attack,
-            playerMaxHealth = hp > 0 ? hp : monster.Hp,
-            MoveSpeed = monster.MoveSpeed,
-            ModelRadius = monster.Radius,
-            BaseRadius = monster.Radius,
-        };
         CharacterType type = monster.Type == 1 ? CharacterType.Boss : (normal ? CharacterType.Monster : CharacterType.DivisionBoss);
-        PlayerCtrl ctrl = Create(monster.Name, "Monster_" + (++_nextId), data, monster, type);
-        ctrl.transform.position = pos;
-        ctrl.transform.eulerAngles = euler;
-        return ctrl;
+        return Create(monster, "Monster_" + (++_nextId), MonsterTeam, monster.Attack, hp > 0 ? hp : monster.Hp, type, pos, euler);
     }
 
     /// <summary>
-    /// 建立鬼魂：属于 side 队，攻击取主角的
+    /// 建立鬼魂：属于 side 队
     /// </summary>
     public PlayerCtrl CreateGhost(int side, MonsterData monster, Vector3 pos, Vector3 euler)
     {
-        PlayerPrivateData data = new PlayerPrivateData
+        return Create(monster, "Ghost_" + (++_nextId), side, monster.Attack, monster.Hp, CharacterType.Ghost, pos, euler);
+    }
+
+    private PlayerCtrl Create(MonsterData monster, string ownerId, int team, int attack, int hp, CharacterType type, Vector3 pos, Vector3 euler)
+    {
+        GameObject go = new GameObject(ownerId);
+        go.layer = type == CharacterType.Boss ? (int)LayerEnum.BossLayer : (int)LayerEnum.MonsterLayer;
+        go.transform.position = pos;
+        go.transform.eulerAngles = euler;
+        PlayerCtrl ctrl = go.AddComponent<AstarCtrl>();
+        ctrl.OwnerID = ownerId;
+        ctrl.characterType = type;
+        ctrl.Init(new PlayerPrivateData
         {
-            TeamID = side,
-            Attack = PlayerCtrl.LocalPlayerInstance != null ? PlayerCtrl.LocalPlayerInstance.ppData.Attack : monster.Attack,
-            playerMaxHealth = monster.Hp,
+            MonsterId = monster.ID,
+            TeamID = team,
+            Attack = attack,
+            playerMaxHealth = hp,
             MoveSpeed = monster.MoveSpeed,
             ModelRadius = monster.Radius,
             BaseRadius = monster.Radius,
-        };
-        PlayerCtrl ctrl = Create("Ghost", "Ghost_" + (++_nextId), data, monster, CharacterType.Ghost);
-        ctrl.transform.position = pos;
-        ctrl.transform.eulerAngles = euler;
-        return ctrl;
-    }
-
-    private PlayerCtrl Create(string name, string ownerId, PlayerPrivateData data, MonsterData monster, CharacterType type)
-    {
-        GameObject go = new GameObject(name);
-        go.layer = type == CharacterType.Boss ? (int)LayerEnum.BossLayer : (int)LayerEnum.MonsterLayer;
-        PlayerCtrl ctrl = go.AddComponent<PlayerCtrl>();
-        ctrl.OwnerID = ownerId;
-        ctrl.characterType = type;
-        ctrl.Init(data, monster);
+        }, monster);
+        foreach (string skill in ValueParseTool.ToStrs(monster.Skills, '|'))
+        {
+            ctrl.SkillComponent.AddSkill(skill, true);
+        }
+        ctrl.InitMonsterAI(ValueParseTool.ToStrs(monster.AIIds, '|'));
         return ctrl;
     }
 
@@ -121,9 +107,9 @@ public class RoomDataManager : MonoBehaviour
     {
         _players.Remove(ctrl as PlayerCtrl);
         Notify.broadcast(RoomProtocal.UpdatePlayer_Died, ctrl.OwnerID);
-        if (ctrl.ppData.MonsterId > 0)
+        if (ctrl.ppData.TeamID == MonsterTeam)
         {
-            Notify.broadcast(RoomProtocal.UpdateMonster_Died, ctrl.OwnerID);
+            Notify.broadcast(RoomProtocal.UpdateMonster_Died, ctrl.SelfTrans.position, ctrl.ppData.PlayerScore);
         }
     }
 
@@ -168,7 +154,7 @@ public class RoomDataManager : MonoBehaviour
             {
                 continue;
             }
-            bool match = type == SkillTargetEnum.Enemy ? p.SideID != teamId : (type == SkillTargetEnum.Teammate ? p.SideID == teamId : p.OwnerID == ownerId);
+            bool match = type == SkillTargetEnum.Enemy ? p.SideID != teamId : (type == SkillTargetEnum.Teammate ? p.SideID == teamId && p.OwnerID != ownerId : p.OwnerID == ownerId);
             if (match)
             {
                 list.Add(p.ppData);

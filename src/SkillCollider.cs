@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using EventT;
 using UnityEngine;
 
@@ -38,13 +37,11 @@ namespace SkillCollider
 
         private SubSkillBase _subSkill;
         private ColliderInfo _info;
-        private Dictionary<Collider, float> _lastHit = new Dictionary<Collider, float>();
 
         public void Init(SubSkillBase subSkill, ColliderInfo info)
         {
             _subSkill = subSkill;
             _info = info;
-            _lastHit.Clear();
             if (Root == null)
             {
                 Root = gameObject;
@@ -81,12 +78,10 @@ namespace SkillCollider
             {
                 return;
             }
-            float last;
-            if (_lastHit.TryGetValue(other, out last) && Time.time - last < _info.CheckInterval)
+            if (!_subSkill.CheckHistory(other, _info.CheckInterval))
             {
                 return;
             }
-            _lastHit[other] = Time.time;
             _subSkill.LastHitPlayer = target;
             _subSkill.Notify.broadcast(EventID.SKILLTRIGGER_ACTION, other, other.transform.position, type);
         }

@@ -34,7 +34,8 @@ public class SkillComponent_Normal : SkillComponent_Abs
         base.Init(ctrl, skillIds);
         Around_Outside = new SkillAround(ctrl, "Knife_1", 1.5f, true);
         Around_Inside = new SkillAround(ctrl, "Knife_2", 0.8f, false);
-        ctrl.Notify.add<ConditionType, PassiveItemParam>(UtilEvent.OnPassive_Player_Reborn, OnPassiveCondition);
+        ctrl.Notify.add<ConditionType, PassiveItemParam>(UtilEvent.OnPassive_Mission_Finish, OnPassiveCondition);
+        ctrl.Notify.add<ConditionType, bool>(UtilEvent.OnPassive_Player_Reborn, OnReborn);
         for (int i = 0; i < skillIds.Length; i++)
         {
             AddSkill(skillIds[i], true);
@@ -44,7 +45,8 @@ public class SkillComponent_Normal : SkillComponent_Abs
     public override void Clear()
     {
         StopActiveSkill();
-        _ctrl.Notify.release<ConditionType, PassiveItemParam>(UtilEvent.OnPassive_Player_Reborn, OnPassiveCondition);
+        _ctrl.Notify.release<ConditionType, PassiveItemParam>(UtilEvent.OnPassive_Mission_Finish, OnPassiveCondition);
+        _ctrl.Notify.release<ConditionType, bool>(UtilEvent.OnPassive_Player_Reborn, OnReborn);
         Around_Outside.ActiveFx(false);
         Around_Inside.ActiveFx(false);
     }
@@ -138,6 +140,17 @@ public class SkillComponent_Normal : SkillComponent_Abs
         }
     }
 
+    /// <summary>
+    /// 复活（reborn 为 true）时，这一类的被动技能再释放一次
+    /// </summary>
+    private void OnReborn(ConditionType type, bool reborn)
+    {
+        if (reborn)
+        {
+            OnPassiveCondition(type, new PassiveItemParam(new string[] { _ctrl.OwnerID }, _ctrl.OwnerID, _ctrl.SelfTrans.position));
+        }
+    }
+
     private void TryPassive(SkillEntity_Passive entity, PassiveItemParam param)
     {
         if (!entity.ConfigItem.Repeat && entity.SkillMain != null)
@@ -165,7 +178,7 @@ public class SkillComponent_Normal : SkillComponent_Abs
         }
         Around_Outside.OnUpdate();
         Around_Inside.OnUpdate();
-        if (_ctrl.HasDead || _ctrl.BuffManager.IsControlled())
+        if (_ctrl.HasDead || _ctrl.BuffManager.IsControlled() || (_ctrl.AiComponent != null && !_ctrl.AiComponent.CanUseSkill()))
         {
             return;
         }

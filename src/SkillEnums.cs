@@ -185,7 +185,7 @@ public static class SkillDefine
 /// </summary>
 public static class UtilEvent
 {
-    public const ushort OnPassive_Player_Reborn = 111;
+    public const ushort OnPassive_Player_Reborn = 114;
     public const ushort OnPassive_Mission_Finish = 111;
     public const ushort OnDie = 112;
 }

@@ -117,7 +117,7 @@ public class SkillTrigger_ParallelSummon : SkillTrigger.SkillTriggerBase
             ctrl.modelEntity.PlaySkill(0);
         }
         // Tells the sub-skill the action is finished so the broken-action state clears.
-        SubSkill.Notify.broadcast((ushort)SubSkill.SubSkillEvent.BrokeAction_0, false);
+        SubSkill.Notify.broadcast((ushort)SubSkillBase.SubSkillEvent.BrokeAction_0, false);
     }
 
 

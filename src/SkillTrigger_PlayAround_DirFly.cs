@@ -25,7 +25,7 @@ public class SkillTrigger_PlayAround_DirFly : SkillTrigger_PlayAround
     public SkillTrigger_PlayAround_DirFly(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition, float speed, float radius, float startAngle, int forward , BodyBips bodyBip ,
         float angleOffset = -20, bool hide = true) : base(index, subSkillBase, condition, speed, radius, startAngle, forward, bodyBip, angleOffset, hide)
     {
-        _subSkill.Notify.add<bool>((ushort)SubSkill.SubSkillEvent.FxFly, Fly);
+        _subSkill.Notify.add<bool>((ushort)SubSkillBase.SubSkillEvent.FxFly, Fly);
         // Random offset in [-3, 3], fixed for this instance, spreads several weapons around the
         // aim point.
         _offset = RandomTool.Range(-3f, 3f);
@@ -124,6 +124,6 @@ public class SkillTrigger_PlayAround_DirFly : SkillTrigger_PlayAround
     public override void End()
     {
         base.End();
-        _subSkill.Notify.release<bool>((ushort)SubSkill.SubSkillEvent.FxFly, Fly);
+        _subSkill.Notify.release<bool>((ushort)SubSkillBase.SubSkillEvent.FxFly, Fly);
     }
 }

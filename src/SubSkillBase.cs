@@ -40,9 +40,9 @@ public class SubSkillBase
     public Vector3 InitPos;
     public CharacterBaseCtrl LastHitPlayer;
     /// <summary>
-    /// 每个碰撞体被命中的次数
+    /// 每个目标（id）下一次可以被命中的时间
     /// </summary>
-    public Dictionary<Collider, int> HitHistory = new Dictionary<Collider, int>();
+    public Dictionary<string, float> HitHistory = new Dictionary<string, float>();
 
     protected SkillTriggerBase[] _triggers = new SkillTriggerBase[0];
     protected UseLimits _useLimits = UseLimits.Normal;
@@ -94,6 +94,16 @@ public class SubSkillBase
     public void SetSkillTarget(SkillTarget target)
     {
         SkillTarget = target;
+    }
+
+    /// <summary>
+    /// 换成另一个目标（朝向、目标 id 和类型）
+    /// </summary>
+    public void Combine(SkillTarget target)
+    {
+        SkillTarget.StartEuler = target.StartEuler;
+        SkillTarget.TargetId = target.TargetId;
+        SkillTarget.TargetType = target.TargetType;
     }
 
     public void SetUseLimits(UseLimits limits)
@@ -211,17 +221,18 @@ public class SubSkillBase
     }
 
     /// <summary>
-    /// 记一次命中；同一碰撞体超过 maxCount 次返回 false
+    /// 同一目标 interval 秒内只命中一次：可以命中时记下时间并返回 true
     /// </summary>
-    public bool CheckHistory(Collider collider, int maxCount)
+    public bool CheckHistory(Collider collider, float interval)
     {
-        int count;
-        HitHistory.TryGetValue(collider, out count);
-        if (count >= maxCount)
+        CharacterBaseCtrl target = collider.GetComponent<CharacterBaseCtrl>();
+        string id = target != null ? target.OwnerID : collider.name;
+        float next;
+        if (HitHistory.TryGetValue(id, out next) && Time.time < next)
         {
             return false;
         }
-        HitHistory[collider] = count + 1;
+        HitHistory[id] = Time.time + interval;
         return true;
     }
 }
@@ -232,6 +243,11 @@ public class SubSkillBase
 public class SubSkillAround : SubSkillBase
 {
     public float AroundVelocity;
+
+    public void SetSpeed(float speed)
+    {
+        AroundVelocity = speed;
+    }
 }
 
 /// <summary>

@@ -1,9 +1,3 @@
-public class EquipEffectTrigger {}
-public class GameEventData {}
-public class GhostTrail {}
-public class GraphicRaycaster {}
-public class SkillCollider_AnimationCurve {}
-public class SkillCollider_Fist {}
 public class SkillTrigger_ActiveSelf : SkillTrigger.SkillTriggerBase { protected bool _active; protected int _layer; public SkillTrigger_ActiveSelf(int index, SubSkillBase s, SkillTrigger.SkillTriggerConditionBase c, bool isVisible, int layer, bool isReverse = false) : base(index, s, c) {} }
 public class SkillTrigger_AddBuff : SkillTrigger.SkillTriggerBase { public SkillTrigger_AddBuff(params object[] a) : base(0, null, null) {} }
 public class SkillTrigger_AddBuffInTime : SkillTrigger.SkillTriggerBase { public SkillTrigger_AddBuffInTime(params object[] a) : base(0, null, null) {} }

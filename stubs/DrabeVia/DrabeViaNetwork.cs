@@ -8,5 +8,10 @@ namespace DrabeVia.Pun
         {
             get { return true; }
         }
+
+        public static bool IsMasterClient
+        {
+            get { return true; }
+        }
     }
 }

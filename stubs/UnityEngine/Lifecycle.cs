@@ -58,6 +58,8 @@ namespace UnityEngine
             PlayerPrefs.DropCache();
             Application.ClearLogHandlers();
             Physics.Reset();
+            SceneManagement.SceneManager.Reset();
+            Input.Axes.Clear();
             Animator.DropClips();
             GUI.Clear();
             QuitRequested = false;

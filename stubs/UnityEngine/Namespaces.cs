@@ -64,8 +64,59 @@ namespace UnityEngine.Serialization
 
 namespace UnityEngine.SceneManagement
 {
-    internal static class SceneManagementPlaceholder
+    public enum LoadSceneMode
     {
+        Single,
+        Additive,
+    }
+
+    /// <summary>
+    /// Scenes are plain views: loading "X" instantiates the view "Scenes/X" (Resources/Scenes/X.prefab.json) as the
+    /// scene's root; unloading destroys it. Single loads also unload the other loaded scenes, keeping objects marked
+    /// DontDestroyOnLoad (scenes here are whole views, so only their roots are considered).
+    /// </summary>
+    public static class SceneManager
+    {
+        private static readonly System.Collections.Generic.Dictionary<string, GameObject> _loaded = new System.Collections.Generic.Dictionary<string, GameObject>();
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (string name in new System.Collections.Generic.List<string>(_loaded.Keys))
+                {
+                    UnloadSceneAsync(name);
+                }
+            }
+            GameObject prefab = Resources.Load<GameObject>("Scenes/" + sceneName);
+            GameObject root = Object.Instantiate(prefab);
+            root.name = sceneName;
+            _loaded[sceneName] = root;
+            return Done();
+        }
+
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        {
+            GameObject root;
+            if (_loaded.TryGetValue(sceneName, out root))
+            {
+                _loaded.Remove(sceneName);
+                Object.Destroy(root);
+            }
+            return Done();
+        }
+
+        private static AsyncOperation Done()
+        {
+            AsyncOperation op = new AsyncOperation();
+            op.Complete();
+            return op;
+        }
+
+        internal static void Reset()
+        {
+            _loaded.Clear();
+        }
     }
 }
 

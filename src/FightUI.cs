@@ -1,0 +1,207 @@
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// 战斗界面：结算、复活、无尽结算、技能选择、关卡事件和角色状态面板（面板只有逻辑）
+/// </summary>
+public class UIFightBase : MonoBehaviour
+{
+    public FightResultPanel ResultPanel;
+    public RevivePanel RevivePanel;
+    public EndlessResultPanel EndlessResultPanel;
+    public SkillChoosePanel SkillPanel;
+    public SkillChoosePanel SkillPanel2;
+    public EventStatusPanel EventStaus;
+    public RoleStatePanel RoleState;
+    public GameEventPanel WndEvent;
+    /// <summary>
+    /// 本局学会的被动技能：id 到次数
+    /// </summary>
+    public Dictionary<string, int> LearnDic = new Dictionary<string, int>();
+}
+
+/// <summary>
+/// 单局结算：本局的金币、经验、奖励和材料，打开时记入存档
+/// </summary>
+public class FightResultPanel : MonoBehaviour
+{
+    public List<int> RewardList = new List<int>();
+    public StringBuilder Mats = new StringBuilder();
+    public int Gold;
+    private int _exp;
+    private int _levelId;
+
+    public int GetGameExp
+    {
+        get { return _exp; }
+    }
+
+    public void SetCurrentData(int levelId)
+    {
+        _levelId = levelId;
+    }
+
+    public void AddGold(int gold)
+    {
+        Gold += gold;
+    }
+
+    public void AddExpAndReward(int exp, List<int> rewards)
+    {
+        _exp += exp;
+        RewardList.AddRange(rewards);
+    }
+
+    /// <summary>
+    /// 材料 "id_数量"，以 '|' 分隔
+    /// </summary>
+    public void AddMats(string mats)
+    {
+        if (Mats.Length > 0)
+        {
+            Mats.Append('|');
+        }
+        Mats.Append(mats);
+    }
+
+    public void OnOpen()
+    {
+        gameObject.SetActive(true);
+        GameDataManager.PlayerCurrencyGD += Gold;
+        for (int i = 0; i < RewardList.Count; i++)
+        {
+            RewardData reward = RefRewardList.Instance.Get(RewardList[i]);
+            if (reward != null)
+            {
+                CommonFunction.AddNewReward(reward);
+            }
+        }
+        Debug.Log("Result: level " + _levelId + ", gold " + Gold + ", exp " + _exp + ", rewards " + RewardList.Count);
+    }
+}
+
+/// <summary>
+/// 复活：Revive 让主角满血复活，GiveUp 结束游戏
+/// </summary>
+public class RevivePanel : MonoBehaviour
+{
+    public void OnOpen()
+    {
+        gameObject.SetActive(true);
+        Debug.Log("Revive?");
+    }
+
+    public void Revive()
+    {
+        gameObject.SetActive(false);
+        PlayerCtrl.LocalPlayerInstance.Reborn();
+        GameModeManager.Instance.GameMode.SetModeState(GameModeBase.ModeState.MissionStart);
+    }
+
+    public void GiveUp()
+    {
+        gameObject.SetActive(false);
+        GameModeManager.Instance.GameMode.GameOver();
+        GameModeManager.Instance.UIFightBase.ResultPanel.OnOpen();
+    }
+}
+
+/// <summary>
+/// 无尽模式结算：打开时把金币记入存档
+/// </summary>
+public class EndlessResultPanel : MonoBehaviour
+{
+    public int Gold;
+
+    public void AddGold(int gold)
+    {
+        Gold += gold;
+    }
+
+    public void OnOpen()
+    {
+        gameObject.SetActive(true);
+        GameDataManager.PlayerCurrencyGD += Gold;
+        Debug.Log("Endless result: gold " + Gold + ", highest wave " + GameDataManager.EndlessHighestLevel);
+    }
+}
+
+/// <summary>
+/// 技能选择：从被动表随机三个，选中的学会，然后任务开始
+/// </summary>
+public class SkillChoosePanel : MonoBehaviour
+{
+    public PassiveData[] Options = new PassiveData[0];
+
+    public void OnOpen(bool again)
+    {
+        gameObject.SetActive(true);
+        Dictionary<int, int> counts = new Dictionary<int, int>();
+        foreach (KeyValuePair<string, int> learned in GameModeManager.Instance.UIFightBase.LearnDic)
+        {
+            PassiveData p = RefPassiveDataList.Instance.Get(learned.Key);
+            if (p != null)
+            {
+                int n;
+                counts.TryGetValue(p.Type, out n);
+                counts[p.Type] = n + learned.Value;
+            }
+        }
+        Options = RefPassiveDataList.Instance.GetRandomPassives(counts);
+        Debug.Log("Choose a skill: " + string.Join(", ", System.Array.ConvertAll(Options, p => p.Id)));
+    }
+
+    public void Choose(int index)
+    {
+        PassiveData passive = Options[index];
+        Dictionary<string, int> learnDic = GameModeManager.Instance.UIFightBase.LearnDic;
+        int n;
+        learnDic.TryGetValue(passive.Id, out n);
+        learnDic[passive.Id] = n + 1;
+        PlayerCtrl.LocalPlayerInstance.SkillComponent.AddSkill(passive.Id, true);
+        gameObject.SetActive(false);
+        GameModeManager.Instance.GameMode.SetModeState(GameModeBase.ModeState.MissionStart);
+    }
+}
+
+/// <summary>
+/// 关卡事件的进度：完成的关卡数
+/// </summary>
+public class EventStatusPanel : MonoBehaviour
+{
+    public int CompletedLevels;
+
+    public void UpdateOnLevelCompelted()
+    {
+        CompletedLevels++;
+    }
+}
+
+/// <summary>
+/// 主角状态：最大血量
+/// </summary>
+public class RoleStatePanel : MonoBehaviour
+{
+    public int MaxHp;
+
+    public void SetRoleHp(int maxHp)
+    {
+        MaxHp = maxHp;
+    }
+}
+
+/// <summary>
+/// 关卡事件窗口
+/// </summary>
+public class GameEventPanel : MonoBehaviour
+{
+    public int EventId;
+
+    public void OnOpen(int id)
+    {
+        EventId = id;
+        gameObject.SetActive(true);
+        Debug.Log("Game event " + id);
+    }
+}
