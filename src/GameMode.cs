@@ -135,7 +135,7 @@ public static class MyNotify
 }
 
 /// <summary>
-/// 游戏模式管理：战斗界面、房间和相机，开始单机或无尽模式，每帧驱动模式
+/// 游戏模式管理：战斗界面、房间、技能触发器管理和相机，开始单机或无尽模式，每帧驱动模式
 /// </summary>
 public class GameModeManager : MonoBehaviour
 {
@@ -153,6 +153,10 @@ public class GameModeManager : MonoBehaviour
         if (RoomDataManager.instance == null)
         {
             new GameObject("RoomDataManager").AddComponent<RoomDataManager>();
+        }
+        if (SkillTrigger.SkillTriggerManager.Instance == null)
+        {
+            new GameObject("SkillTriggerManager").AddComponent<SkillTrigger.SkillTriggerManager>();
         }
         GameObject canvas = Instantiate(Resources.Load<GameObject>("UI/UIFight"));
         canvas.name = "UIFight";

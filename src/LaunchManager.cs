@@ -24,6 +24,7 @@ public class LaunchManager : MonoBehaviour
         MgrGameDataLogin.Instance = new MgrGameDataLogin();
         MgrGameDataLogin.Instance.Init(() =>
         {
+            SkillTrigger.ParseSkillTxt.Instance.Init();
             MgrGameDataLogin.Instance.Login(() =>
             {
                 MgrGameDataLogin.Instance.OnRefreshLogin();

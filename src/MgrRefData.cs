@@ -26,6 +26,11 @@ public class MgrRefData
         _tables.Add(() => RefTalentEffectList.Instance);
         _tables.Add(() => RefTaskList.Instance);
         _tables.Add(() => RefSpecialRuneDataList.Instance);
+        _tables.Add(() => RefMonsterList.Instance);
+        _tables.Add(() => RefPassiveDataList.Instance);
+        _tables.Add(() => RefAIList.Instance);
+        _tables.Add(() => RefGameEventList.Instance);
+        _tables.Add(() => RefEndlessConfigList.Instance);
     }
 
     public void StartLoad2(Action _ac)

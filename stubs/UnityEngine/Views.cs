@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 namespace UnityEngine
 {
     /// <summary>
-    /// Builds a view: { "name", "active", "position", "rotation" (euler), "scale", "components": [ { "type", "fields" } ],
+    /// Builds a view: { "name", "active", "position", "rotation" (euler), "scale", "tag", "layer", "components": [ { "type", "fields" } ],
     /// "children": [ ... ] }; a child { "view": "Other", "name": ... } nests another view file. A field holding an engine
     /// object is a path from the view's root ("" = the root, "A/B"), resolved to that object, its transform or its
     /// component of the field's type; an asset (a material) is a Resources path, or an object of its fields (a mesh);
@@ -62,6 +62,14 @@ namespace UnityEngine
             if (json["scale"] != null)
             {
                 go.transform.localScale = json["scale"].ToObject<Vector3>(_values);
+            }
+            if (json["tag"] != null)
+            {
+                go.tag = (string)json["tag"];
+            }
+            if (json["layer"] != null)
+            {
+                go.layer = (int)json["layer"];
             }
             foreach (JObject c in json["components"] ?? new JArray())
             {
