@@ -51,6 +51,10 @@ public class CharacterBaseCtrl : MonoBehaviour
     public Vector3 MoveForward = Vector3.forward;
     public Quaternion MoveRotation = Quaternion.identity;
     public bool LockRotateWhenMove;
+    /// <summary>
+    /// 技能定住移动时为 true（SkillTrigger_AttackMoveHolding）
+    /// </summary>
+    public bool MoveHolding;
     public bool IsGround = true;
     public float moveSpeedDefault;
 

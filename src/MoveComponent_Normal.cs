@@ -43,7 +43,7 @@ public class MoveComponent_Normal : MoveComponent
 
     public override void OnUpdate()
     {
-        if (_ctrl.BuffManager.IsControlled())
+        if (_ctrl.BuffManager.IsControlled() || _ctrl.MoveHolding)
         {
             return;
         }

@@ -167,6 +167,17 @@ public static class SkillNotifyType
     public const ushort OnEvent_Event = 122;
 }
 
+/// <summary>
+/// 子技能内的广播键（SKILLTRIGGER_BROADCAST）
+/// </summary>
+public static class SubSkillConfig
+{
+    public static class BroadMsg
+    {
+        public const string PlayAnim = "PlayAnim";
+    }
+}
+
 public static class ConstDefine
 {
     public const ushort E_Trigger_Cal = EventT.EventID.SKILLTRIGGER_ACTION;

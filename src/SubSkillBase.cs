@@ -77,6 +77,14 @@ public class SubSkillBase
         get { return _finished; }
     }
 
+    /// <summary>
+    /// 除等待子技能结束的触发器（ILingerTrigger.Lingering）外，触发器都已结束
+    /// </summary>
+    public bool OthersEnded()
+    {
+        return System.Array.TrueForAll(_triggers, t => t.TriggerState == TriggerState.End || (t is ILingerTrigger linger && linger.Lingering));
+    }
+
     public void Init(CharacterBaseCtrl ctrl, string mainSkillId, string subSkillId)
     {
         Ctrl = ctrl;
@@ -224,6 +232,17 @@ public class SubSkillBase
         HitHistory[collider] = count + 1;
         return true;
     }
+}
+
+/// <summary>
+/// 运行到子技能的其它触发器都结束为止的触发器（不拖住子技能结束）
+/// </summary>
+public interface ILingerTrigger
+{
+    /// <summary>
+    /// 为 true 时不拖住其它同类触发器的结束
+    /// </summary>
+    bool Lingering { get; }
 }
 
 /// <summary>

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// 在技能的目标点（SkillTarget.TargerPos，没有时为目标角色的位置）加偏移处播放子技能的特效；useTargetId 时用目标角色现在的位置。followRot 时跟着目标角色
+/// </summary>
+public class SkillTrigger_PlayFxAtTargetPos : SkillTrigger_PlayFx
+{
+    private bool _useTargetId;
+
+    public SkillTrigger_PlayFxAtTargetPos(int index, SubSkillBase skillBase, SkillTrigger.SkillTriggerConditionBase condition, string FxName, string position = "0|0|0", bool followRot = false, float scaleAddPercent = 0f, float fxScale = 1f, float scaleAdd = 0f, bool useTargetId = false)
+        : base(index, skillBase, condition, FxName, position, followRot, scaleAddPercent, fxScale, scaleAdd, false)
+    {
+        _useTargetId = useTargetId;
+    }
+
+    protected override Vector3 GetBasePos()
+    {
+        return GetTargetPos(_useTargetId);
+    }
+
+    /// <summary>
+    /// 绑定时跟着目标角色
+    /// </summary>
+    protected override Transform GetBindParent()
+    {
+        CharacterBaseCtrl target = GetTargetCtrl();
+        return target != null ? target.SelfTrans : null;
+    }
+}
