@@ -342,7 +342,7 @@ public class CharacterBaseCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// 死亡只发生一次：清掉 buff 和技能，通知房间
+    /// 死亡只发生一次：触发死亡类被动，清掉 buff，打断主动技能，通知房间
     /// </summary>
     public virtual void OnDeath(string killerId)
     {
@@ -352,8 +352,16 @@ public class CharacterBaseCtrl : MonoBehaviour
         }
         HasDead = true;
         health = 0;
+        // 死亡类被动（分裂、被玩家击杀）在清掉技能之前触发，位置为死亡的位置
+        PassiveItemParam param = new PassiveItemParam(new string[] { OwnerID }, killerId, SelfTrans.position);
+        _notify.broadcast(UtilEvent.OnPassive_Mission_Finish, ConditionType.DivisionSelf, param);
+        CharacterBaseCtrl killer = RoomDataManager.instance.GetPlayerCtrl(killerId);
+        if (killer != null && killer.SideID == RoomDataManager.PlayerTeam)
+        {
+            _notify.broadcast(UtilEvent.OnPassive_Mission_Finish, ConditionType.BeKillByPlayer, param);
+        }
         BuffManager.RemoveAllBuff();
-        SkillComponent.Clear();
+        SkillComponent.StopActiveSkill();
         RoomDataManager.instance.OnCtrlDied(this, killerId);
     }
 }

@@ -265,16 +265,15 @@ public class SkillComponent_Normal : SkillComponent_Abs
     }
 
     /// <summary>
-    /// 打断所有正在放的技能
+    /// 打断正在放的主动技能（被动技能继续）
     /// </summary>
     public void StopActiveSkill()
     {
-        foreach (SkillMain main in _mains.ToArray())
+        foreach (SkillMain main in _mains.FindAll(m => !m.IsPassive))
         {
             main.ShutDown();
+            _mains.Remove(main);
         }
-        _mains.Clear();
-        RunningList.Clear();
     }
 
     public override bool InSkillCD(string skillId)

@@ -1,17 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// 子技能之间的广播消息（SKILLTRIGGER_BROADCAST 的内容）
-/// </summary>
-public static class SubSkillConfig
-{
-    public static class BroadMsg
-    {
-        public const string PlayAnim = "PlayAnim";
-    }
-}
-
-/// <summary>
 /// 减益的编号（用作免疫 buff 的 id 后缀）
 /// </summary>
 public enum DeBuffIDEnum

@@ -200,13 +200,10 @@ public class SubSkillBase
         Ctrl.SkillComponent.RunningList.Remove(this);
         for (int i = 0; i < _triggers.Length; i++)
         {
+            // 结束的触发器由 SkillTriggerManager 在下一次更新时移除
             if (_triggers[i].TriggerState != TriggerState.End)
             {
                 _triggers[i].End();
-                if (SkillTriggerManager.Instance != null)
-                {
-                    SkillTriggerManager.Instance.RemoveTrigger(_triggers[i].TriggerId);
-                }
             }
         }
         if (SkillPerf != null && runPerf)

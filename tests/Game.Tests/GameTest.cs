@@ -28,6 +28,31 @@ public abstract class GameTest : IDisposable
         Host.Run(2);
     }
 
+    /// <summary>
+    /// A fight as the game mode sets it up: tables and skill configs loaded, the mode manager (room,
+    /// trigger manager, fight UI, camera) with a mode in its fighting state, and the hero made as the
+    /// mode makes it.
+    /// </summary>
+    protected PlayerCtrl Fight()
+    {
+        MgrRefData.Instance = new MgrRefData();
+        MgrRefData.Instance.Init();
+        MgrRefData.Instance.StartLoad2(null);
+        SkillTrigger.ParseSkillTxt.Instance.Init();
+        GameModeManager manager = new GameObject("GameModeManager").AddComponent<GameModeManager>();
+        manager.GameMode = new GameModeSolo();
+        manager.GameMode.SetModeState(GameModeBase.ModeState.MissionStart);
+        PlayerCtrl hero = RoomDataManager.instance.CreateCtrl("MainPlayer");
+        hero.Init(new PlayerPrivateData { PlayerID = GameDataManager.PlayerID, TeamID = 1, Attack = 10, MoveSpeed = 5, playerMaxHealth = PlayerPrivateData.BaseHealth, ModelRadius = 0.5f }, null);
+        hero.InitPlayerAI();
+        return hero;
+    }
+
+    protected PlayerCtrl Monster(int id, Vector3 pos)
+    {
+        return RoomDataManager.instance.CreateMonster(RefMonsterList.Instance.Get(id), pos, Vector3.zero);
+    }
+
     public void Dispose()
     {
         Host.Reset();

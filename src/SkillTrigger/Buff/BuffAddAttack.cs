@@ -26,7 +26,7 @@ namespace SkillTrigger.Buff
         /// </summary>
         public override void RefreshSuperposition()
         {
-            if (_curSuperpositionCount <= Info.SuperpositionMax)
+            if (_curSuperpositionCount < Info.SuperpositionMax)
             {
                 _additionOnce.AddAttack = _buffValue;
                 _curSuperpositionCount++;

@@ -50,7 +50,7 @@ namespace SkillTrigger.Buff
         {
             // Uses <=, so one more stack than SuperpositionMax can apply. The property is taken
             // off before _addition grows and is put back after the blades change.
-            if (_curSuperpositionCount <= Info.SuperpositionMax)
+            if (_curSuperpositionCount < Info.SuperpositionMax)
             {
                 _additionOnce.KnifeRadius_1 = _addRadius * _buffValue;
                 _curSuperpositionCount++;

@@ -49,7 +49,7 @@ namespace SkillTrigger.Buff
         {
             // Uses <=, so one more stack than SuperpositionMax can apply. The property is removed
             // before _addition grows and added again after.
-            if (_curSuperpositionCount <= Info.SuperpositionMax)
+            if (_curSuperpositionCount < Info.SuperpositionMax)
             {
                 _additionOnce.KnifeRadius_2 = _addRadius * _buffValue;
                 _curSuperpositionCount++;
