@@ -172,7 +172,7 @@ public class WponComponent
     private List<string> _skills = new List<string>();
 
     /// <summary>
-    /// 读存档里装备的装备：装备之魂记为触发，被动技能类的加给主角
+    /// 读存档里装备的装备：攻击和生命加给主角，装备之魂记为触发，技能类的加给主角
     /// </summary>
     public void Init(PlayerCtrl player)
     {
@@ -182,7 +182,15 @@ public class WponComponent
         {
             JsonValue item = equipData.Get(equips.Get(slot).GetString());
             EquipData data = item.IsNull() ? null : RefEquipList.Instance.Get(item.Get("EquipId").GetInt());
-            if (data == null || string.IsNullOrEmpty(data.Effects))
+            if (data == null)
+            {
+                continue;
+            }
+            EquipInfo info = new EquipInfo(item, data);
+            player.ppData.Attack += info.Attack;
+            player.MaxHealth += info.Hp;
+            player.Base_AddBlood(info.Hp, false);
+            if (string.IsNullOrEmpty(data.Effects))
             {
                 continue;
             }

@@ -394,6 +394,16 @@ public class PlayerCtrl : CharacterBaseCtrl
 
     protected override void Update()
     {
+        if (!IsGround)
+        {
+            // 从空中落下（出场），落到地面（第 18 层，没有时高度 0）为止
+            Vector3 pos = SelfTrans.position;
+            float ground = Physics.Raycast(pos + Vector3.up, Vector3.down, out RaycastHit hit, 100f, 1 << 18) ? hit.point.y : 0f;
+            pos.y = Mathf.Max(ground, pos.y - 20f * Time.deltaTime);
+            SelfTrans.position = pos;
+            IsGround = pos.y <= ground;
+            return;
+        }
         if (JoyStick != null && !HasDead)
         {
             MoveComponent.SmartMove(JoyStick.Direction);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// 战斗界面：结算、复活、无尽结算、技能选择、关卡事件和角色状态面板（面板只有逻辑）
@@ -86,6 +87,15 @@ public class FightResultPanel : MonoBehaviour
 /// </summary>
 public class RevivePanel : MonoBehaviour
 {
+    public Button btnRevive;
+    public Button btnGiveUp;
+
+    private void Awake()
+    {
+        CommonFunction.SetButtonClick(btnRevive, Revive);
+        CommonFunction.SetButtonClick(btnGiveUp, GiveUp);
+    }
+
     public void OnOpen()
     {
         gameObject.SetActive(true);
@@ -133,6 +143,16 @@ public class EndlessResultPanel : MonoBehaviour
 public class SkillChoosePanel : MonoBehaviour
 {
     public PassiveData[] Options = new PassiveData[0];
+    public Button[] btnOptions;
+
+    private void Awake()
+    {
+        for (int i = 0; i < btnOptions.Length; i++)
+        {
+            int index = i;
+            CommonFunction.SetButtonClick(btnOptions[i], () => Choose(index));
+        }
+    }
 
     public void OnOpen(bool again)
     {
@@ -160,6 +180,7 @@ public class SkillChoosePanel : MonoBehaviour
         learnDic.TryGetValue(passive.Id, out n);
         learnDic[passive.Id] = n + 1;
         PlayerCtrl.LocalPlayerInstance.SkillComponent.AddSkill(passive.Id, true);
+        WndGameConsole.Instance.IsLevelUp = false;
         gameObject.SetActive(false);
         GameModeManager.Instance.GameMode.SetModeState(GameModeBase.ModeState.MissionStart);
     }

@@ -53,7 +53,10 @@ public class MoveComponent_Normal : MoveComponent
         {
             Vector3 to = new Vector3(_target.x, t.position.y, _target.z);
             Face(to - t.position);
-            t.position = Vector3.MoveTowards(t.position, to, step);
+            if (SkillTools.XZMagnitude(t.position, to) > _stopDis)
+            {
+                t.position = Vector3.MoveTowards(t.position, to, Mathf.Min(step, SkillTools.XZMagnitude(t.position, to) - _stopDis));
+            }
             if (SkillTools.XZMagnitude(t.position, to) <= _stopDis + 0.001f)
             {
                 Callback finish = _finish;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// 无尽模式的技能选择：每次给三个被动，选中的学会并记入存档；选完 count 次后继续
@@ -7,7 +8,17 @@ using UnityEngine;
 public class NineSkillsPanel : MonoBehaviour
 {
     public PassiveData[] Options = new PassiveData[0];
+    public Button[] btnOptions;
     private int _left;
+
+    private void Awake()
+    {
+        for (int i = 0; i < btnOptions.Length; i++)
+        {
+            int index = i;
+            CommonFunction.SetButtonClick(btnOptions[i], () => Choose(index));
+        }
+    }
 
     public void OnOpen(int count)
     {

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// 装备之魂：Type 1 被动技能（Value 是被动 id），2 生命加成%，3 攻击加成%，6 减伤
+/// 装备之魂：Type 1 技能（Value 是技能或被动的 id），2 生命加成%，3 攻击加成%，6 减伤
 /// </summary>
 [Serializable]
 public class EquipEffectData

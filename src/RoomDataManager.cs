@@ -97,6 +97,7 @@ public class RoomDataManager : MonoBehaviour
             ctrl.SkillComponent.AddSkill(skill, true);
         }
         ctrl.InitMonsterAI(ValueParseTool.ToStrs(monster.AIIds, '|'));
+        Debug.Log(ownerId + " (" + monster.Name + ", hp " + ctrl.Health + ") appears at " + pos);
         return ctrl;
     }
 
@@ -105,6 +106,7 @@ public class RoomDataManager : MonoBehaviour
     /// </summary>
     public void OnCtrlDied(CharacterBaseCtrl ctrl, string killerId)
     {
+        Debug.Log(ctrl.OwnerID + " dies");
         _players.Remove(ctrl as PlayerCtrl);
         Notify.broadcast(RoomProtocal.UpdatePlayer_Died, ctrl.OwnerID);
         if (ctrl.ppData.TeamID == MonsterTeam)
