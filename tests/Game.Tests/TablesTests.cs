@@ -18,7 +18,7 @@ public class TablesTests : GameTest
         Assert.Equal("Level1", RefLevelList.Instance.Get(1).ChapterIconName);
         Assert.Equal(new List<int> { 1, 2, 5 }, RefLevelList.Instance.GetChapterRewards(1));
         Assert.Equal(100, RefLevelUpList.Instance.Get(1).LvlUpExp);
-        Assert.Equal(1, RefMissionConfigList.Instance.Get(1).MissonType);
+        Assert.Equal(4, RefMissionConfigList.Instance.Get(1021).MissonType);
         Assert.Equal("Hero_1", RefModelList.Instance.Get(1).ModelName);
         Assert.Equal(100, RefPowerList.Instance.Get(1).SizeGold);
         Assert.Equal(2, RefLotteryList.Instance.GetByLotteryId(1).Count);
