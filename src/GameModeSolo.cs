@@ -159,6 +159,11 @@ public class GameModeSolo : GameModeBasic
             // to finish.
             oldSceneName = ld.ResName;
         }
+        // Leaving the guide level (id 0) completes the guide, so the next load reports it finished.
+        if (_loadLevelId == 0)
+        {
+            GameDataManager.HandGuideLevel = 5;
+        }
         
         (PlayerCtrl.LocalPlayerInstance.SkillComponent as SkillComponent_Normal).Around_Outside.ActiveFx(false); 
         (PlayerCtrl.LocalPlayerInstance.SkillComponent as SkillComponent_Normal).Around_Inside.ActiveFx(false);
@@ -400,7 +405,7 @@ public class GameModeSolo : GameModeBasic
         
         // The newly loaded scene must contain an object named exactly "MissionManager".
         GameModeManager.Instance.CurMission = GameObject.Find("MissionManager").GetComponent<MissionManager>();
-        GameModeManager.Instance.CurMission.Init(_loadLevelId, _loadlevel);
+        GameModeManager.Instance.CurMission.Init(id, _loadlevel);
 
         if (_loadlevel != 1)
         {

@@ -1,0 +1,142 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SoloGameTests : GameTest
+{
+    private static GameModeSolo Solo
+    {
+        get { return (GameModeSolo)GameModeManager.Instance.GameMode; }
+    }
+
+    private static PlayerCtrl Hero
+    {
+        get { return PlayerCtrl.LocalPlayerInstance; }
+    }
+
+    private static void Click(string path)
+    {
+        GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+    }
+
+    private static bool Shown(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        return go != null && go.activeInHierarchy;
+    }
+
+    /// <summary>
+    /// A profile past the guide that starts at the given level.
+    /// </summary>
+    private void BootAt(int levelId)
+    {
+        GameDataManager.PlayerID = "tester";
+        GameDataManager.HandGuideLevel = 6;
+        WndSelectLevel.Instance.CurrentLevel = levelId;
+        Boot();
+        Host.RunUntil(() => GameModeManager.Instance.CurMission != null, 100);
+    }
+
+    [Fact]
+    public void ANewProfilePlaysTheGuideAndWalksThroughTheDoorIntoTheNextLevel()
+    {
+        Boot();
+        Host.RunUntil(() => GameModeManager.Instance.CurMission != null, 100);
+        Assert.Equal(0, GameModeManager.Instance.CurMission.LevelId);
+
+        Assert.True(Host.RunUntil(() => GameModeManager.Instance.CurMission.Door.Open, 3000));
+        Assert.Empty(RoomDataManager.instance.GetEnemiesByTeamID(RoomDataManager.PlayerTeam));
+        Host.Run(60);
+        if (Shown("UIFight/UIFightBase/SkillPanel"))
+        {
+            Click("UIFight/UIFightBase/SkillPanel/Option0");
+        }
+        Host.SetAxis("Vertical", 1);
+        Assert.True(Host.RunUntil(() => GameModeManager.Instance.CurMission != null && GameModeManager.Instance.CurMission.LevelId == 1, 300));
+
+        Assert.Null(GameObject.Find("Level0_Guide"));
+        Assert.NotNull(GameObject.Find("Level1_1"));
+        Assert.Equal(6, GameDataManager.HandGuideLevel);
+    }
+
+    [Fact]
+    public void TheChapterEndsAfterItsLastLevelAndUnlocksTheNext()
+    {
+        BootAt(2);
+        Solo.MissionEnd();
+        Host.Run(70);
+
+        Assert.True(GameModeManager.Instance.UIFightBase.ResultPanel.gameObject.activeSelf);
+        Assert.Equal(3, GameDataManager.CurrentLevel);
+        Assert.False(GameDataManager.GameClear);
+    }
+
+    [Fact]
+    public void TheLastChapterEndingClearsTheGame()
+    {
+        GameDataManager.CurrentLevel = 3;
+        BootAt(3);
+        Solo.MissionEnd();
+
+        Assert.True(GameDataManager.GameClear);
+    }
+
+    [Fact]
+    public void DeathOpensTheReviveWhileOneIsLeftThenEndsTheGame()
+    {
+        BootAt(1);
+        Host.Run(90);
+        Hero.OnDamage(Hero.Health, "Monster");
+        Host.Run(40);
+        Assert.True(Shown("UIFight/UIFightBase/RevivePanel"));
+        Assert.Equal(0, Solo.ReviveCount);
+
+        Click("UIFight/UIFightBase/RevivePanel/Revive");
+        Assert.False(Hero.HasDead);
+        Assert.Equal(Hero.MaxHealth, Hero.Health);
+
+        Hero.OnDamage(Hero.Health, "Monster");
+        Host.Run(80);
+        Assert.False(Shown("UIFight/UIFightBase/RevivePanel"));
+        Assert.True(GameModeManager.Instance.UIFightBase.ResultPanel.gameObject.activeSelf);
+        Assert.True(Host.QuitRequested);
+        Assert.Equal("", GameDataManager.GameProgressData);
+        Assert.True(int.Parse(GameDataManager.PlayerAliveTimeMax) > 0);
+    }
+
+    [Fact]
+    public void TheRunSavedAtTheStartOfALevelResumesOnTheNextStart()
+    {
+        BootAt(2);
+        Host.Run(5);
+        GameProgressData saved = MgrNewMain.GameProgressData;
+        Assert.Equal(2, saved.LevelId);
+        Assert.Equal(RoomType.BlateSolo, saved.GameMode);
+        saved.Gold = 77;
+        saved.Health = 42;
+        saved.ReviveCount = 0;
+        saved.PassiveSkill = "100053";
+        GameDataManager.GameProgressData = JsonUtility.ToJson(saved);
+
+        Host.Reset();
+        Boot();
+        Host.RunUntil(() => GameModeManager.Instance.CurMission != null, 100);
+
+        Assert.Equal(2, GameModeManager.Instance.CurMission.LevelId);
+        Assert.Equal(42, Hero.Health);
+        Assert.Equal(0, Solo.ReviveCount);
+        Assert.Equal(77, GameModeManager.Instance.UIFightBase.ResultPanel.Gold);
+        Assert.Contains(Hero.SkillComponent.PassiveSkills, p => p.SkillId == "100053");
+    }
+
+    [Fact]
+    public void ALevelEventTriggersAsTheChapterRandomizerSays()
+    {
+        BootAt(1);
+        int eventId = 0;
+
+        Assert.False(Solo.TriggerGameEvent(RefLevelList.Instance.Get(1), ref eventId));
+        Assert.True(Solo.TriggerGameEvent(RefLevelList.Instance.Get(2), ref eventId));
+        Assert.NotNull(RefGameEventList.Instance.Get(eventId));
+    }
+}
