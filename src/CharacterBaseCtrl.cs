@@ -293,6 +293,11 @@ public class CharacterBaseCtrl : MonoBehaviour
             return;
         }
         health = Mathf.Max(0, health - damage);
+        if (characterType == CharacterType.Boss)
+        {
+            // 首领的血量告诉模式（首领血条）
+            RoomDataManager.instance.Notify.broadcast<int>(MyNotify.Type.EVENT_UNPACK_BOSS_DAMAGE, health);
+        }
         if (health <= 0)
         {
             OnDeath(atkerId);

@@ -102,17 +102,18 @@ public class RoomDataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 角色死亡：移出房间并广播
+    /// 角色死亡：广播，然后移出房间
     /// </summary>
     public void OnCtrlDied(CharacterBaseCtrl ctrl, string killerId)
     {
         Debug.Log(ctrl.OwnerID + " dies");
-        _players.Remove(ctrl as PlayerCtrl);
+        // 广播时死者还在房间里，监听者能按 id 找到它
         Notify.broadcast(RoomProtocal.UpdatePlayer_Died, ctrl.OwnerID);
         if (ctrl.ppData.TeamID == MonsterTeam)
         {
             Notify.broadcast(RoomProtocal.UpdateMonster_Died, ctrl.SelfTrans.position, ctrl.ppData.PlayerScore);
         }
+        _players.Remove(ctrl as PlayerCtrl);
     }
 
     /// <summary>

@@ -30,7 +30,6 @@ public class SoloGameTests : GameTest
     /// </summary>
     private void BootAt(int levelId)
     {
-        GameDataManager.PlayerID = "tester";
         GameDataManager.HandGuideLevel = 6;
         WndSelectLevel.Instance.CurrentLevel = levelId;
         Boot();
@@ -62,20 +61,20 @@ public class SoloGameTests : GameTest
     [Fact]
     public void TheChapterEndsAfterItsLastLevelAndUnlocksTheNext()
     {
-        BootAt(2);
+        BootAt(3);
         Solo.MissionEnd();
         Host.Run(70);
 
         Assert.True(GameModeManager.Instance.UIFightBase.ResultPanel.gameObject.activeSelf);
-        Assert.Equal(3, GameDataManager.CurrentLevel);
+        Assert.Equal(4, GameDataManager.CurrentLevel);
         Assert.False(GameDataManager.GameClear);
     }
 
     [Fact]
     public void TheLastChapterEndingClearsTheGame()
     {
-        GameDataManager.CurrentLevel = 3;
-        BootAt(3);
+        BootAt(4);
+        GameDataManager.CurrentLevel = 4;
         Solo.MissionEnd();
 
         Assert.True(GameDataManager.GameClear);

@@ -11,12 +11,12 @@ public class TablesTests : GameTest
         Boot();
 
         Assert.Equal(2, RefLevelList.Instance.GetChapterCount());
-        Assert.Equal(2, RefLevelList.Instance.GetLevelCount(1));
+        Assert.Equal(3, RefLevelList.Instance.GetLevelCount(1));
         Assert.Equal(2, RefLevelList.Instance.Get(1, 2).Id);
-        Assert.Null(RefLevelList.Instance.Get(1, 3));
-        Assert.Equal(3, RefLevelList.Instance.LastLevel);
+        Assert.Null(RefLevelList.Instance.Get(1, 4));
+        Assert.Equal(4, RefLevelList.Instance.LastLevel);
         Assert.Equal("Level1", RefLevelList.Instance.Get(1).ChapterIconName);
-        Assert.Equal(new List<int> { 1, 2, 5 }, RefLevelList.Instance.GetChapterRewards(1));
+        Assert.Equal(new List<int> { 1, 2, 5, 2 }, RefLevelList.Instance.GetChapterRewards(1));
         Assert.Equal(100, RefLevelUpList.Instance.Get(1).LvlUpExp);
         Assert.Equal(4, RefMissionConfigList.Instance.Get(1021).MissonType);
         Assert.Equal("Hero_1", RefModelList.Instance.Get(1).ModelName);
