@@ -21,8 +21,8 @@ namespace SkillTrigger.Buff
         }
 
         /// <summary>
-        /// The check is &lt;=, so stacks can reach SuperpositionMax + 1. The old total is removed
-        /// before the larger one is added, so the bonus is not counted twice.
+        /// Stacks up to SuperpositionMax. The old total is removed before the larger one is added,
+        /// so the bonus is not counted twice.
         /// </summary>
         public override void RefreshSuperposition()
         {

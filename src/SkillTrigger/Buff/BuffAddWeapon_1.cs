@@ -48,8 +48,8 @@ namespace SkillTrigger.Buff
 
         public override void RefreshSuperposition()
         {
-            // Uses <=, so one more stack than SuperpositionMax can apply. The property is taken
-            // off before _addition grows and is put back after the blades change.
+            // Stacks up to SuperpositionMax. The property is taken off before _addition grows and
+            // is put back after the blades change.
             if (_curSuperpositionCount < Info.SuperpositionMax)
             {
                 _additionOnce.KnifeRadius_1 = _addRadius * _buffValue;

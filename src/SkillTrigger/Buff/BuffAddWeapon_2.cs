@@ -47,8 +47,8 @@ namespace SkillTrigger.Buff
 
         public override void RefreshSuperposition()
         {
-            // Uses <=, so one more stack than SuperpositionMax can apply. The property is removed
-            // before _addition grows and added again after.
+            // Stacks up to SuperpositionMax. The property is removed before _addition grows and
+            // added again after.
             if (_curSuperpositionCount < Info.SuperpositionMax)
             {
                 _additionOnce.KnifeRadius_2 = _addRadius * _buffValue;
