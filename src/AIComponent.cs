@@ -113,7 +113,8 @@ public class AiComponent : IComponent
 
     public void OnUpdate()
     {
-        if (!_chase || !Fighting)
+        // 放主动技能时不追：冲锋一类的技能自己移动
+        if (!_chase || !Fighting || _ctrl.SkillComponent.RunningList.Exists(s => !s.IsPassiveSkill))
         {
             return;
         }

@@ -124,11 +124,13 @@ public class RuneFxData
     public float FxScale;
     public int HitCount = 1;
 
-    public RuneFxData(string cast, string animation, string projectile, float fxDelay, float delay, string fxSound, string position = "0|0|0", int skillTarget = 0, float fxScale = 1f)
+    public RuneFxData(string cast, string projectile, string hit, float fxDelay, float delay, string fxSound, string position = "0|0|0", int skillTarget = 0, float fxScale = 1f)
     {
         Cast = cast;
-        Animation = animation;
+        // 动作与音效同名
+        Animation = fxSound;
         Projectile = projectile;
+        Hit = hit;
         FxDelay = fxDelay;
         Delay = delay;
         FxSound = fxSound;

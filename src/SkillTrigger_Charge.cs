@@ -87,7 +87,8 @@ public class SkillTrigger_Charge_Fire : SkillTrigger_Charge
     public override void Start()
     {
         base.Start();
-
+        // 冲刺中：CheckCollider_Sprint 按它判断冲刺是否结束
+        _subSkill.Ctrl.playerStateNum[(int)PlayerStateType.performingsprint]++;
     }
 
     public override void Action()
@@ -105,6 +106,7 @@ public class SkillTrigger_Charge_Fire : SkillTrigger_Charge
         // Sets the end state directly instead of calling the base End, so the parent's buff
         // removal and result broadcast are skipped.
         _triggerState = SkillTrigger.TriggerState.End;
+        _subSkill.Ctrl.playerStateNum[(int)PlayerStateType.performingsprint]--;
         SubSkill.Ctrl.BuffManager.RemoveBuffByType(SkillEffectType.SpeedUp);
         // Only with auto finish is the skill result sent; otherwise a plain event is raised for
         // something else to close the skill.

@@ -60,13 +60,13 @@ public class SkillTrigger_Division360 : SkillTrigger.SkillTriggerBase
                         // Endless scaling: hp 1000 at difficulty 3 with an add of 0.1 gives
                         // ceil(1000 * 1.2) = 1200.
                         hp = Mathf.CeilToInt(hp * (1f + (subMission_Endless.DiffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAdd));
-                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, num *Vector3.up, hp, false);
+                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, i * num * Vector3.up, hp, false);
                         characterBaseCtrl.ppData.Attack = (subMission_Endless.EcData != null ? subMission_Endless.EcData.LevelAttack : 0) +
                             Mathf.CeilToInt((subMission_Endless.DiffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
                     }
                     else
                     {
-                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, num * Vector3.up, 0, true);
+                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, i * num * Vector3.up, 0, true);
                     }
                     this._list.Add(characterBaseCtrl);
                     // AI stays paused while the position is driven by the slide below.

@@ -42,9 +42,6 @@ public class SkillTrigger_ParallelSummon : SkillTrigger.SkillTriggerBase
     {
         base.Action();
 
-        // _time is never decremented here, so once set to _interval the branch is not re-entered;
-        // _count already equals summoned.Length after SummonAction, so the first frame with _time
-        // at zero ends the trigger.
         if (_time <= 0)
         {
             if (_count >= summoned.Length)
@@ -58,7 +55,7 @@ public class SkillTrigger_ParallelSummon : SkillTrigger.SkillTriggerBase
         }
         else
         {
-            _interval -= Time.deltaTime;
+            _time -= Time.deltaTime;
         }
     }
 

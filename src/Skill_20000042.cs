@@ -74,7 +74,7 @@ public class Skill_20000042 : SkillConfigBase_Abs
             new SkillTrigger_CheckCollider(index++, ssb2,new SkillTriggerCondition_Broadcast(ssb2.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[] { 12, 19, 20 },SkillTargetEnum.Enemy),
             new SkillTrigger_Hit(index++, ssb2, new SkillTriggerCondition_Broadcast(ssb2.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit,
                 new SkillEffect[0], "", BodyBips.BodySurroundRoot),
-            new SkillTrigger_EndTriggerForTime(index++, ssb12, new SkillTriggerCondition_Time(0), 0.75f, true, ""),
+            new SkillTrigger_EndTriggerForTime(index++, ssb2, new SkillTriggerCondition_Time(0), 0.75f, true, ""),
         });
         ssb2.SkillPerf = new SkillPerf_NextSkill(ssb2);
 

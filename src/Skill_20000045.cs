@@ -145,12 +145,7 @@ public class Skill_20000045 : SkillConfigBase_Abs
                     _tarDistance), 0f),
             new SkillTrigger_CheckCollider(j++, item,
                 new SkillTriggerCondition_Broadcast(item.Notify),
-                SkillCollider.OnTriggerType.EnterAndStay, new int[]
-                {
-                    (int) CharacterState.Dodge,
-                    (int) CharacterState.SuperDodge,
-                    (int) CharacterState.Collider
-                }, SkillTargetEnum.Enemy, 999f, 0f, false),
+                SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, SkillTargetEnum.Enemy, 999f, 0f, false),
             new SkillTrigger_Hit(j++, item,
                 new SkillTriggerCondition_Broadcast(item.Notify),
                 DamageType.AttackPercent, 1f, 999, this._dt.RuneFxData.Hit,

@@ -38,12 +38,7 @@ public class Skill_20000047 : SkillConfigBase_Abs
             new SkillTrigger_AimTarget(i++, ssb1, new SkillTriggerCondition_Time(0), true, false, 0f, true),
             new SkillTrigger_CheckCollider(i++, ssb1,
                 new SkillTriggerCondition_Broadcast(ssb1.Notify),
-                SkillCollider.OnTriggerType.EnterAndStay, new int[]
-                {
-                    (int) CharacterState.Dodge,
-                    (int) CharacterState.SuperDodge,
-                    (int) CharacterState.Collider
-                }, SkillTargetEnum.Enemy, 999f, 0.75f, false),
+                SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, SkillTargetEnum.Enemy, 999f, 0.75f, false),
             new SkillTrigger_Hit(i++, ssb1,
                 new SkillTriggerCondition_Broadcast(ssb1.Notify),
                 DamageType.AttackPercent, 1f, 999, this._dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
@@ -75,11 +70,11 @@ public class Skill_20000047 : SkillConfigBase_Abs
 
         PointerDt ptD = new PointerDt(PointerType.Appoint, 10, 100);
         RuneFxData fxData = new RuneFxData("", //释放特效
-            "GruntMan_attack1", //动画
-            "", //子弹
+            "GruntMan_attack1", //子弹
+            "", //命中
             0,
             0,
-            "attack_1", //音效
+            "attack_1", //动作和音效
             "0|0|0"); //对齐偏移
         // Registration throws on a duplicate id, like the other configs.
         _dt = new RuneSkillData(_id, buff, FunctionType.Function, DamageType.AttackPercent, 1, 5, ptD, fxData);

@@ -40,12 +40,7 @@ public class Skill_20000048 : SkillConfigBase_Abs
             new SkillTrigger_AimTarget(i++, ssb1, new SkillTriggerCondition_Time(0), true, false, 0f, true),
             new SkillTrigger_CheckCollider(i++, ssb1,
                 new SkillTriggerCondition_Broadcast(ssb1.Notify),
-                SkillCollider.OnTriggerType.EnterAndStay, new int[]
-                {
-                    (int) CharacterState.Dodge,
-                    (int) CharacterState.SuperDodge,
-                    (int) CharacterState.Collider
-                }, SkillTargetEnum.Enemy, 999f, 0.5f, false),
+                SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, SkillTargetEnum.Enemy, 999f, 0.5f, false),
             new SkillTrigger_Hit(i++, ssb1,
                 new SkillTriggerCondition_Broadcast(ssb1.Notify),
                 DamageType.AttackPercent, 1f, 999, this._dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
@@ -66,12 +61,7 @@ public class Skill_20000048 : SkillConfigBase_Abs
             new SkillTrigger_EndTriggerForAni(i++, ssb2, new SkillTriggerCondition_Time(0f), "EndAttack", true),
             new SkillTrigger_CheckCollider(i++, ssb2,
                 new SkillTriggerCondition_Broadcast(ssb2.Notify),
-                SkillCollider.OnTriggerType.EnterAndStay, new int[]
-                {
-                    (int) CharacterState.Dodge,
-                    (int) CharacterState.SuperDodge,
-                    (int) CharacterState.Collider
-                }, SkillTargetEnum.Enemy, 999f, 0.1f, false),
+                SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, SkillTargetEnum.Enemy, 999f, 0.1f, false),
             new SkillTrigger_Hit(i++, ssb2,
                 new SkillTriggerCondition_Broadcast(ssb2.Notify),
                 DamageType.AttackPercent, 1f, 999, this._dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),

@@ -37,12 +37,7 @@ public class Skill_20000050 : SkillConfigBase_Abs
             new SkillTrigger_AimTarget(i++, item, new SkillTriggerCondition_Time(0f), true, false, 0f, true),
             new SkillTrigger_CheckCollider(i++, item,
                 new SkillTriggerCondition_Broadcast(item.Notify),
-                SkillCollider.OnTriggerType.EnterAndStay, new int[]
-                {
-                    (int) CharacterState.Dodge,
-                    (int) CharacterState.SuperDodge,
-                    (int) CharacterState.Collider
-                }, SkillTargetEnum.Enemy, 999f, 0.75f, false),
+                SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, SkillTargetEnum.Enemy, 999f, 0.75f, false),
             new SkillTrigger_Hit(i++, item,
                 new SkillTriggerCondition_Broadcast(item.Notify),
                 DamageType.AttackPercent, 1f, 999, this._dt.RuneFxData.Hit,
@@ -74,11 +69,11 @@ public class Skill_20000050 : SkillConfigBase_Abs
         });
         PointerDt ptD = new PointerDt(PointerType.Appoint, 10, 100);
         RuneFxData fxData = new RuneFxData("", //释放特效
-            "KingMan_attack1", //动画
-            "", //子弹
+            "KingMan_attack1", //子弹
+            "", //命中
             0,
             0,
-            "attack_1", //音效
+            "attack_1", //动作和音效
             "0|0|0"); //对齐偏移
         // IgnoreInitCd lets the first use skip the initial cooldown.
         _dt = new RuneSkillData(_id, buff, FunctionType.Function, DamageType.AttackPercent, 1, 3, ptD, fxData);

@@ -25,10 +25,8 @@ public class Skill_20000075: SkillConfigBase_Abs
         subSkill.SetSkillTarget(skillTarget);
         var initTri = new List<SkillTriggerBase>();
         initTri.Add(new SkillTrigger_PlaySound(triCount++, subSkill, new SkillTriggerCondition_Time(_dt.RuneFxData.FxDelay), _dt.RuneFxData.FxSound));
-        // Pre-increment skips id 2, and the next line's post-increment reuses id 3, so two
-        // triggers share id 3.
         initTri.Add(new SkillTrigger_PlayAnimation(++triCount, subSkill, new SkillTriggerCondition_Time(_dt.RuneFxData.FxDelay), _dt.RuneFxData.Animation));
-        initTri.Add(new SkillTrigger_AttackMoveHolding(triCount++, subSkill, new SkillTriggerCondition_Time(0), true, true, true));
+        initTri.Add(new SkillTrigger_AttackMoveHolding(++triCount, subSkill, new SkillTriggerCondition_Time(0), true, true, true));
 
         initTri.Add(new SkillTrigger_AimTarget(++triCount, subSkill, new SkillTriggerCondition_Time(0), true, false));
         // The projectile spawns 1 up and 2.3 forward from the caster, and only after the

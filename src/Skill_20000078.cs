@@ -49,7 +49,7 @@ public class Skill_20000078: SkillConfigBase_Abs
             // Each shot flies straight at _dt.Speed and rebounds, updated every frame, until it
             // has covered _dt.Distance.
             initTri.Add(new SkillTrigger_Fly(triCount++, subSkill, new SkillTriggerCondition_Broadcast(subSkill.Notify),
-                FlyType.Line, new FlyAction.FlyParam_Reflect(_dt.Speed, _dt.Distance)));
+                FlyType.Reflect, new FlyAction.FlyParam_Reflect(_dt.Speed, _dt.Distance)));
             // Enter-only collision hits each target once per contact rather than on every frame it
             // stays.
             initTri.Add(new SkillTrigger_CheckCollider(triCount++, subSkill, new SkillTriggerCondition_Broadcast(subSkill.Notify), SkillCollider.OnTriggerType.Enter, new int[] { (int)LayerEnum.MonsterLayer,(int)LayerEnum.EnemyLayer,(int)LayerEnum.BossLayer}, (SkillTargetEnum)_dt.RuneFxData.SkillTarget, 999));

@@ -40,7 +40,7 @@ public class Skill_20000081 : SkillConfigBase_Abs
         // The sound name is empty, so this trigger plays nothing unless the name is filled in.
         skill2.SetTriggers(new SkillTrigger_PlaySound(index2++, skill2, new SkillTriggerCondition_Time(delay), "", 1, MgrMusic.SoundType.Sound3D),
             new SkillTrigger_PlayFx(index2++, skill2, new SkillTriggerCondition_Time(delay), "109026_a_1", "0|0|0", false, 1.3f, 1, 0, true, BodyBips.BodyEffectRoot),
-            new SkillTrigger_CheckDistance(index2++, skill1, new SkillTriggerCondition_Time(0), 3, 0.00001f, false),
+            new SkillTrigger_CheckDistance(index2++, skill2, new SkillTriggerCondition_Time(0), 3, 0.00001f, false),
             new SkillTrigger_Hit(index2++, skill2, new SkillTriggerCondition_Broadcast(skill2.Notify), DamageType.AttackPercent,
                 1,
                 1, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot)

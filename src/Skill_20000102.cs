@@ -60,7 +60,7 @@ public class Skill_20000102:SkillConfigBase_Abs
             new SkillTrigger_PlayFx(triggerIndex++, ssbsk, new SkillTriggerCondition_Time(0f), "CrossMan_attack02_bloom_a", "0|0|0", false, 0.75f, 1f, 0, true, BodyBips.BodyEffectRoot),
             new SkillTrigger_CheckCollider(triggerIndex++, ssbsk, new SkillTriggerCondition_Broadcast(ssbsk.Notify), SkillCollider.OnTriggerType.EnterAndStay,new int[]{(int)CampEnum.Monster, (int)CampEnum.Boss, (int)CampEnum.Biology },SkillTargetEnum.Enemy, 999,0,false),
             new SkillTrigger_Hit(triggerIndex++, ssbsk, new SkillTriggerCondition_Broadcast(ssbsk.Notify), DamageType.AttackPercent, 1f, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
-            new SkillTrigger_EndTriggerForTime(triggerIndex++,ssb2,new SkillTriggerCondition_Time(0),0.75f)
+            new SkillTrigger_EndTriggerForTime(triggerIndex++,ssbsk,new SkillTriggerCondition_Time(0),0.75f)
         });
         ssbsk.SkillPerf = new SkillPerf_NextSkill(ssbsk);
         

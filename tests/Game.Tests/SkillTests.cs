@@ -41,7 +41,7 @@ public class SkillTests : GameTest
         SubSkillBase first = hero.SkillComponent.RunningList[0];
         Host.Run(3);
 
-        Assert.True(hero.Animator.GetCurrentAnimatorStateInfo(0).IsName("109063"));
+        Assert.True(hero.Animator.GetCurrentAnimatorStateInfo(0).IsName("Shoot"));
         Assert.Null(first.Fx);
         Host.Run(10);
         Assert.NotNull(first.Fx);

@@ -1,0 +1,276 @@
+using System.Collections.Generic;
+using SkillTrigger;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Each kind of active skill, cast through its own SkillMain at an enemy with the frame loop run
+/// until it ends.
+/// </summary>
+public class SkillKindTests : GameTest
+{
+    private PlayerCtrl _hero;
+
+    /// <summary>
+    /// The fight with a tough slime (no skills of its own) at pos.
+    /// </summary>
+    private PlayerCtrl Arena(Vector3 pos)
+    {
+        _hero = Fight();
+        return Enemy(1022, pos);
+    }
+
+    private static PlayerCtrl Enemy(int id, Vector3 pos)
+    {
+        return RoomDataManager.instance.CreateMonster(RefMonsterList.Instance.Get(id), pos, Vector3.zero, 100000);
+    }
+
+    private static SkillMain Start(CharacterBaseCtrl caster, string id, CharacterBaseCtrl target)
+    {
+        SkillMain main = ParseSkillTxt.Instance.GetSkillMain(caster.OwnerID, id);
+        main.Start(new SkillTarget(Vector3.zero, Vector3.zero, target.OwnerID, SkillTargetEnum.Enemy) { TargerPos = target.SelfTrans.position });
+        return main;
+    }
+
+    private static bool Cast(CharacterBaseCtrl caster, string id, CharacterBaseCtrl target)
+    {
+        SkillMain main = Start(caster, id, target);
+        for (int i = 0; i < 900 && !main.IsEnd; i++)
+        {
+            Host.Step();
+            main.OnUpdate();
+        }
+        return main.IsEnd;
+    }
+
+    [Theory]
+    [InlineData("20000047")]
+    [InlineData("20000048")]
+    [InlineData("20000050")]
+    [InlineData("20000053")]
+    [InlineData("20000084")]
+    public void AStrikeHoldsTheCasterFacingItsTargetAndHitsInRange(string id)
+    {
+        PlayerCtrl enemy = Arena(new Vector3(1, 0, 0));
+
+        Assert.True(Cast(_hero, id, enemy));
+
+        Assert.True(enemy.Health < 100000);
+        Assert.True(_hero.SelfTrans.forward.x > 0.9f);
+        Assert.False(_hero.MoveHolding);
+    }
+
+    [Theory]
+    [InlineData("20000058", SkillEffectType.Freeze)]
+    [InlineData("20000060", SkillEffectType.Imprison)]
+    [InlineData("20000060", SkillEffectType.PoisonDot)]
+    [InlineData("20000117", SkillEffectType.Stun)]
+    public void AHitLandsItsBuffs(string id, SkillEffectType buff)
+    {
+        PlayerCtrl enemy = Arena(new Vector3(1, 0, 0));
+
+        Assert.True(Cast(_hero, id, enemy));
+
+        Assert.True(enemy.BuffManager.HaveBuff(buff));
+    }
+
+    /// <summary>
+    /// Areas, projectiles (line, follow, rebound), drops and lobbed shots, rings, orbits and lines, each
+    /// cast at an enemy at its distance: the skill ends and the enemy loses health.
+    /// </summary>
+    [Theory]
+    [InlineData("20000035", 5)]
+    [InlineData("20000041", 5)]
+    [InlineData("20000042", 5)]
+    [InlineData("20000044", 5)]
+    [InlineData("20000045", 5)]
+    [InlineData("20000078", 5)]
+    [InlineData("20000100", 5)]
+    [InlineData("20000102", 5)]
+    [InlineData("20000075", 2)]
+    [InlineData("20000089", 2)]
+    [InlineData("20000090", 2)]
+    [InlineData("20000112", 2)]
+    [InlineData("20000118", 2)]
+    [InlineData("20000064", 2)]
+    [InlineData("20000065", 2)]
+    [InlineData("20000117", 2)]
+    [InlineData("20000057", 8)]
+    [InlineData("20000058", 3)]
+    [InlineData("20000060", 3)]
+    public void AnAreaProjectileDropOrRingHitsTheEnemyAndEnds(string id, float distance)
+    {
+        PlayerCtrl enemy = Arena(new Vector3(0, 0, distance));
+
+        Assert.True(Cast(_hero, id, enemy));
+
+        Assert.True(enemy.Health < 100000);
+    }
+
+    [Theory]
+    [InlineData("20000037")]
+    [InlineData("20000076")]
+    [InlineData("20000049")]
+    [InlineData("20000081")]
+    [InlineData("20000077")]
+    [InlineData("20000088")]
+    [InlineData("20000001")]
+    public void AMovementSkillMovesTheCasterAndTakesItsBuffsOff(string id)
+    {
+        PlayerCtrl enemy = Arena(new Vector3(0, 0, 8));
+
+        Assert.True(Cast(_hero, id, enemy));
+
+        Assert.True(_hero.SelfTrans.position.magnitude > 1f);
+        Assert.False(_hero.BuffManager.HaveBuff(SkillEffectType.ImmuneDeBuff));
+        Assert.False(_hero.BuffManager.HaveBuff(SkillEffectType.SpeedUp));
+    }
+
+    [Fact]
+    public void AGrowSkillScalesTheCasterUp()
+    {
+        PlayerCtrl enemy = Arena(new Vector3(0, 0, 3));
+
+        Assert.True(Cast(_hero, "20000046", enemy));
+
+        Assert.True(_hero.SelfTrans.localScale.x > 1f);
+    }
+
+    /// <summary>
+    /// The hero (caster 0) or a splitter (40, whose Extend lists two monsters) summons: the
+    /// caster's side grows by the count.
+    /// </summary>
+    [Theory]
+    [InlineData("20000051", 0, 1)]
+    [InlineData("20000056", 0, 1)]
+    [InlineData("20000080", 0, 1)]
+    [InlineData("20000116", 0, 2)]
+    [InlineData("20000083", 40, 2)]
+    [InlineData("20000003", 40, 2)]
+    public void ASummonAddsCharactersToTheCastersSide(string id, int casterId, int count)
+    {
+        PlayerCtrl enemy = Arena(new Vector3(0, 0, 5));
+        PlayerCtrl caster = casterId == 0 ? _hero : Enemy(casterId, new Vector3(0, 0, -5));
+        PlayerCtrl target = casterId == 0 ? enemy : _hero;
+        int before = RoomDataManager.instance.GetTeamPlayerCtrl(caster.SideID).Count;
+
+        Assert.True(Cast(caster, id, target));
+
+        Assert.Equal(before + count, RoomDataManager.instance.GetTeamPlayerCtrl(caster.SideID).Count);
+    }
+
+    [Fact]
+    public void AGhostIsSummonedCastsItsSkillAndGoes()
+    {
+        PlayerCtrl enemy = Arena(new Vector3(0, 0, 5));
+        List<string> died = new List<string>();
+        RoomDataManager.instance.Notify.add<string>(RoomProtocal.UpdatePlayer_Died, died.Add);
+
+        Assert.True(Cast(_hero, "20000036", enemy));
+
+        Assert.True(enemy.Health < 100000);
+        Assert.Contains(died, id => id.StartsWith("Ghost_"));
+    }
+
+    [Fact]
+    public void ABossSummonsWhileUnderItsLimitAndAgainWhenASummonDies()
+    {
+        PlayerCtrl hero = Fight();
+        PlayerCtrl boss = Monster(33, new Vector3(0, 0, 4));
+        ConditionSummonNumLimit limit = new ConditionSummonNumLimit("1|20000051");
+        Assert.True(limit.CheckCondition(boss));
+
+        Assert.True(Host.RunUntil(() => RoomDataManager.instance.GetTeamPlayerCtrl(boss.SideID).Count == 2, 600));
+        Host.Run(60);
+        Assert.False(limit.CheckCondition(boss));
+        PlayerCtrl minion = RoomDataManager.instance.GetTeamPlayerCtrl(boss.SideID).Find(p => p != boss);
+        minion.OnDamage(minion.Health, hero.OwnerID);
+        Assert.True(limit.CheckCondition(boss));
+    }
+
+    [Fact]
+    public void TheBeamDrainsTheTargetAndHealsTheCasterByTheDrain()
+    {
+        PlayerCtrl enemy = Arena(new Vector3(0, 0, 3));
+        _hero.OnDamage(90, enemy.OwnerID);
+
+        Assert.True(Cast(_hero, "20000059", enemy));
+
+        Assert.True(_hero.Health > 10);
+        Assert.True(100000 - enemy.Health >= _hero.Health - 10);
+    }
+
+    /// <summary>
+    /// Monster skills cast at the hero from near: a hit (the hero loses health) or a charge or
+    /// blink (the monster moves).
+    /// </summary>
+    [Theory]
+    [InlineData("20000021")]
+    [InlineData("20000022")]
+    [InlineData("20000023")]
+    [InlineData("20000001")]
+    public void AnEnemySkillHitsTheHeroOrMovesTheMonster(string id)
+    {
+        PlayerCtrl monster = Arena(new Vector3(0, 0, 1));
+
+        Assert.True(Cast(monster, id, _hero));
+
+        Assert.True(_hero.Health < 100 || monster.SelfTrans.position.z < 0.5f);
+    }
+
+    [Fact]
+    public void AProjectileEndsWhenItsHitCountReachesZero()
+    {
+        PlayerCtrl enemy = Arena(new Vector3(2, 0, 0));
+        Start(_hero, "20000062", enemy);
+        SubSkillBase toEnemy = _hero.SkillComponent.RunningList.Find(s => s.SubSkillId == "200000620");
+
+        Assert.True(Host.RunUntil(() => enemy.Health < 100000, 60));
+        Host.Run(2);
+
+        Assert.DoesNotContain(toEnemy, _hero.SkillComponent.RunningList);
+        Assert.True(_hero.SkillComponent.RunningList.Count > 0);
+    }
+
+    [Fact]
+    public void AReflectProjectileReboundsOffAWall()
+    {
+        PlayerCtrl enemy = Arena(new Vector3(0, 0, 30));
+        GameObject wall = new GameObject("Wall");
+        wall.layer = (int)GameLayer.Wall;
+        wall.transform.position = new Vector3(0, 0, 6);
+        wall.AddComponent<BoxCollider>().size = new Vector3(40, 10, 1);
+        Start(_hero, "20000078", enemy);
+
+        Assert.True(Host.RunUntil(() => _hero.SkillComponent.RunningList.Exists(s => s.Fx != null && s.Fx.transform.forward.z < -0.9f), 120));
+        Assert.Equal(100000, enemy.Health);
+    }
+
+    [Fact]
+    public void AFollowProjectileTurnsToItsTarget()
+    {
+        PlayerCtrl enemy = Arena(new Vector3(0, 0, 8));
+        Start(_hero, "20000042", enemy);
+        Assert.True(Host.RunUntil(() => _hero.SkillComponent.RunningList.Exists(s => s.Fx != null && s.Fx.name.Contains("projectile")), 120));
+
+        enemy.SelfTrans.position = new Vector3(6, 0, 4);
+        Assert.True(Host.RunUntil(() => enemy.Health < 100000, 200));
+    }
+
+    /// <summary>
+    /// Every active config in the build (the passives aside), cast from the hero at an enemy.
+    /// </summary>
+    [Fact]
+    public void EveryActiveConfigCastsToItsEnd()
+    {
+        Fight();
+        List<string> ids = new List<string>(ParseSkillTxt.Instance.RuneSkillDic.Keys).FindAll(id => ParseSkillTxt.Instance.PassiveSkillConfig.Get(id) == null);
+        Assert.Equal(72, ids.Count);
+        foreach (string id in ids)
+        {
+            Host.Reset();
+            PlayerCtrl enemy = Arena(new Vector3(0, 0, 3));
+            Assert.True(Cast(_hero, id, enemy), id);
+        }
+    }
+}
