@@ -79,7 +79,6 @@ public class SkillKindTests : GameTest
     /// cast at an enemy at its distance: the skill ends and the enemy loses health.
     /// </summary>
     [Theory]
-    [InlineData("20000035", 5)]
     [InlineData("20000041", 5)]
     [InlineData("20000042", 5)]
     [InlineData("20000044", 5)]
@@ -232,17 +231,59 @@ public class SkillKindTests : GameTest
         Assert.True(_hero.SkillComponent.RunningList.Count > 0);
     }
 
-    [Fact]
-    public void AReflectProjectileReboundsOffAWall()
+    /// <summary>
+    /// Follows the first sub-skill's effect until the sub-skill ends: how often it turns back
+    /// along x, and how far it got from the caster.
+    /// </summary>
+    private (int turns, float reach) Follow(SubSkillBase sub)
     {
-        PlayerCtrl enemy = Arena(new Vector3(0, 0, 30));
-        GameObject wall = new GameObject("Wall");
-        wall.layer = (int)GameLayer.Wall;
-        wall.transform.position = new Vector3(0, 0, 6);
-        wall.AddComponent<BoxCollider>().size = new Vector3(40, 10, 1);
+        int turns = 0;
+        float lastX = 0, reach = 0;
+        Host.RunUntil(() =>
+        {
+            if (sub.Fx != null && sub.Fx.activeSelf)
+            {
+                float x = sub.Fx.transform.forward.x;
+                turns += lastX * x < -0.5f ? 1 : 0;
+                lastX = x;
+                reach = Mathf.Max(reach, Mathf.Abs(sub.Fx.transform.position.x));
+            }
+            return !_hero.SkillComponent.RunningList.Contains(sub);
+        }, 900);
+        return (turns, reach);
+    }
+
+    [Fact]
+    public void ALineProjectileEndsWhenItsDistanceIsSpent()
+    {
+        PlayerCtrl enemy = Arena(new Vector3(60, 0, 0));
+        Start(_hero, "20000035", enemy);
+
+        (int turns, float reach) = Follow(_hero.SkillComponent.RunningList[0]);
+
+        Assert.Equal(0, turns);
+        Assert.InRange(reach, 0.8f * ParseSkillTxt.Instance.GetRuneSkillData("20000035").Distance, ParseSkillTxt.Instance.GetRuneSkillData("20000035").Distance + 1);
+    }
+
+    [Fact]
+    public void AReflectProjectileReboundsOffWallsUntilItsReboundsAreSpent()
+    {
+        PlayerCtrl enemy = Arena(new Vector3(30, 0, 0));
+        foreach (float x in new[] { 3f, -3f })
+        {
+            GameObject wall = new GameObject("Wall");
+            wall.layer = (int)GameLayer.Wall;
+            wall.transform.position = new Vector3(x, 0, 0);
+            wall.AddComponent<BoxCollider>().size = new Vector3(1, 10, 40);
+        }
         Start(_hero, "20000078", enemy);
 
-        Assert.True(Host.RunUntil(() => _hero.SkillComponent.RunningList.Exists(s => s.Fx != null && s.Fx.transform.forward.z < -0.9f), 120));
+        (int turns, float reach) = Follow(_hero.SkillComponent.RunningList[0]);
+
+        // Three rebounds (FlyParam_Reflect's count), well before its distance of 40: the fourth
+        // wall ends it.
+        Assert.Equal(3, turns);
+        Assert.True(reach < 3);
         Assert.Equal(100000, enemy.Health);
     }
 
