@@ -87,7 +87,7 @@ public class SkillTrigger_Charge_Fire : SkillTrigger_Charge
     public override void Start()
     {
         base.Start();
-        // 冲刺中：CheckCollider_Sprint 按它判断冲刺是否结束
+        // Marks the sprint that CheckCollider_Sprint watches; End clears it.
         _subSkill.Ctrl.playerStateNum[(int)PlayerStateType.performingsprint]++;
     }
 
