@@ -152,6 +152,12 @@ public class SkillTrigger_PlayFx : SkillTrigger.SkillTriggerBase
     /// </summary>
     protected virtual Vector3 GetBasePos()
     {
+        RuneSkillData dt;
+        if (SkillTrigger.ParseSkillTxt.Instance.RuneSkillDic.TryGetValue(_subSkill.MainSkillId, out dt) && dt.Pointer.Type == PointerType.TargetArea && _subSkill.SkillTarget != null)
+        {
+            // 指向一片区域的技能：特效在目标点
+            return _subSkill.SkillTarget.TargerPos;
+        }
         if (_followAtkPos)
         {
             return GetBip(_subSkill.Ctrl, _parent).position;

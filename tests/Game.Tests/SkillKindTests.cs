@@ -17,7 +17,10 @@ public class SkillKindTests : GameTest
     private PlayerCtrl Arena(Vector3 pos)
     {
         _hero = Fight();
-        return Enemy(1022, pos);
+        PlayerCtrl enemy = Enemy(1022, pos);
+        // one frame: both land on the level's ground
+        Host.Step();
+        return enemy;
     }
 
     private static PlayerCtrl Enemy(int id, Vector3 pos)
