@@ -113,14 +113,26 @@ public class AiComponent : IComponent
 
     public void OnUpdate()
     {
-        if (!_chase || !Fighting)
+        CharacterBaseCtrl target = _chase && Fighting ? SkillTools.GetSkillTarget_MinDis(_ctrl, SkillTargetEnum.Enemy, false, 999f, false) : null;
+        AIPathComponent agent = _ctrl.GetComponent<AIPathComponent>();
+        if (agent != null)
+        {
+            agent.isStopped = target == null;
+        }
+        if (target == null)
         {
             return;
         }
-        CharacterBaseCtrl target = SkillTools.GetSkillTarget_MinDis(_ctrl, SkillTargetEnum.Enemy, false, 999f, false);
-        if (target != null)
+        float stopDis = _ctrl.ppData.ModelRadius + target.ppData.ModelRadius + 1f;
+        if (agent != null)
         {
-            _ctrl.MoveComponent.Move(target.SelfTrans.position, _ctrl.ppData.ModelRadius + target.ppData.ModelRadius + 1f, null);
+            // 有寻路组件时沿路径绕开障碍追过去
+            agent.endReachedDistance = stopDis;
+            agent.destination = target.SelfTrans.position;
+        }
+        else
+        {
+            _ctrl.MoveComponent.Move(target.SelfTrans.position, stopDis, null);
         }
     }
 
