@@ -114,14 +114,27 @@ public class AiComponent : IComponent
     public void OnUpdate()
     {
         // 放主动技能时不追：冲锋一类的技能自己移动
-        if (!_chase || !Fighting || _ctrl.SkillComponent.RunningList.Exists(s => !s.IsPassiveSkill))
+        bool chase = _chase && Fighting && !_ctrl.SkillComponent.RunningList.Exists(s => !s.IsPassiveSkill);
+        CharacterBaseCtrl target = chase ? SkillTools.GetSkillTarget_MinDis(_ctrl, SkillTargetEnum.Enemy, false, 999f, false) : null;
+        AIPathComponent agent = _ctrl.GetComponent<AIPathComponent>();
+        if (agent != null)
+        {
+            agent.isStopped = target == null;
+        }
+        if (target == null)
         {
             return;
         }
-        CharacterBaseCtrl target = SkillTools.GetSkillTarget_MinDis(_ctrl, SkillTargetEnum.Enemy, false, 999f, false);
-        if (target != null)
+        float stopDis = _ctrl.ppData.ModelRadius + target.ppData.ModelRadius + 1f;
+        if (agent != null)
         {
-            _ctrl.MoveComponent.Move(target.SelfTrans.position, _ctrl.ppData.ModelRadius + target.ppData.ModelRadius + 1f, null);
+            // 有寻路组件时沿路径绕开障碍追过去
+            agent.endReachedDistance = stopDis;
+            agent.destination = target.SelfTrans.position;
+        }
+        else
+        {
+            _ctrl.MoveComponent.Move(target.SelfTrans.position, stopDis, null);
         }
     }
 

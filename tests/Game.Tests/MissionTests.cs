@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using AI;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -119,6 +120,8 @@ public class MissionTests : GameTest
     public void MonstersComeToTheHeroAndUseTheirSkillsUnderTheirConditions()
     {
         PlayerCtrl hero = Fight();
+        SceneManager.LoadSceneAsync("Level1_1");
+        AstarPath.active.Scan();
         PlayerCtrl monster = Monster(1, new Vector3(0, 0, 12));
         float start = SkillTools.XZMagnitude(monster.SelfTrans.position, hero.SelfTrans.position);
         Host.Run(60);

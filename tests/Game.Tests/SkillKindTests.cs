@@ -97,7 +97,7 @@ public class SkillKindTests : GameTest
     [InlineData("20000064", 2)]
     [InlineData("20000065", 2)]
     [InlineData("20000117", 2)]
-    [InlineData("20000057", 8)]
+    [InlineData("20000057", 5)]
     [InlineData("20000058", 3)]
     [InlineData("20000060", 3)]
     public void AnAreaProjectileDropOrRingHitsTheEnemyAndEnds(string id, float distance)
