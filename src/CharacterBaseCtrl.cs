@@ -429,6 +429,11 @@ public class PlayerCtrl : CharacterBaseCtrl
     {
         MaxHealth = data.MaxHealth;
         health = data.Health;
+        // 无尽模式的被动是选过的技能，由 SubMission_Endless 按 EndlessHaveChoosen 学回
+        if (roomType == RoomType.BlateEndless)
+        {
+            return;
+        }
         foreach (string id in ValueParseTool.ToStrs(data.PassiveSkill, '|'))
         {
             SkillComponent.AddSkill(id, true);

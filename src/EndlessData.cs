@@ -37,7 +37,7 @@ public class RefEndlessConfigList : BaseRefDataSingleton<RefEndlessConfigList, E
 }
 
 /// <summary>
-/// 无尽模式已选的技能：选到第几波，选了哪些被动（'|' 分隔）
+/// 无尽模式已选的技能：选了几次，选了哪些被动（'|' 分隔）
 /// </summary>
 [Serializable]
 public class SkillChooseData

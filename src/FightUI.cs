@@ -113,12 +113,17 @@ public class RevivePanel : MonoBehaviour
     {
         gameObject.SetActive(false);
         GameModeManager.Instance.GameMode.GameOver();
+        if (GameModeManager.Instance.GameMode is GameModeEndless)
+        {
+            GameModeManager.Instance.UIFightBase.EndlessResultPanel.OnOpen();
+            return;
+        }
         GameModeManager.Instance.UIFightBase.ResultPanel.OnOpen();
     }
 }
 
 /// <summary>
-/// 无尽模式结算：打开时把金币记入存档
+/// 无尽模式结算：打开时把金币记入存档，记下最高波数
 /// </summary>
 public class EndlessResultPanel : MonoBehaviour
 {
@@ -133,6 +138,7 @@ public class EndlessResultPanel : MonoBehaviour
     {
         gameObject.SetActive(true);
         GameDataManager.PlayerCurrencyGD += Gold;
+        GameDataManager.EndlessHighestLevel = Mathf.Max(GameDataManager.EndlessHighestLevel, (GameModeManager.Instance.GameMode as GameModeEndless).EndlessLevel);
         Debug.Log("Endless result: gold " + Gold + ", highest wave " + GameDataManager.EndlessHighestLevel);
     }
 }

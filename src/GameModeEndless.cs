@@ -118,6 +118,7 @@ public class GameModeEndless : GameModeBasic
             // Highest 37 shows 31, highest 10 shows 1, highest 11 shows 11.
             WndGameConsole.Instance.SetEndlessLevelText((GameDataManager.EndlessHighestLevel - 1) / 10 * 10 + 1);
         }
+        _curLevelDt = BaseRefDataSingleton<RefLevelList, LevelData>.Instance.Get(_loadLevelId);
         GameModeManager.Instance.StartCoroutine(EnterLevel(_loadLevelId));
     }
 
@@ -129,7 +130,7 @@ public class GameModeEndless : GameModeBasic
         LevelData ld = BaseRefDataSingleton<RefLevelList, LevelData>.Instance.Get(_loadLevelId);
         if (ld != null)
         {
-            SceneManager.UnloadSceneAsync(ld.ResName);   
+            SceneManager.UnloadSceneAsync("Endless");   
             List<int> rewards = BaseRefDataSingleton<RefLevelList, LevelData>.Instance.GetReward(_loadLevelId);
             GameModeManager.Instance.UIFightBase.ResultPanel.AddExpAndReward(ld.Exp,rewards);
         }

@@ -37,11 +37,12 @@ public class LaunchManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 游戏结束：清掉存档的进度，退出
+    /// 游戏结束：清掉存档的进度（和无尽模式已选的技能），退出
     /// </summary>
     public void SetGameOverDelegate()
     {
         GameDataManager.GameProgressData = "";
+        GameDataManager.EndlessHaveChoosen = "";
         Debug.Log("Game over");
         Application.Quit();
     }

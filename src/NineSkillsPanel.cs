@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 无尽模式的技能选择：每次给三个被动，选中的学会并记入存档；选完 count 次后继续
+/// 无尽模式的技能选择：打开时战斗停下，每次给三个被动，选中的学会并记入存档；选完 count 次后继续
 /// </summary>
 public class NineSkillsPanel : MonoBehaviour
 {
@@ -22,8 +22,13 @@ public class NineSkillsPanel : MonoBehaviour
 
     public void OnOpen(int count)
     {
+        if (count <= 0)
+        {
+            return;
+        }
         _left = count;
         gameObject.SetActive(true);
+        GameModeManager.Instance.GameMode.SetModeState(GameModeBase.ModeState.Start);
         Offer();
     }
 
@@ -40,7 +45,7 @@ public class NineSkillsPanel : MonoBehaviour
         PlayerCtrl.LocalPlayerInstance.SkillComponent.AddSkill(passive.Id, true);
         SkillChooseData chosen = string.IsNullOrEmpty(GameDataManager.EndlessHaveChoosen) ? new SkillChooseData() : JsonUtility.FromJson<SkillChooseData>(GameDataManager.EndlessHaveChoosen);
         chosen.Passives = string.IsNullOrEmpty(chosen.Passives) ? passive.Id : chosen.Passives + "|" + passive.Id;
-        chosen.Level = (GameModeManager.Instance.GameMode as GameModeEndless).EndlessLevel;
+        chosen.Level++;
         GameDataManager.EndlessHaveChoosen = JsonUtility.ToJson(chosen);
         _left--;
         if (_left > 0)

@@ -102,17 +102,17 @@ public class RoomDataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 角色死亡：移出房间并广播
+    /// 角色死亡：广播（收听者还能按 id 找到它），然后移出房间
     /// </summary>
     public void OnCtrlDied(CharacterBaseCtrl ctrl, string killerId)
     {
         Debug.Log(ctrl.OwnerID + " dies");
-        _players.Remove(ctrl as PlayerCtrl);
         Notify.broadcast(RoomProtocal.UpdatePlayer_Died, ctrl.OwnerID);
         if (ctrl.ppData.TeamID == MonsterTeam)
         {
             Notify.broadcast(RoomProtocal.UpdateMonster_Died, ctrl.SelfTrans.position, ctrl.ppData.PlayerScore);
         }
+        _players.Remove(ctrl as PlayerCtrl);
     }
 
     /// <summary>

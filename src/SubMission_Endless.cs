@@ -47,14 +47,15 @@ public class SubMission_Endless : SubMission
         if (MgrNewMain.GameProgressData != null)
         {
             GameModeManager.Instance.UIFightBase.EndlessResultPanel.AddGold(MgrNewMain.GameProgressData.Gold);
+            BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.AddGold(RewardType.Gold, Vector3.zero, MgrNewMain.GameProgressData.Gold, 20f);
 
             _diffcultLevel = MgrNewMain.GameProgressData.LevelId;
-            // Integer division: LevelId 23 gives diffcult 2, endlessLevel 2 and sub-level 3.
+            // Integer division: LevelId 23 gives diffcult 2, endlessLevel 3 and sub-level 3.
             diffcult = (_diffcultLevel - 1) / 10;
-            endlessLevel = Mathf.Max(1,diffcult);
+            endlessLevel = diffcult + 1;
             if (_diffcultLevel % 10 == 0)
             {
-                endlessSubLevel = _diffcultLevel / 10 * 10;
+                endlessSubLevel = 10;
             }
             else
             {
@@ -83,7 +84,7 @@ public class SubMission_Endless : SubMission
             // highest level (27 gives 21). The skipped waves are paid as 21 * EndlessRewardGold.
             _diffcultLevel = ((GameDataManager.EndlessHighestLevel - 1) / 10) * 10 + 1;
             ((GameModeEndless)GameModeManager.Instance.GameMode).EndlessLevel = _diffcultLevel;
-            endlessLevel = Mathf.Max(1, diffcult);
+            endlessLevel = diffcult + 1;
             ShowSkillPanel(diffcult + 1);
 
             GameModeManager.Instance.UIFightBase.EndlessResultPanel.AddGold(_diffcultLevel * MgrNewMain.instance.Params.EndlessRewardGold);
@@ -174,7 +175,7 @@ public class SubMission_Endless : SubMission
         if (endlessSubLevel != 10)
         {
             //关卡
-            if (TotalHp <= 0 && RoomDataManager.instance.GetPlayersBySkillTarget(PlayerCtrl.LocalPlayerInstance.ppData.TeamID, PlayerCtrl.LocalPlayerInstance.OwnerID, SkillTargetEnum.Enemy, true).Count <= 1)
+            if (TotalHp <= 0 && RoomDataManager.instance.GetPlayersBySkillTarget(PlayerCtrl.LocalPlayerInstance.ppData.TeamID, PlayerCtrl.LocalPlayerInstance.OwnerID, SkillTargetEnum.Enemy, true).Count <= 0)
             {
                 MissionUpdate();
             }
@@ -191,7 +192,7 @@ public class SubMission_Endless : SubMission
             if (character != null && character != PlayerCtrl.LocalPlayerInstance && character.SideID != PlayerCtrl.LocalPlayerInstance.SideID)
             {
 
-                if (RoomDataManager.instance.GetEnemiesByTeamID(PlayerCtrl.LocalPlayerInstance.ppData.TeamID).Count <= 1)
+                if (RoomDataManager.instance.GetEnemiesByTeamID(PlayerCtrl.LocalPlayerInstance.ppData.TeamID).Count <= 0)
                 {
                     // Boss wave cleanup: clears the bar, cancels the intro timer and releases the
                     // HP handler added in BossComing before advancing.
@@ -426,7 +427,7 @@ public class SubMission_Endless : SubMission
         ecData = BaseRefDataSingleton<RefEndlessConfigList, EndlessConfigData>.Instance.Get(id);
         // The wave budget scales with the wave number: 10000 at wave 6 with EndlessLevelAdd 0.05
         // gives 12500.
-        TotalHp = Mathf.CeilToInt(ecData.TotalHp * (1 + (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessLevelAdd));
+        TotalHp = _bakeupTotalHp = Mathf.CeilToInt(ecData.TotalHp * (1 + (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessLevelAdd));
         // An empty MonsterPool keeps the previous RegionIds.
         if (!string.IsNullOrEmpty(ecData.MonsterPool))
         {
