@@ -255,9 +255,9 @@ public class GameModeEndless : GameModeBasic
 
     public override void GameCountDownEverySec(int nowTime)
     {
-        if (_modeState == ModeState.Start)
+        if (_modeState == ModeState.MissionStart)
         {
-            // Time is added only in the Start state, so the MissionEnd gap between levels is not
+            // Time is added only while the waves run, so the MissionEnd gap between levels is not
             // counted.
             _gameTimeF += Time.deltaTime;
         }

@@ -125,6 +125,7 @@ public class EndlessTests : GameTest
     {
         Start();
         Pick(0);
+        float fightStart = Time.time;
         ClearWave();
         PlayerCtrl hero = PlayerCtrl.LocalPlayerInstance;
 
@@ -137,11 +138,13 @@ public class EndlessTests : GameTest
 
         hero.OnDamage(999999);
         Assert.True(Host.RunUntil(() => UI.EndlessResultPanel.gameObject.activeSelf, 60));
+        int alive = (int)(Time.time - fightStart);
         Assert.False(UI.RevivePanel.gameObject.activeSelf);
         Assert.Equal(20, UI.EndlessResultPanel.Gold);
         Assert.Equal(1020, GameDataManager.PlayerCurrencyGD);
         Assert.Equal(2, GameDataManager.EndlessHighestLevel);
         Assert.True(Host.RunUntil(() => Host.QuitRequested, 60));
+        Assert.InRange(int.Parse(GameDataManager.PlayerAliveTimeMax), alive - 1, alive);
         Assert.Null(Saved);
         Assert.Equal("", GameDataManager.EndlessHaveChoosen);
     }
