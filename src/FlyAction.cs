@@ -274,23 +274,32 @@ public class FlyAction_ReflectFollow : FlyAction_Reflect
 }
 
 /// <summary>
-/// 从空中落下：Distance 为下落高度，落到地面（y 为 0）结束
+/// 从空中落下：特效先升到 Distance 高处，再以 Speed 落回放下的位置；落地的那一帧还算在飞（落地时的碰撞能算上），下一帧结束
 /// </summary>
 public class FlyAction_DropDown : FlyAction.FlyActionStraight
 {
+    public override void Start(GameObject fx)
+    {
+        fx.transform.position += Vector3.up * _param.Distance;
+    }
+
     public override float FlyUpdate(GameObject fx)
     {
-        float step = Mathf.Min(_param.Speed * Time.deltaTime, fx.transform.position.y);
+        if (_flown >= _param.Distance)
+        {
+            return 0;
+        }
+        float step = Mathf.Min(_param.Speed * Time.deltaTime, _param.Distance - _flown);
         fx.transform.position += Vector3.down * step;
         _flown += step;
-        return fx.transform.position.y <= 0 ? 0 : _param.Distance - _flown;
+        return _param.Distance - _flown + 0.001f;
     }
 }
 
 /// <summary>
-/// 落下时水平追着目标
+/// 从放下的高处落到目标脚下（最多落 Distance），落下时水平追着目标；落地的那一帧还算在飞，下一帧结束
 /// </summary>
-public class FlyAction_DropFollow : FlyAction_DropDown
+public class FlyAction_DropFollow : FlyAction.FlyActionStraight
 {
     private CharacterBaseCtrl _target;
 
@@ -301,13 +310,22 @@ public class FlyAction_DropFollow : FlyAction_DropDown
 
     public override float FlyUpdate(GameObject fx)
     {
+        Vector3 pos = fx.transform.position;
+        float ground = _target != null ? _target.SelfTrans.position.y : 0f;
+        if (pos.y <= ground || _flown >= _param.Distance)
+        {
+            return 0;
+        }
         if (_target != null && !_target.HasDead)
         {
-            Vector3 pos = fx.transform.position;
             Vector3 to = new Vector3(_target.SelfTrans.position.x, pos.y, _target.SelfTrans.position.z);
-            fx.transform.position = Vector3.MoveTowards(pos, to, _param.Speed * Time.deltaTime);
+            pos = Vector3.MoveTowards(pos, to, _param.Speed * Time.deltaTime);
         }
-        return base.FlyUpdate(fx);
+        float step = Mathf.Min(_param.Speed * Time.deltaTime, pos.y - ground, _param.Distance - _flown);
+        pos.y -= step;
+        fx.transform.position = pos;
+        _flown += step;
+        return _param.Distance - _flown + 0.001f;
     }
 }
 

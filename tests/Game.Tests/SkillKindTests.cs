@@ -100,6 +100,11 @@ public class SkillKindTests : GameTest
     [InlineData("20000057", 5)]
     [InlineData("20000058", 3)]
     [InlineData("20000060", 3)]
+    [InlineData("20000024", 3)]
+    [InlineData("20000025", 3)]
+    [InlineData("20000026", 3)]
+    [InlineData("20000027", 3)]
+    [InlineData("20000028", 5)]
     public void AnAreaProjectileDropOrRingHitsTheEnemyAndEnds(string id, float distance)
     {
         PlayerCtrl enemy = Arena(new Vector3(0, 0, distance));
