@@ -183,10 +183,10 @@ public class SubMission_Boss : SubMission
         //其他玩家
         var character = RoomDataManager.instance.GetPlayerCtrl(playerId);
         // Only the death of another player's character on a different side counts. The stage ends
-        // once the local team has at most one enemy left.
+        // once the local team has no living enemy left (the one that died no longer counts).
         if (character != null && character != PlayerCtrl.LocalPlayerInstance && character.SideID != PlayerCtrl.LocalPlayerInstance.SideID)
         {
-            if (RoomDataManager.instance.GetEnemiesByTeamID(PlayerCtrl.LocalPlayerInstance.ppData.TeamID).Count <= 1)
+            if (RoomDataManager.instance.GetEnemiesByTeamID(PlayerCtrl.LocalPlayerInstance.ppData.TeamID).Count <= 0)
             {
                 SubMissionEnd();
             }

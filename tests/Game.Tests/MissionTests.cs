@@ -87,6 +87,13 @@ public class MissionTests : GameTest
 
         boss.OnDamage(100, Hero.OwnerID);
         Assert.Equal(boss.MaxHealth - 100, SubMission_Boss.bossBar.CurHp);
+        // the boss's last minion dying leaves the boss fight running
+        Monster(53, boss.SelfTrans.position + Vector3.right * 3);
+        foreach (PlayerCtrl m in RoomDataManager.instance.GetEnemiesByTeamID(1).FindAll(m => m != boss))
+        {
+            m.OnDamage(m.Health, Hero.OwnerID);
+        }
+        Assert.IsType<SubMission_Boss>(Mission.CurSubMission);
         foreach (PlayerCtrl m in RoomDataManager.instance.GetEnemiesByTeamID(1))
         {
             m.OnDamage(m.Health, Hero.OwnerID);
