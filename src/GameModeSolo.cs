@@ -335,7 +335,7 @@ public class GameModeSolo : GameModeBasic
 
     public override void GameCountDownEverySec(int nowTime)
     {
-        if (_modeState == ModeState.Start)
+        if (_modeState == ModeState.MissionStart)
         {
             _gameTimeF += Time.deltaTime;
         }

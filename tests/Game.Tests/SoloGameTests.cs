@@ -84,6 +84,9 @@ public class SoloGameTests : GameTest
     public void DeathOpensTheReviveWhileOneIsLeftThenEndsTheGame()
     {
         BootAt(1);
+        Host.RunUntil(() => Shown("UIFight/UIFightBase/SkillPanel2/Option0"), 100);
+        Click("UIFight/UIFightBase/SkillPanel2/Option0");
+        float fightStart = Time.time;
         Host.Run(90);
         Hero.OnDamage(Hero.Health, "Monster");
         Host.Run(40);
@@ -100,7 +103,8 @@ public class SoloGameTests : GameTest
         Assert.True(GameModeManager.Instance.UIFightBase.ResultPanel.gameObject.activeSelf);
         Assert.True(Host.QuitRequested);
         Assert.Equal("", GameDataManager.GameProgressData);
-        Assert.True(int.Parse(GameDataManager.PlayerAliveTimeMax) > 0);
+        // the time alive counts the fight, not the wait before it
+        Assert.InRange(int.Parse(GameDataManager.PlayerAliveTimeMax), (int)(Time.time - fightStart) - 2, (int)(Time.time - fightStart));
     }
 
     [Fact]
