@@ -1,29 +1,10 @@
-using UnityEngine;
-
 /// <summary>
 /// 在技能目标角色（SkillTarget.TargetId）的位置加偏移处播放子技能的特效；useTargetId 为 false 时用释放时记下的目标点（TargerPos）。followRot 时跟着目标角色
 /// </summary>
-public class SkillTrigger_PlayFxAtTargetIdPos : SkillTrigger_PlayFx
+public class SkillTrigger_PlayFxAtTargetIdPos : SkillTrigger_PlayFxAtTargetPos
 {
-    private bool _useTargetId;
-
     public SkillTrigger_PlayFxAtTargetIdPos(int index, SubSkillBase skillBase, SkillTrigger.SkillTriggerConditionBase condition, string FxName, string position = "0|0|0", bool followRot = false, float scaleAddPercent = 0f, float fxScale = 1f, float scaleAdd = 0f, bool useTargetId = true)
-        : base(index, skillBase, condition, FxName, position, followRot, scaleAddPercent, fxScale, scaleAdd, false)
+        : base(index, skillBase, condition, FxName, position, followRot, scaleAddPercent, fxScale, scaleAdd, useTargetId)
     {
-        _useTargetId = useTargetId;
-    }
-
-    protected override Vector3 GetBasePos()
-    {
-        return GetTargetPos(_useTargetId);
-    }
-
-    /// <summary>
-    /// 绑定时跟着目标角色
-    /// </summary>
-    protected override Transform GetBindParent()
-    {
-        CharacterBaseCtrl target = GetTargetCtrl();
-        return target != null ? target.SelfTrans : null;
     }
 }
