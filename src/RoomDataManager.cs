@@ -117,20 +117,11 @@ public class RoomDataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// target 相对 ctrl 是否为 type（敌人、队友、自己）；以自己为目标放的伤害技能（Self_35）打的是敌人
+    /// target 相对 ctrl 是否为 type（敌人、队友）；以自己为目标放的伤害技能（Self_35）打的是敌人
     /// </summary>
     public bool IsTarget(CharacterBaseCtrl ctrl, CharacterBaseCtrl target, SkillTargetEnum type)
     {
-        switch (type)
-        {
-            case SkillTargetEnum.Enemy:
-            case SkillTargetEnum.Self_35:
-                return target.SideID != ctrl.SideID;
-            case SkillTargetEnum.Teammate:
-                return target.SideID == ctrl.SideID;
-            default:
-                return target == ctrl;
-        }
+        return type == SkillTargetEnum.Teammate ? target.SideID == ctrl.SideID : target.SideID != ctrl.SideID;
     }
 
     /// <summary>
