@@ -27,7 +27,11 @@ public class LaunchManager : MonoBehaviour
             SkillTrigger.ParseSkillTxt.Instance.Init();
             MgrGameDataLogin.Instance.Login(() =>
             {
-                MgrGameDataLogin.Instance.OnRefreshLogin();
+                // 当天的登录奖励未领时不刷新登录日期：领取时记下当天日期
+                if (!WndDailyBonus.Instance.CanRecv)
+                {
+                    MgrGameDataLogin.Instance.OnRefreshLogin();
+                }
                 Debug.Log("Login done: player " + GameDataManager.PlayerID + ", gold " + GameDataManager.PlayerCurrencyGD + ", level " + GameDataManager.CurrentLevel);
                 GameProgressData progress = MgrNewMain.GameProgressData;
                 RoomType mode = progress != null ? progress.GameMode : (Endless ? RoomType.BlateEndless : RoomType.BlateSolo);

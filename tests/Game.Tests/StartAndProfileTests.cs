@@ -19,7 +19,6 @@ public class StartAndProfileTests : GameTest
         Assert.Equal(0, GameDataManager.PlayerCurrencyCT);
         Assert.Equal(1, GameDataManager.PlayerLevel);
         Assert.Equal(1, GameDataManager.CurrentLevel);
-        Assert.Equal(Today, GameDataManager.SystemLoginDate);
 
         JsonValue slots = JsonUtilityPlus.ToObject(GameDataManager.PlayerEquips);
         JsonValue equips = JsonUtilityPlus.ToObject(GameDataManager.PlayerEquipData);
@@ -35,6 +34,7 @@ public class StartAndProfileTests : GameTest
         GameDataManager.PlayerCurrencyGD = 1234;
         GameDataManager.PlayerID = "kept-id";
         GameDataManager.SystemLoginDate = 20000101;
+        GameDataManager.PlayerLoginNum = 7;
 
         // A restart: the engine forgets everything but the files under the data folder.
         Host.Reset();

@@ -192,9 +192,12 @@ public class WindowTests : GameTest
     public void DailyBonusClaimsOncePerDay()
     {
         BootEnglish();
-        Assert.False(WndDailyBonus.Instance.CanRecv);
+        Assert.True(WndDailyBonus.Instance.CanRecv);
+        // The profile as yesterday's session left it (days 1 and 2 claimed), then today's start.
         GameDataManager.SystemLoginDate = int.Parse(DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
         GameDataManager.PlayerLoginNum = 2;
+        Host.Reset();
+        Boot();
 
         WndDailyBonus.Instance.OnOpen();
         WndDailyBonusMono mono = WndDailyBonus.Instance.mono;
@@ -210,6 +213,9 @@ public class WindowTests : GameTest
         Assert.False(mono.btnRecv.activeSelf);
         Assert.True(days[2].goRecved.activeSelf);
         Assert.False(WndNewMain.Instance.mono.goDailyBonusDot.activeSelf);
+        Host.Reset();
+        Boot();
+        Assert.False(WndDailyBonus.Instance.CanRecv);
     }
 
     [Fact]
