@@ -265,6 +265,21 @@ public class WindowTests : GameTest
     }
 
     [Fact]
+    public void EquipmentWindowOpensWithNoOverlayOrMask()
+    {
+        Boot();
+        CommonFunction.AddNewReward(RefRewardList.Instance.Get(7));
+
+        WndNewEquip.Instance.OnOpen();
+        WndNewEquip.Instance.OnMdiSelected(true);
+        Host.Run(3);
+
+        Assert.False(WndNewEquip.Instance.mono.maskButton.activeSelf);
+        WndItemBagMono cell = WndNewEquip.Instance.mono.lstItem[0];
+        Assert.Equal((true, false, false), (cell.data != null, cell.goCheck.activeSelf, cell.goLock.activeSelf));
+    }
+
+    [Fact]
     public void RedDotShowsNewEquipsThenTheUpgradableCount()
     {
         BootEnglish();
