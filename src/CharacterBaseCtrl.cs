@@ -441,7 +441,11 @@ public class PlayerCtrl : CharacterBaseCtrl
         }
         foreach (string id in ValueParseTool.ToStrs(data.PassiveSkill, '|'))
         {
-            SkillComponent.AddSkill(id, true);
+            // 装备给的被动已由 WponComponent 加上
+            if (!WponComponent.IsWponSkill(id))
+            {
+                SkillComponent.AddSkill(id, true);
+            }
         }
         foreach (string learned in ValueParseTool.ToStrs(data.LearnSkill, '|'))
         {

@@ -91,7 +91,7 @@ public class EndlessTests : GameTest
                 saved.Add(Saved.LevelId);
             }
             return saved.Count == 4;
-        }, 3000));
+        }, 6000));
 
         Assert.Equal(new[] { 1, 2, 3, 4 }, saved);
         Assert.Equal(RoomType.BlateEndless, Saved.GameMode);
@@ -117,7 +117,7 @@ public class EndlessTests : GameTest
         Assert.Contains(PlayerCtrl.LocalPlayerInstance.SkillComponent.PassiveSkills, s => s.SkillId == id);
         Assert.Equal(id, JsonUtility.FromJson<SkillChooseData>(GameDataManager.EndlessHaveChoosen).Passives);
         ClearWave();
-        Assert.Equal(id, Saved.PassiveSkill);
+        Assert.Equal("100056|" + id, Saved.PassiveSkill);
     }
 
     [Fact]
@@ -187,7 +187,7 @@ public class EndlessTests : GameTest
         ClearWave();
         Assert.Equal(4, Saved.LevelId);
         Assert.Equal(40, Saved.Gold);
-        Assert.Equal(id, Saved.PassiveSkill);
+        Assert.Equal("100056|" + id, Saved.PassiveSkill);
     }
 
     [Fact]

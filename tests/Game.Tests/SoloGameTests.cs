@@ -118,7 +118,7 @@ public class SoloGameTests : GameTest
         saved.Gold = 77;
         saved.Health = 42;
         saved.ReviveCount = 0;
-        saved.PassiveSkill = "100053";
+        saved.PassiveSkill += "|100053";
         GameDataManager.GameProgressData = JsonUtility.ToJson(saved);
 
         Host.Reset();
@@ -130,6 +130,7 @@ public class SoloGameTests : GameTest
         Assert.Equal(0, Solo.ReviveCount);
         Assert.Equal(77, GameModeManager.Instance.UIFightBase.ResultPanel.Gold);
         Assert.Contains(Hero.SkillComponent.PassiveSkills, p => p.SkillId == "100053");
+        Assert.Single(Hero.SkillComponent.PassiveSkills, p => p.SkillId == "100056");
     }
 
     [Fact]

@@ -148,6 +148,18 @@ public class WindowTests : GameTest
     }
 
     [Fact]
+    public void SkillEffectRowShowsAPassiveOfTheTable()
+    {
+        BootEnglish();
+
+        WndCombineResult.Instance.Show(Info("a", "20004"), Info("b", "20004"));
+
+        WndItemEquipEffectMono row = WndCombineResult.Instance.mono.goAttr.GetComponentsInChildren<WndItemEquipEffectMono>(true)[0];
+        Assert.Equal("Skill: 100056", row.Text.text);
+        Assert.True(row.Icon.gameObject.activeSelf && RefPassiveDataList.Instance.Get("100056") != null);
+    }
+
+    [Fact]
     public void CommonInfoShowsItsTitleAndText()
     {
         BootEnglish();
