@@ -12,32 +12,11 @@ public static class GameDataManager
     public static RoomType RoomType;
 
     /// <summary>
-    /// 所有存档键，CleanAllKey 清除它们
+    /// 清除整个存档（赛季通行证、广告计数、天赋等不在属性里的键也一起清除）
     /// </summary>
-    private static readonly string[] _keys =
-    {
-        "BattleLevel", "BattleWinningStreak", "ChestKey_1", "ChestKey_2",
-        "CurrentLevel", "DieWaitForAds", "EndlessBossId", "EndlessHighestLevel",
-        "HandGuideLevel", "HasLottery", "IsTempData", "MaxRankLevel",
-        "PlayerAdsRewardCount", "PlayerAdsRewardTime", "PlayerBattleNum", "PlayerCurrModelId",
-        "PlayerCurrencyCT", "PlayerCurrencyGD", "PlayerDaliyAdsNum", "PlayerDaliySynthesisNum",
-        "PlayerKillsNum", "PlayerLastIncomeTimeStamp", "PlayerLoginNum", "PlayerMaxModelId",
-        "PlayerOnesNum", "PlayerRank", "PlayerRecordsCount", "RetryInitData",
-        "SystemAdsRewardDate", "SystemGiftBuyTime1", "SystemGiftBuyTime2", "SystemGiftBuyTime3",
-        "SystemLoginDate", "SystemLoginNum", "EndlessHaveChoosen", "GameProgressData",
-        "HasLearnSkill", "NewEquipFlag", "PlayerAliveTimeMax", "PlayerDaliyTasks",
-        "PlayerEquipData", "PlayerEquips", "PlayerID", "PlayerLevelUpData",
-        "PlayerModelData", "PlayerNickname", "PlayerRecordsMax", "PlayerTasks",
-        "SystemLanguage", "SystemRegisterDate", "GameClear", "IsOpenGuide",
-    };
-
     public static void CleanAllKey()
     {
-        for (int i = 0; i < _keys.Length; i++)
-        {
-            PlayerPrefs.DeleteKey(_keys[i]);
-        }
-        PlayerPrefs.Save();
+        PlayerPrefs.DeleteAll();
     }
 
     /// <summary>

@@ -202,7 +202,7 @@ public class WndChestReward : BaseWndSingleton<WndChestReward, WndChestRewardMon
         int level = JsonUtilityPlus.ToObject(GameDataManager.PlayerLevelUpData).Get("Level").GetInt();
 
         // For epic chests the first paid open and the first free open each get a guaranteed
-        // quality, once per device, stored in PlayerPrefs.
+        // quality, once per profile, stored in PlayerPrefs.
         if (type == 2)
         {
             // 史诗宝箱

@@ -50,6 +50,7 @@ public class StartAndProfileTests : GameTest
     {
         Boot();
         GameDataManager.PlayerCurrencyGD = 5;
+        WndChestReward.Instance.OpenChest(2, 0);
         GameDataManager.RetryInitData = 1;
 
         Host.Reset();
@@ -57,6 +58,7 @@ public class StartAndProfileTests : GameTest
 
         Assert.Equal(1000, GameDataManager.PlayerCurrencyGD);
         Assert.Equal(0, GameDataManager.RetryInitData);
+        Assert.False(PlayerPrefs.HasKey("EpicChest_FristFreeOpen") || PlayerPrefs.HasKey("SeasonPassTask_4"));
     }
 
     [Fact]
