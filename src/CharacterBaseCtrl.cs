@@ -45,7 +45,6 @@ public class CharacterBaseCtrl : MonoBehaviour
     public CharacterType characterType;
     public ModelEntity modelEntity;
     public bool HasDead;
-    public int MaxHealth;
     public Collider CtrlController;
     /// <summary>
     /// 状态计数：大于 0 表示处于该状态
@@ -83,6 +82,15 @@ public class CharacterBaseCtrl : MonoBehaviour
     public int Health
     {
         get { return health; }
+    }
+
+    /// <summary>
+    /// 最大血量：就是私有数据的 playerMaxHealth
+    /// </summary>
+    public int MaxHealth
+    {
+        get { return ppData.playerMaxHealth; }
+        set { ppData.playerMaxHealth = value; }
     }
 
     public int SideID
@@ -301,6 +309,12 @@ public class CharacterBaseCtrl : MonoBehaviour
         if (health <= 0)
         {
             OnDeath(atkerId);
+            CharacterBaseCtrl killer = RoomDataManager.instance.GetPlayerCtrl(atkerId);
+            if (skillId == 20000062 && killer != null)
+            {
+                // 100058 给的技能击杀：击杀者的 100059 再放一次
+                killer.Notify.broadcast(UtilEvent.OnPassive_Mission_Finish, ConditionType.KillPlayerBy100058, new PassiveItemParam(new string[] { atkerId }, atkerId, SelfTrans.position));
+            }
         }
     }
 

@@ -80,6 +80,11 @@ public class SkillComponent_Normal : SkillComponent_Abs
 
     public override void RemoveSkill(string skillId)
     {
+        if (ParseSkillTxt.Instance.PassiveSkillConfig.Get(skillId) != null)
+        {
+            RemovePassive(skillId);
+            return;
+        }
         SkillEntity entity = _activeSkills.Find(s => s.SkillId == skillId);
         if (entity != null)
         {
@@ -345,7 +350,8 @@ public class SkillAround
     public void AddSkillBase()
     {
         SubSkillAround_Bullet blade = new SubSkillAround_Bullet();
-        blade.Init(_ctrl, "Around_" + _fxName, "Around_" + _fxName + "_" + _blades.Count);
+        // 飞刀的命中按转圈大剑（20000064）的技能数据记
+        blade.Init(_ctrl, Skill_20000064.ID, "Around_" + _fxName + "_" + _blades.Count);
         blade.SetUseLimits(SubSkillBase.UseLimits.None);
         blade.SetSkillTarget(new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy, false));
         blade.Fx = GamePool.instance.GetGO(_fxName, _active, GamePool.PoolType.Effect);
@@ -393,7 +399,7 @@ public class SkillAround
         }
         BufferAddition add = _ctrl.TotalAddition.Add;
         float radius = _radius + (_outside ? add.KnifeRadius_1 : add.KnifeRadius_2);
-        _angle += _blades[0].AroundVelocity * (1 + (_outside ? 0 : add.KnifeSpeed_1)) * Time.deltaTime;
+        _angle += _blades[0].AroundVelocity * (1 + add.KnifeSpeed_1) * Time.deltaTime;
         for (int i = 0; i < _blades.Count; i++)
         {
             if (_blades[i].Fx == null)

@@ -78,7 +78,7 @@ public class SkillMain
     }
 
     /// <summary>
-    /// 目标给出时，写入每个子技能的目标（id 和位置）
+    /// 目标给出时，写入每个子技能的目标（id、起点和目标点）
     /// </summary>
     public virtual void Start(SkillTarget target)
     {
@@ -88,6 +88,7 @@ public class SkillMain
             if (target != null && sub.SkillTarget != null)
             {
                 sub.SkillTarget.TargetId = target.TargetId;
+                sub.SkillTarget.StartPos = target.StartPos;
                 sub.SkillTarget.TargerPos = target.TargerPos;
             }
             else if (sub.SkillTarget == null)
@@ -322,7 +323,13 @@ public static class SkillConfigTools
         sub.Init(ctrl, dt.SkillId, dt.SkillId + "_1");
         sub.SetUseLimits(SubSkillBase.UseLimits.None);
         sub.SetSkillTarget(new SkillTarget(Vector3.zero, Vector3.zero, ctrl.OwnerID, SkillTargetEnum.Self_35, false));
-        sub.SetTriggers(new SkillTrigger_AddBuff(1, sub, new SkillTriggerCondition_Time(0), dt.Buff.FunctionBuffs.ToArray()));
+        SkillEffect[] effects = dt.Buff.FunctionBuffs.ToArray();
+        for (int i = 0; i < effects.Length; i++)
+        {
+            // 每个被动的 buff 按技能和类型区分，不与别的被动同 id
+            effects[i].skillId = dt.SkillId + "_" + (int)effects[i].effectType;
+        }
+        sub.SetTriggers(new SkillTrigger_AddBuff(1, sub, new SkillTriggerCondition_Time(0), effects));
         sub.SkillPerf = new SkillPerfBase(sub);
         list.Add(sub);
         return list;

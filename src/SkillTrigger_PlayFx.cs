@@ -72,7 +72,11 @@ public class SkillTrigger_PlayFx : SkillTrigger.SkillTriggerBase
         _fx = GamePool.instance.GetGO(_fxName, true, GamePool.PoolType.Effect);
         if (_fx == null)
         {
-            // 没有特效时，子技能的特效仍按存在时间结束子技能
+            // 没有特效时也告诉等它的触发器开始了；子技能的特效仍按存在时间结束子技能
+            if (_isMainFx)
+            {
+                _subSkill.Notify.broadcast(EventID.SKILLTRIGGER_ON_START);
+            }
             if (!_isMainFx || _lifeTime <= 0)
             {
                 End();

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using SkillTrigger;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class BuffAndPassiveTests : GameTest
@@ -85,5 +88,94 @@ public class BuffAndPassiveTests : GameTest
 
         Assert.Equal(2, RoomDataManager.instance.GetEnemiesByTeamID(RoomDataManager.PlayerTeam).Count);
         Assert.Contains(RoomDataManager.instance.GetEnemiesByTeamID(RoomDataManager.PlayerTeam), m => m.ppData.MonsterId == 53);
+        Assert.All(RoomDataManager.instance.GetEnemiesByTeamID(RoomDataManager.PlayerTeam), m => Assert.InRange(Vector3.Distance(m.SelfTrans.position, new Vector3(0, 0, 8)), 0f, 4f));
+    }
+
+    [Fact]
+    public void EachPickablePassiveGrantsItsOwnSkill()
+    {
+        PlayerCtrl hero = Fight();
+        string[] passives = { "100053", "100054", "100055", "100056", "100057", "100058", "100060", "100061" };
+
+        foreach (string id in passives)
+        {
+            Assert.NotNull(RefPassiveDataList.Instance.Get(id));
+            hero.SkillComponent.AddSkill(id, true);
+        }
+        Host.Run(2);
+
+        foreach (string id in new[] { "20000057", "20000058", "20000059", "20000060", "20000061", "20000062", "20000064", "20000065" })
+        {
+            Assert.Contains(hero.SkillComponent.ActiveSkills, s => s.SkillId == id);
+        }
+        Assert.Contains(hero.SkillComponent.PassiveSkills, p => p.SkillId == "100059");
+        GameDataManager.RoomType = RoomType.BlateSolo;
+        Assert.Equal(3, RefPassiveDataList.Instance.GetRandomPassives(new Dictionary<int, int> { { 14, 3 }, { 10, 3 } }).Distinct().Count());
+    }
+
+    [Fact]
+    public void AKillBy100058sSkillCastsItAgainThrough100059()
+    {
+        PlayerCtrl hero = Fight();
+        hero.SkillComponent.AddSkill("100058", true);
+        Host.Run(2);
+        PlayerCtrl monster = Monster(1, new Vector3(0, 0, 8));
+
+        monster.OnDamage(monster.Health, hero.OwnerID, null, 20000062);
+
+        SkillMain recast = hero.SkillComponent.PassiveSkills.Find(p => p.SkillId == "100059").SkillMain;
+        Assert.NotNull(recast);
+        Assert.False(recast.IsEnd);
+    }
+
+    [Fact]
+    public void MoreHeartsRaiseTheMaxHealthAndTheHealth()
+    {
+        PlayerCtrl hero = Fight();
+
+        hero.RPC_BuffAdd("heart", new SkillEffect { effectType = SkillEffectType.AddHeartCount, effectValue = 20, effectTime = -1, effectInterval = -1, shoterID = hero.OwnerID });
+
+        Assert.Equal(120, hero.MaxHealth);
+        Assert.Equal(120, hero.Health);
+    }
+
+    [Fact]
+    public void AGrantedPassiveGoesWhenItsBuffEnds()
+    {
+        PlayerCtrl hero = Fight();
+
+        hero.RPC_BuffAdd("passive", new SkillEffect { effectType = SkillEffectType.AddPassiveSkill, ObjStr = "100059", effectTime = 1, effectInterval = -1, shoterID = hero.OwnerID });
+        Assert.Contains(hero.SkillComponent.PassiveSkills, p => p.SkillId == "100059");
+        Host.Run(32);
+
+        Assert.DoesNotContain(hero.SkillComponent.PassiveSkills, p => p.SkillId == "100059");
+    }
+
+    [Fact]
+    public void OrbitingBladesCutTheMonstersThatCome()
+    {
+        PlayerCtrl hero = Fight();
+        SceneManager.LoadSceneAsync("Level1_1");
+        AstarPath.active.Scan();
+        PlayerCtrl monster = Monster(1022, new Vector3(0, 0, 8));
+        int hp = monster.Health;
+
+        hero.RPC_BuffAdd("blades", new SkillEffect { effectType = SkillEffectType.AddWeapon_1, effectValue = 3, effectTime = -1, effectInterval = -1, SuperpositionMax = 1, shoterID = hero.OwnerID });
+        hero.RPC_BuffAdd("inner", new SkillEffect { effectType = SkillEffectType.AddWeapon_2, effectValue = 2, effectTime = -1, effectInterval = -1, SuperpositionMax = 1, shoterID = hero.OwnerID });
+
+        Assert.True(Host.RunUntil(() => monster.Health < hp, 300));
+    }
+
+    [Fact]
+    public void BecomingASheepShowsTheSheep()
+    {
+        PlayerCtrl hero = Fight();
+        PlayerCtrl monster = Monster(1, new Vector3(0, 0, 8));
+
+        monster.RPC_BuffAdd("sheep", new SkillEffect { effectType = SkillEffectType.BecomeSheep, effectTime = 1, effectInterval = -1, shoterID = hero.OwnerID });
+
+        SheepLogic sheep = monster.GetComponentInChildren<SheepLogic>();
+        Assert.NotNull(sheep);
+        Assert.Same(sheep.Animator, monster.Animator);
     }
 }

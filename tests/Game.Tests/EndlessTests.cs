@@ -238,6 +238,27 @@ public class EndlessTests : GameTest
     }
 
     [Fact]
+    public void TheSlimeKingSplitsWhereItDiesAndItsHalvesSplitAgain()
+    {
+        SaveRun(20, 2, "");
+        GameDataManager.EndlessBossId = 61;
+        Start();
+        Assert.True(Host.RunUntil(() => Waves.Boss != null, 60));
+        Host.Run(90);
+        Vector3 pos = Waves.Boss.SelfTrans.position;
+
+        Waves.Boss.OnDamage(999999, PlayerCtrl.LocalPlayerInstance.OwnerID);
+        Host.Run(30);
+        List<PlayerCtrl> halves = Enemies.FindAll(e => e.ppData.MonsterId == 62);
+        Assert.Equal(2, halves.Count);
+        Assert.All(halves, h => Assert.InRange(Vector3.Distance(h.SelfTrans.position, pos), 0f, 4.5f));
+        halves[0].OnDamage(999999, PlayerCtrl.LocalPlayerInstance.OwnerID);
+        Host.Run(30);
+
+        Assert.Equal(2, Enemies.FindAll(e => e.ppData.MonsterId == 63).Count);
+    }
+
+    [Fact]
     public void AResumedBossWaveStaysTheBossWaveOfItsBlock()
     {
         SaveRun(20, 2, "100054");
