@@ -350,10 +350,15 @@ public class CharacterBaseCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// 刷新状态：冰冻时动作停住
+    /// 刷新状态：不再是羊时换回自己的模型，冰冻时动作停住
     /// </summary>
     public void Base_RefreshState(bool refresh)
     {
+        if (playerStateNum[(int)PlayerStateEnum.Sheep] <= 0 && _characterAni != null)
+        {
+            _characterAni = null;
+            modelEntity.gameObject.SetActive(true);
+        }
         if (characterAni != null)
         {
             characterAni.speed = BuffManager.HaveBuff(SkillEffectType.Freeze) ? 0 : 1;

@@ -167,7 +167,24 @@ public class BuffAndPassiveTests : GameTest
     }
 
     [Fact]
-    public void BecomingASheepShowsTheSheep()
+    public void BloodRageSpinsTheOuterBladesFasterAsHealthFalls()
+    {
+        PlayerCtrl hero = Fight();
+        hero.OnDamage(50, "Monster_1");
+        hero.RPC_BuffAdd("blades", new SkillEffect { effectType = SkillEffectType.AddWeapon_1, effectValue = 1, effectTime = -1, effectInterval = -1, SuperpositionMax = 1, shoterID = hero.OwnerID });
+        hero.RPC_BuffAdd("rage", new SkillEffect { effectType = SkillEffectType.BloodRage, effectValue = 1, effectTime = -1, effectInterval = 0.1f, SuperpositionMax = 1, shoterID = hero.OwnerID });
+        Host.Run(4);
+        Transform blade = GameObject.Find("Effect_Knife_1").transform;
+        Vector3 from = blade.position - hero.SelfTrans.position;
+
+        Host.Run(30);
+
+        // 180 degrees a second, half again at half health: a quarter turn past the opposite side
+        Assert.InRange(Vector3.Angle(from, blade.position - hero.SelfTrans.position), 80f, 100f);
+    }
+
+    [Fact]
+    public void BecomingASheepShowsTheSheepUntilItEnds()
     {
         PlayerCtrl hero = Fight();
         PlayerCtrl monster = Monster(1, new Vector3(0, 0, 8));
@@ -177,5 +194,8 @@ public class BuffAndPassiveTests : GameTest
         SheepLogic sheep = monster.GetComponentInChildren<SheepLogic>();
         Assert.NotNull(sheep);
         Assert.Same(sheep.Animator, monster.Animator);
+        Host.Run(32);
+        Assert.True(monster.modelEntity.gameObject.activeSelf);
+        Assert.Same(monster.modelEntity.Animator, monster.Animator);
     }
 }
