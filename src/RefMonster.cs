@@ -239,7 +239,7 @@ public class RefMonsterList : BaseRefDataSingleton<RefMonsterList, MonsterData>
         int mid = 1;
         if (monsterIds.Count > 0)
         {
-            if (lastRegion == null || lastRegion.LimitCount <= 0)
+            if (lastRegion == null || lastRegion.LimitCount <= 0 || !monsterIds.Exists(r => r.MonsterId == lastRegion.MonsterId))
             {
                 RegionId r = monsterIds[RandomTool.Range(0, monsterIds.Count)];
                 lastRegion = new RegionId()

@@ -116,4 +116,20 @@ public class TablesTests : GameTest
         Assert.Equal(2, back.MessageType);
         Assert.Null(JsonHelperPlus.FromJson<NotificationDataMsg>(""));
     }
+
+    [Fact]
+    public void GetByGroupDrawsEachMonsterNoMoreThanItsCount()
+    {
+        Boot();
+        // counts 5 and 2 give ticks 2 and 1: an odd count runs out with a tick left
+        List<RegionId> regions = new List<RegionId>(new RoguelikeData { Monster_1 = 5, Monster_2 = 2 }.ConvertToRegions(false));
+        List<int> ids = new List<int>();
+        for (int i = 0; i < 7; i++)
+        {
+            ids.Add(RefMonsterList.Instance.GetByGroup(regions).ID);
+        }
+
+        Assert.Equal(5, ids.FindAll(id => id == 1).Count);
+        Assert.Equal(new[] { 0, 0 }, regions.ConvertAll(r => r.LimitCount));
+    }
 }
