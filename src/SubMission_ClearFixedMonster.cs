@@ -41,21 +41,20 @@ public class SubMission_ClearFixedMonster : SubMission
     public override void PlayerDie(string playerId)
     {
         base.PlayerDie(playerId);
-        List<PlayerPrivateData> dts = RoomDataManager.instance.GetPlayersBySkillTarget(PlayerCtrl.LocalPlayerInstance.ppData.TeamID, PlayerCtrl.LocalPlayerInstance.OwnerID, SkillTargetEnum.Enemy, true);
         _time = 0;
-        int count = dts.Count;
-        // Updated only on a death; the per-second Check uses the value from the last death,
-        // starting at 0.
-        _curRemainHp = 0;
-        for(int i = 0; i < count; i++)
-        {
-            _curRemainHp += dts[i].BaseCtrl.Health;
-        }
         Check();
     }
 
     void Check()
     {
+        List<PlayerPrivateData> dts = RoomDataManager.instance.GetPlayersBySkillTarget(PlayerCtrl.LocalPlayerInstance.ppData.TeamID, PlayerCtrl.LocalPlayerInstance.OwnerID, SkillTargetEnum.Enemy, true);
+        int count = dts.Count;
+        // The living enemies' HP is counted at each check: on a death and once a second.
+        _curRemainHp = 0;
+        for(int i = 0; i < count; i++)
+        {
+            _curRemainHp += dts[i].BaseCtrl.Health;
+        }
         // Ends once the spawn budget is used up and the remaining enemy HP is at or below the
         // threshold.
         if (TotalHp <= 0 && _curRemainHp <= EndTotalHp) 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using AI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -37,11 +38,18 @@ public class MissionTests : GameTest
         BootAt(1);
         List<System.Type> order = new List<System.Type>();
         int spawnedInFirst = 0;
+        int leftAtFixedEnd = -1;
+        SubMission_ClearFixedMonster fixedStep = null;
         RoomDataManager.instance.Notify.add<Vector3, int>(RoomProtocal.UpdateMonster_Died, (pos, gold) => { });
 
         Assert.True(Host.RunUntil(() =>
         {
             System.Type type = Mission.CurSubMission.GetType();
+            fixedStep = fixedStep ?? Mission.CurSubMission as SubMission_ClearFixedMonster;
+            if (fixedStep != null && fixedStep != Mission.CurSubMission && leftAtFixedEnd < 0)
+            {
+                leftAtFixedEnd = RoomDataManager.instance.GetEnemiesByTeamID(RoomDataManager.PlayerTeam).ConvertAll(m => m.Health).Sum();
+            }
             if (order.Count == 0 || order[order.Count - 1] != type)
             {
                 order.Add(type);
@@ -55,6 +63,8 @@ public class MissionTests : GameTest
 
         Assert.Equal(new[] { typeof(SubMission_ClearAllMonster), typeof(SubMission_ClearFixedMonster), typeof(SubMission_ClearAllMonster) }, order);
         Assert.InRange(spawnedInFirst, 1, 3);
+        // the clear-fixed step ends only once the living enemies' HP is down to its threshold
+        Assert.InRange(leftAtFixedEnd, 0, fixedStep.EndTotalHp);
         Assert.True(WndGameConsole.Instance.gold > 0);
         Assert.True(WndGameConsole.Instance.mono.slider.value > 0 || WndGameConsole.Instance.Level > 1);
 
@@ -109,18 +119,17 @@ public class MissionTests : GameTest
     [Fact]
     public void TheClockAndTheAdventureEndOnTheirRules()
     {
+        // the adventure is the level's first step: its marker, touched at once, ends only it
         BootAt(3);
-        Assert.IsType<SubMission_Clock>(Mission.CurSubMission);
-        Host.RunUntil(() => !(Mission.CurSubMission is SubMission_Clock), 400);
         Assert.IsType<SubMission_Adventure>(Mission.CurSubMission);
-
         AdventureModel model = Object.FindObjectOfType<AdventureModel>();
         Host.Run(20);
         Hero.SelfTrans.position = model.transform.position;
         Host.Run(5);
 
         Assert.True(GameModeManager.Instance.UIFightBase.WndEvent.gameObject.activeSelf);
-        Assert.IsType<SubMission_ClearAllMonster>(Mission.CurSubMission);
+        Assert.IsType<SubMission_Clock>(Mission.CurSubMission);
+        Assert.True(Host.RunUntil(() => Mission.CurSubMission is SubMission_ClearAllMonster, 400));
     }
 
     [Fact]
