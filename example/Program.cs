@@ -41,6 +41,8 @@ public static class Program
             }
         }
         Console.WriteLine("Data folder: " + Application.persistentDataPath);
+        // The game's ads are Android's: it runs as the Android player does.
+        Application.platform = RuntimePlatform.Android;
 
         // The first scene holds the start; its mode field is set as the scene would set it.
         new GameObject("LaunchManager").AddComponent<LaunchManager>().Endless = endless;

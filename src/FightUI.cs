@@ -23,7 +23,7 @@ public class UIFightBase : MonoBehaviour
 }
 
 /// <summary>
-/// 单局结算：本局的金币、经验、奖励和材料，打开时记入存档
+/// 单局结算：本局的金币、经验、奖励和材料，打开时记入存档，这一局就此结束（存档的进度清掉）
 /// </summary>
 public class FightResultPanel : MonoBehaviour
 {
@@ -70,6 +70,16 @@ public class FightResultPanel : MonoBehaviour
     {
         gameObject.SetActive(true);
         GameDataManager.PlayerCurrencyGD += Gold;
+        JsonValue levelUp = JsonUtilityPlus.ToObject(GameDataManager.PlayerLevelUpData);
+        levelUp.Add("Exp", levelUp.Get("Exp").GetInt() + _exp);
+        GameDataManager.PlayerLevelUpData = JsonUtilityPlus.ToString(levelUp);
+        JsonValue mats = JsonUtilityPlus.ToObject(GameDataManager.PlayerMats);
+        foreach (string mat in Mats.ToString().ToStrs('|'))
+        {
+            int[] idCount = mat.ToInts('_');
+            mats.Add(idCount[0].ToString(), mats.Get(idCount[0].ToString()).GetInt() + idCount[1]);
+        }
+        GameDataManager.PlayerMats = JsonUtilityPlus.ToString(mats);
         for (int i = 0; i < RewardList.Count; i++)
         {
             RewardData reward = RefRewardList.Instance.Get(RewardList[i]);
@@ -78,12 +88,17 @@ public class FightResultPanel : MonoBehaviour
                 CommonFunction.AddNewReward(reward);
             }
         }
-        Debug.Log("Result: level " + _levelId + ", gold " + Gold + ", exp " + _exp + ", rewards " + RewardList.Count);
+        Debug.Log("Result: level " + _levelId + ", gold " + Gold + ", exp " + _exp + ", rewards " + RewardList.Count + ", mats " + Mats);
+        // 章节打完时结算在 GameOver 之前打开：结束这一局，下次开始从下一章
+        if (GameModeManager.Instance.GameMode.ModeState1 != GameModeBase.ModeState.End)
+        {
+            GameModeManager.Instance.GameMode.GameOver();
+        }
     }
 }
 
 /// <summary>
-/// 复活：Revive 让主角满血复活，GiveUp 结束游戏
+/// 复活：Revive 播激励广告，看完后主角满血复活（没有广告时不复活）；GiveUp 结束游戏
 /// </summary>
 public class RevivePanel : MonoBehaviour
 {
@@ -104,9 +119,12 @@ public class RevivePanel : MonoBehaviour
 
     public void Revive()
     {
-        gameObject.SetActive(false);
-        PlayerCtrl.LocalPlayerInstance.Reborn();
-        GameModeManager.Instance.GameMode.SetModeState(GameModeBase.ModeState.MissionStart);
+        AdsManager.instance.ShowRewardVideo(ADType.Reward, () =>
+        {
+            gameObject.SetActive(false);
+            PlayerCtrl.LocalPlayerInstance.Reborn();
+            GameModeManager.Instance.GameMode.SetModeState(GameModeBase.ModeState.MissionStart);
+        });
     }
 
     public void GiveUp()

@@ -29,6 +29,7 @@ public static class GameDataManager
         "PlayerEquipData", "PlayerEquips", "PlayerID", "PlayerLevelUpData",
         "PlayerModelData", "PlayerNickname", "PlayerRecordsMax", "PlayerTasks",
         "SystemLanguage", "SystemRegisterDate", "GameClear", "IsOpenGuide",
+        "PlayerMats",
     };
 
     public static void CleanAllKey()
@@ -344,6 +345,15 @@ public static class GameDataManager
     {
         get { return PlayerPrefs.GetString("PlayerLevelUpData", ""); }
         set { SetString("PlayerLevelUpData", value); }
+    }
+
+    /// <summary>
+    /// 材料：id 到数量的 JSON 对象
+    /// </summary>
+    public static string PlayerMats
+    {
+        get { return PlayerPrefs.GetString("PlayerMats", ""); }
+        set { SetString("PlayerMats", value); }
     }
 
     public static string PlayerModelData

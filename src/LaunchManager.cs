@@ -17,6 +17,9 @@ public class LaunchManager : MonoBehaviour
         instance = this;
         DontDestroyOnLoad(gameObject);
         gameObject.AddComponent<MgrNewMain>();
+        // 首个场景里的广告 SDK 对象（安卓桥和广告管理），启动时初始化广告 SDK
+        DontDestroyOnLoad(new GameObject("GDT_SDK_Manager", typeof(GDT_SDK_Manager), typeof(GDT_Android), typeof(AdsManager)));
+        GDT_Android.Ins.ADS_SDK_Init();
     }
 
     private void Start()

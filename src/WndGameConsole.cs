@@ -7,8 +7,22 @@ using UnityEngine.UI;
 /// </summary>
 public class WndGameConsole : BaseWndSingleton<WndGameConsole, WndGameConsoleMono>
 {
-    public int gold;
-    public int Level = 1;
+    /// <summary>
+    /// 本局金币，就是金币文字上的数（存档恢复时只写文字）
+    /// </summary>
+    public int gold
+    {
+        get { int value; int.TryParse(mono.txtGold.text, out value); return value; }
+        set { CommonFunction.SetText(mono.txtGold, value.ToString()); }
+    }
+    /// <summary>
+    /// 本局等级，就是等级文字 "Lv.N" 上的数，没有时为 1
+    /// </summary>
+    public int Level
+    {
+        get { int value; return int.TryParse(mono.Level.text.Replace("Lv.", ""), out value) ? value : 1; }
+        set { CommonFunction.SetText(mono.Level, "Lv." + value); }
+    }
     /// <summary>
     /// 经验条满过，等待选技能
     /// </summary>

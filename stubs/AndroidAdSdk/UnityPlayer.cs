@@ -25,9 +25,9 @@ namespace com.unity3d.player
     /// </summary>
     public class UnityPlayerActivity
     {
-        /// <summary>Host settings: whether loads find an ad, whether a show fails, how long a video plays, the device id,
-        /// and the GameObject the SDK's callbacks go to.</summary>
-        public static bool AdsFill = true;
+        /// <summary>Host settings: whether loads find an ad (none unless a test sets it), whether a show fails, how long a
+        /// video plays, the device id, and the GameObject the SDK's callbacks go to.</summary>
+        public static bool AdsFill;
         public static bool PlayError;
         public static float VideoSeconds = 1f;
         public static string Imei = "860000000000001";

@@ -5,9 +5,8 @@ using com.unity3d.player;
 using UnityEngine;
 using Xunit;
 
-public class AdsAndAndroidTests : GameTest, IDisposable
+public class AdsAndAndroidTests : GameTest
 {
-    private readonly RuntimePlatform _platform = Application.platform;
     private readonly List<string> _log = new List<string>();
     private int _paid;
 
@@ -17,22 +16,15 @@ public class AdsAndAndroidTests : GameTest, IDisposable
         Application.logMessageReceived += (text, stack, type) => _log.Add(text);
     }
 
-    void IDisposable.Dispose()
-    {
-        Application.platform = _platform;
-        UnityPlayerActivity.PlayError = false;
-        Dispose();
-    }
-
     /// <summary>
-    /// The scene object that carries the SDK bridge and the ads manager, with the SDK started.
+    /// The start, which places the SDK bridge and the ads manager and starts the SDK; fill says
+    /// whether the SDK finds an ad.
     /// </summary>
-    private void StartSdk()
+    private void StartSdk(bool fill = true)
     {
-        BootAndSetEnglish();
-        new GameObject("GDT_SDK_Manager", typeof(GDT_SDK_Manager), typeof(GDT_Android), typeof(AdsManager));
+        UnityPlayerActivity.AdsFill = fill;
         Android2Unity.SDK_InitDown = false;
-        GDT_Android.Ins.ADS_SDK_Init();
+        BootAndSetEnglish();
         Host.Run(2);
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using com.unity3d.player;
 using UnityEngine;
 using Xunit;
 
@@ -123,6 +124,8 @@ public class EndlessTests : GameTest
     [Fact]
     public void TheHerosDeathOffersItsReviveThenEndsTheRun()
     {
+        Application.platform = RuntimePlatform.Android;
+        UnityPlayerActivity.AdsFill = true;
         Start();
         Pick(0);
         float fightStart = Time.time;
@@ -133,7 +136,7 @@ public class EndlessTests : GameTest
         Assert.True(Host.RunUntil(() => UI.RevivePanel.gameObject.activeSelf, 60));
         Assert.Equal(0, Mode.ReviveCount);
         UI.RevivePanel.btnRevive.onClick.Invoke();
-        Assert.False(hero.HasDead);
+        Assert.True(Host.RunUntil(() => !hero.HasDead, 60));
         Assert.Equal(hero.MaxHealth, hero.Health);
 
         hero.OnDamage(999999);
@@ -152,11 +155,16 @@ public class EndlessTests : GameTest
     [Fact]
     public void GivingUpTheReviveEndsTheRunWithTheEndlessResult()
     {
+        Application.platform = RuntimePlatform.Android;
         Start();
         Pick(0);
 
         PlayerCtrl.LocalPlayerInstance.OnDamage(999999);
         Assert.True(Host.RunUntil(() => UI.RevivePanel.gameObject.activeSelf, 60));
+        // the revive's ad finds no fill: no revive, the panel stays
+        UI.RevivePanel.btnRevive.onClick.Invoke();
+        Host.Run(60);
+        Assert.True(PlayerCtrl.LocalPlayerInstance.HasDead && UI.RevivePanel.gameObject.activeSelf);
         UI.RevivePanel.btnGiveUp.onClick.Invoke();
 
         Assert.True(UI.EndlessResultPanel.gameObject.activeSelf);

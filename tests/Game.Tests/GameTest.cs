@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using com.unity3d.player;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -10,6 +11,7 @@ using UnityEngine;
 public abstract class GameTest : IDisposable
 {
     protected readonly string DataPath;
+    private readonly RuntimePlatform _platform = Application.platform;
 
     protected GameTest()
     {
@@ -56,6 +58,9 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Host.Reset();
+        Application.platform = _platform;
+        UnityPlayerActivity.AdsFill = false;
+        UnityPlayerActivity.PlayError = false;
         if (Directory.Exists(DataPath))
         {
             Directory.Delete(DataPath, true);

@@ -1,3 +1,4 @@
+using com.unity3d.player;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -59,15 +60,35 @@ public class SoloGameTests : GameTest
     }
 
     [Fact]
-    public void TheChapterEndsAfterItsLastLevelAndUnlocksTheNext()
+    public void TheChapterEndPaysOnceWithItsExpAndMatsThenTheNextStartPlaysTheNextChapter()
     {
         BootAt(3);
+        Host.Run(5);
+        GameProgressData saved = MgrNewMain.GameProgressData;
+        saved.Gold = 8;
+        saved.GameExp = 30;
+        saved.Mats = "3001_9";
+        GameDataManager.GameProgressData = JsonUtility.ToJson(saved);
+        Host.Reset();
+        Boot();
+        Host.RunUntil(() => GameModeManager.Instance.CurMission != null, 100);
+        int gold = GameDataManager.PlayerCurrencyGD;
+
         Solo.MissionEnd();
-        Host.Run(70);
+        Assert.True(Host.RunUntil(() => Host.QuitRequested, 120));
 
         Assert.True(GameModeManager.Instance.UIFightBase.ResultPanel.gameObject.activeSelf);
         Assert.Equal(4, GameDataManager.CurrentLevel);
         Assert.False(GameDataManager.GameClear);
+        Assert.Equal(gold + 8, GameDataManager.PlayerCurrencyGD);
+        Assert.Equal(30, JsonUtilityPlus.ToObject(GameDataManager.PlayerLevelUpData).Get("Exp").GetInt());
+        Assert.Equal(9, JsonUtilityPlus.ToObject(GameDataManager.PlayerMats).Get("3001").GetInt());
+
+        Host.Reset();
+        Boot();
+        Host.RunUntil(() => GameModeManager.Instance.CurMission != null, 100);
+        Assert.Equal(4, GameModeManager.Instance.CurMission.LevelId);
+        Assert.Equal(gold + 8, GameDataManager.PlayerCurrencyGD);
     }
 
     [Fact]
@@ -78,11 +99,15 @@ public class SoloGameTests : GameTest
         Solo.MissionEnd();
 
         Assert.True(GameDataManager.GameClear);
+        Assert.True(Host.RunUntil(() => Host.QuitRequested, 120));
     }
 
     [Fact]
     public void DeathOpensTheReviveWhileOneIsLeftThenEndsTheGame()
     {
+        // as the Android player, with an ad that the stand-in fills
+        Application.platform = RuntimePlatform.Android;
+        UnityPlayerActivity.AdsFill = true;
         BootAt(1);
         Host.RunUntil(() => Shown("UIFight/UIFightBase/SkillPanel2/Option0"), 100);
         Click("UIFight/UIFightBase/SkillPanel2/Option0");
@@ -94,7 +119,9 @@ public class SoloGameTests : GameTest
         Assert.Equal(0, Solo.ReviveCount);
 
         Click("UIFight/UIFightBase/RevivePanel/Revive");
-        Assert.False(Hero.HasDead);
+        Assert.True(Hero.HasDead);
+        Assert.True(Host.RunUntil(() => !Hero.HasDead, 60));
+        Assert.False(Shown("UIFight/UIFightBase/RevivePanel"));
         Assert.Equal(Hero.MaxHealth, Hero.Health);
 
         Hero.OnDamage(Hero.Health, "Monster");
@@ -116,6 +143,7 @@ public class SoloGameTests : GameTest
         Assert.Equal(2, saved.LevelId);
         Assert.Equal(RoomType.BlateSolo, saved.GameMode);
         saved.Gold = 77;
+        saved.PlayerLevel = 4;
         saved.Health = 42;
         saved.ReviveCount = 0;
         saved.PassiveSkill = "100053";
@@ -129,6 +157,10 @@ public class SoloGameTests : GameTest
         Assert.Equal(42, Hero.Health);
         Assert.Equal(0, Solo.ReviveCount);
         Assert.Equal(77, GameModeManager.Instance.UIFightBase.ResultPanel.Gold);
+        // the run's gold and level are kept with their texts and saved again as they were
+        Assert.Equal(77, MgrNewMain.GameProgressData.Gold);
+        Assert.Equal(4, MgrNewMain.GameProgressData.PlayerLevel);
+        Assert.Equal(77, WndGameConsole.Instance.gold);
         Assert.Contains(Hero.SkillComponent.PassiveSkills, p => p.SkillId == "100053");
     }
 
