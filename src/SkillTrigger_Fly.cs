@@ -34,6 +34,9 @@ public class SkillTrigger_Fly : SkillTrigger.SkillTriggerBase
             // Delay is given to the timer in whole milliseconds; 0.25 s becomes 250.
             TimerSystem.Inst.AddModeTimer((int)(this._delayTime * 1000f), new Callback(delegate
             {
+                // The sub-skill ended during the delay (e.g. its caster died) and its fx is gone.
+                if (this._subSkill.Fx == null)
+                    return;
                 base.Start();
                 if (this._setEuler)
                     this._subSkill.Fx.transform.rotation = Quaternion.Euler(this._subSkill.SkillTarget.StartEuler);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using com.unity3d.player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -132,6 +133,25 @@ public class SoloGameTests : GameTest
         Assert.Equal("", GameDataManager.GameProgressData);
         // the time alive counts the fight, not the wait before it
         Assert.InRange(int.Parse(GameDataManager.PlayerAliveTimeMax), (int)(Time.time - fightStart) - 2, (int)(Time.time - fightStart));
+    }
+
+    [Fact]
+    public void AHeroDyingWhileItsFlowersWaitToFlyIsOfferedTheReviveOnTime()
+    {
+        BootAt(1);
+        List<string> errors = new List<string>();
+        Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
+        Host.RunUntil(() => Shown("UIFight/UIFightBase/SkillPanel2/Option0"), 100);
+        // the flower skill 20000057 comes with the passive 100053; its fly waits 1.2 s
+        Click("UIFight/UIFightBase/SkillPanel2/Option" + System.Array.FindIndex(GameModeManager.Instance.UIFightBase.SkillPanel2.Options, p => p.Id == "100053"));
+        Assert.True(Host.RunUntil(() => ((SkillComponent_Normal)Hero.SkillComponent).CurUseSkillId == "20000057", 3000));
+        Host.Run(20);
+
+        Hero.OnDamage(Hero.Health, "Monster");
+        Host.Run(35);
+
+        Assert.True(Shown("UIFight/UIFightBase/RevivePanel"));
+        Assert.Empty(errors);
     }
 
     [Fact]
