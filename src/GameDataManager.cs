@@ -325,6 +325,15 @@ public static class GameDataManager
         set { SetString("PlayerLevelUpData", value); }
     }
 
+    /// <summary>
+    /// 材料：id 到数量的 JSON 对象
+    /// </summary>
+    public static string PlayerMats
+    {
+        get { return PlayerPrefs.GetString("PlayerMats", ""); }
+        set { SetString("PlayerMats", value); }
+    }
+
     public static string PlayerModelData
     {
         get { return PlayerPrefs.GetString("PlayerModelData", ""); }
