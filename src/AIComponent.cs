@@ -125,7 +125,8 @@ public class AiComponent : IComponent
         {
             return;
         }
-        float stopDis = _ctrl.ppData.ModelRadius + target.ppData.ModelRadius + 1f;
+        // 追到两者的身体（碰撞体）相接处停下：命中按碰撞体算，身体中部的近战特效够得着这里的目标
+        float stopDis = ((CapsuleCollider)_ctrl.CtrlController).radius + ((CapsuleCollider)target.CtrlController).radius;
         if (agent != null)
         {
             // 有寻路组件时沿路径绕开障碍追过去

@@ -510,7 +510,13 @@ public class ModelEntity : MonoBehaviour
     {
         _ctrl = ctrl;
         _animator = GetComponent<Animator>() ?? gameObject.AddComponent<Animator>();
-        Transform_FXParent = Transform_FXParent ?? transform;
+        if (Transform_FXParent == null)
+        {
+            // 身体特效挂点在身体中部（碰撞体的中心），近战特效从这里够到身体相接的目标
+            Transform_FXParent = new GameObject("FxRoot").transform;
+            Transform_FXParent.SetParent(transform, false);
+            Transform_FXParent.localPosition = Vector3.up;
+        }
         Transform_ShootStartPoint = Transform_ShootStartPoint ?? transform;
         Transform_HpBar = Transform_HpBar ?? transform;
         Hand = Hand ?? transform;

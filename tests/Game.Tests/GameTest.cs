@@ -43,7 +43,7 @@ public abstract class GameTest : IDisposable
         manager.GameMode = new GameModeSolo();
         manager.GameMode.SetModeState(GameModeBase.ModeState.MissionStart);
         PlayerCtrl hero = RoomDataManager.instance.CreateCtrl("MainPlayer");
-        hero.Init(new PlayerPrivateData { PlayerID = GameDataManager.PlayerID, TeamID = 1, Attack = 10, MoveSpeed = 5, playerMaxHealth = PlayerPrivateData.BaseHealth, ModelRadius = 0.5f }, null);
+        hero.Init(new PlayerPrivateData { PlayerID = GameDataManager.PlayerID, TeamID = 1, Attack = 10, MoveSpeed = 5, playerMaxHealth = PlayerPrivateData.BaseHealth, ModelRadius = 0.5f, BaseRadius = 1.5f }, null);
         hero.InitPlayerAI();
         return hero;
     }

@@ -35,7 +35,8 @@ public class PathTests : GameTest
             return monster.GetComponent<AIPathComponent>().reachedEndOfPath;
         }, 300));
 
-        float stop = monster.ppData.ModelRadius + _hero.ppData.ModelRadius + 1f;
+        // the bodies (colliders) meet
+        float stop = ((CapsuleCollider)monster.CtrlController).radius + ((CapsuleCollider)_hero.CtrlController).radius;
         Assert.InRange(SkillTools.XZMagnitude(monster.transform.position, heroPos), stop - 0.2f, stop + 0.1f);
         Assert.True(widest > 8.4f);
         Assert.False(through);

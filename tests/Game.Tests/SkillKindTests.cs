@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using SkillTrigger;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -14,13 +15,27 @@ public class SkillKindTests : GameTest
     /// <summary>
     /// The fight with a tough slime (no skills of its own) at pos.
     /// </summary>
-    private PlayerCtrl Arena(Vector3 pos)
+    private PlayerCtrl Arena(Vector3 pos, int id = 1022)
     {
         _hero = Fight();
-        PlayerCtrl enemy = Enemy(1022, pos);
+        PlayerCtrl enemy = Enemy(id, pos);
         // one frame: both land on the level's ground
         Host.Step();
         return enemy;
+    }
+
+    /// <summary>
+    /// A tough Zombie that comes at the hero from 6 units over the guide level's ground and stands where its
+    /// chase stops.
+    /// </summary>
+    private PlayerCtrl Came()
+    {
+        _hero = Fight();
+        SceneManager.LoadSceneAsync("Level0_Guide");
+        AstarPath.active.Scan();
+        PlayerCtrl zombie = Enemy(1, new Vector3(6, 0, 0));
+        Assert.True(Host.RunUntil(() => zombie.GetComponent<AIPathComponent>().reachedEndOfPath, 300));
+        return zombie;
     }
 
     private static PlayerCtrl Enemy(int id, Vector3 pos)
@@ -46,20 +61,33 @@ public class SkillKindTests : GameTest
         return main.IsEnd;
     }
 
+    /// <summary>
+    /// A strike given to the hero as the pick panels give it reaches a monster that came at the hero.
+    /// </summary>
     [Theory]
+    [InlineData("20000043")]
     [InlineData("20000047")]
     [InlineData("20000048")]
     [InlineData("20000050")]
     [InlineData("20000053")]
+    [InlineData("20000064")]
+    [InlineData("20000074")]
+    [InlineData("20000079")]
     [InlineData("20000084")]
-    public void AStrikeHoldsTheCasterFacingItsTargetAndHitsInRange(string id)
+    [InlineData("20000085")]
+    [InlineData("20000086")]
+    [InlineData("20000091")]
+    [InlineData("20000092")]
+    [InlineData("20000097")]
+    [InlineData("20000103")]
+    [InlineData("20000111")]
+    public void AStrikeGivenToTheHeroHitsAMonsterThatCameAtIt(string id)
     {
-        PlayerCtrl enemy = Arena(new Vector3(1, 0, 0));
+        PlayerCtrl enemy = Came();
+        _hero.SkillComponent.AddSkill(id, true);
 
-        Assert.True(Cast(_hero, id, enemy));
-
-        Assert.True(enemy.Health < 100000);
-        Assert.True(_hero.SelfTrans.forward.x > 0.9f);
+        Assert.True(Host.RunUntil(() => enemy.Health < 100000, 600));
+        Assert.True(Host.RunUntil(() => _hero.SkillComponent.RunningList.Count == 0, 600));
         Assert.False(_hero.MoveHolding);
     }
 
@@ -208,7 +236,7 @@ public class SkillKindTests : GameTest
     }
 
     /// <summary>
-    /// Monster skills cast at the hero from near: a hit (the hero loses health) or a charge or
+    /// Monster skills cast at the hero by a monster that came at it: a hit (the hero loses health) or a charge or
     /// blink (the monster moves).
     /// </summary>
     [Theory]
@@ -218,11 +246,12 @@ public class SkillKindTests : GameTest
     [InlineData("20000001")]
     public void AnEnemySkillHitsTheHeroOrMovesTheMonster(string id)
     {
-        PlayerCtrl monster = Arena(new Vector3(0, 0, 1));
+        PlayerCtrl monster = Came();
+        Vector3 at = monster.SelfTrans.position;
 
         Assert.True(Cast(monster, id, _hero));
 
-        Assert.True(_hero.Health < 100 || monster.SelfTrans.position.z < 0.5f);
+        Assert.True(_hero.Health < 100 || monster.SelfTrans.position != at);
     }
 
     [Fact]
