@@ -194,6 +194,23 @@ public class SkillKindTests : GameTest
         Assert.Equal(before + count, RoomDataManager.instance.GetTeamPlayerCtrl(caster.SideID).Count);
     }
 
+    /// <summary>
+    /// The hero's summons (minion, zombie, bee or spider, skeleton) attack a monster that came at the hero.
+    /// </summary>
+    [Theory]
+    [InlineData("20000051")]
+    [InlineData("20000056")]
+    [InlineData("20000080")]
+    [InlineData("20000116")]
+    public void TheHerosSummonsHurtAMonsterThatCameAtTheHero(string id)
+    {
+        PlayerCtrl enemy = Came();
+
+        Assert.True(Cast(_hero, id, enemy));
+
+        Assert.True(Host.RunUntil(() => enemy.Health < 100000, 900));
+    }
+
     [Fact]
     public void AGhostIsSummonedCastsItsSkillAndGoes()
     {
