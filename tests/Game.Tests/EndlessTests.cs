@@ -59,6 +59,23 @@ public class EndlessTests : GameTest
     }
 
     /// <summary>
+    /// A wave spawns a Splitter: it summons the monsters its row lists (20000003) and splits when
+    /// the hero kills it (200001).
+    /// </summary>
+    [Fact]
+    public void AWaveSpawnsASplitterThatSummonsAndSplits()
+    {
+        Start();
+        Pick(0);
+        PlayerCtrl splitter = null;
+        Assert.True(Host.RunUntil(() => (splitter = Enemies.Find(e => e.ppData.MonsterId == 21)) != null, 1800));
+        SkillEntityBase summon = splitter.SkillComponent.GetSkillItemBySkillId("20000003");
+        SkillEntityBase split = splitter.SkillComponent.GetSkillItemBySkillId("200001");
+
+        Assert.True(Host.RunUntil(() => summon.SkillMain != null && split.SkillMain != null, 1800));
+    }
+
+    /// <summary>
     /// Strikes every enemy down as it comes until the wave is paid.
     /// </summary>
     private static void ClearWave()
