@@ -84,6 +84,11 @@ namespace SkillCollider
             }
             _subSkill.LastHitPlayer = target;
             _subSkill.Notify.broadcast(EventID.SKILLTRIGGER_ACTION, other, other.transform.position, type);
+            // 命中时按技能的设置震屏（只震本机主角的屏幕）
+            if (_info.Ctrl == PlayerCtrl.LocalPlayerInstance)
+            {
+                GameCamera.instance.AtkShake(_subSkill.MainSkillId, GameCamera.SkillShakeType.Hit);
+            }
         }
     }
 }

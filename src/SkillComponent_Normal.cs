@@ -249,6 +249,11 @@ public class SkillComponent_Normal : SkillComponent_Abs
         entity.CdEndTime = Time.time + entity.RuneskillData.CD;
         GoToPublicCD();
         StartMain(entity, skillTarget, false);
+        // 释放时按技能的设置震屏（只震本机主角的屏幕）
+        if (_ctrl == PlayerCtrl.LocalPlayerInstance)
+        {
+            GameCamera.instance.AtkShake(skillId, GameCamera.SkillShakeType.Cast);
+        }
     }
 
     private void StartMain(SkillEntityBase entity, SkillTarget target, bool passive)

@@ -97,6 +97,11 @@ public class SkillTrigger_PlayFx : SkillTrigger.SkillTriggerBase
         {
             _subSkill.Fx = _fx;
             _subSkill.Notify.broadcast(EventID.SKILLTRIGGER_ON_START);
+            // 子技能的特效放出时按技能的设置震屏（只震本机主角的屏幕）
+            if (_subSkill.Ctrl == PlayerCtrl.LocalPlayerInstance)
+            {
+                GameCamera.instance.AtkShake(_subSkill.MainSkillId, GameCamera.SkillShakeType.Fire);
+            }
         }
         if (_lifeTime <= 0)
         {

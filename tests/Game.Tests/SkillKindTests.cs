@@ -91,6 +91,22 @@ public class SkillKindTests : GameTest
         Assert.False(_hero.MoveHolding);
     }
 
+    /// <summary>
+    /// 20000027 sets a camera shake on its hit: the hit on a monster that came at the hero shakes.
+    /// </summary>
+    [Fact]
+    public void AHitWithAShakeShakesTheCamera()
+    {
+        PlayerCtrl enemy = Came();
+        _hero.SkillComponent.AddSkill("20000027", true);
+
+        // its first cast waits its cooldown of 25 s
+        Assert.True(Host.RunUntil(() => enemy.Health < 100000, 900));
+        Host.Step();
+
+        Assert.NotEqual(Vector3.zero, GameCamera.instance.shake_T.localPosition);
+    }
+
     [Theory]
     [InlineData("20000058", SkillEffectType.Freeze)]
     [InlineData("20000060", SkillEffectType.Imprison)]
