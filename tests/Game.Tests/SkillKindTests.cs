@@ -114,7 +114,7 @@ public class SkillKindTests : GameTest
     [InlineData("20000117", SkillEffectType.Stun)]
     public void AHitLandsItsBuffs(string id, SkillEffectType buff)
     {
-        PlayerCtrl enemy = Arena(new Vector3(1, 0, 0));
+        PlayerCtrl enemy = Came();
 
         Assert.True(Cast(_hero, id, enemy));
 
