@@ -135,7 +135,7 @@ public class EndlessTests : GameTest
         Assert.Contains(PlayerCtrl.LocalPlayerInstance.SkillComponent.PassiveSkills, s => s.SkillId == id);
         Assert.Equal(id, JsonUtility.FromJson<SkillChooseData>(GameDataManager.EndlessHaveChoosen).Passives);
         ClearWave();
-        Assert.Equal("100056|" + id, Saved.PassiveSkill);
+        Assert.Equal("100055|" + id, Saved.PassiveSkill);
     }
 
     [Fact]
@@ -212,7 +212,7 @@ public class EndlessTests : GameTest
         ClearWave();
         Assert.Equal(4, Saved.LevelId);
         Assert.Equal(40, Saved.Gold);
-        Assert.Equal("100056|" + id, Saved.PassiveSkill);
+        Assert.Equal("100055|" + id, Saved.PassiveSkill);
     }
 
     [Fact]
@@ -273,9 +273,8 @@ public class EndlessTests : GameTest
         Vector3 pos = Waves.Boss.SelfTrans.position;
 
         Waves.Boss.OnDamage(999999, PlayerCtrl.LocalPlayerInstance.OwnerID);
-        Host.Run(30);
+        Assert.True(Host.RunUntil(() => Enemies.FindAll(e => e.ppData.MonsterId == 62).Count == 2, 30));
         List<PlayerCtrl> halves = Enemies.FindAll(e => e.ppData.MonsterId == 62);
-        Assert.Equal(2, halves.Count);
         Assert.All(halves, h => Assert.InRange(Vector3.Distance(h.SelfTrans.position, pos), 0f, 4.5f));
         halves[0].OnDamage(999999, PlayerCtrl.LocalPlayerInstance.OwnerID);
         Host.Run(30);

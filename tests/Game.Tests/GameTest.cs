@@ -16,6 +16,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Host.Reset();
+        // the game's timers are static, as in Unity's domain: one left by the last test must not fire in this one
+        ((System.Collections.IList)typeof(Timer).GetField("_timers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
         DataPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
         Application.persistentDataPath = DataPath;
         UnityEngine.Random.InitState(1);

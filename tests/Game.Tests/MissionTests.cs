@@ -56,7 +56,8 @@ public class MissionTests : GameTest
             }
             if (order.Count == 1)
             {
-                spawnedInFirst = System.Math.Max(spawnedInFirst, RoomDataManager.instance.GetEnemiesByTeamID(RoomDataManager.PlayerTeam).Count);
+                // the Splitter's summons (its Extend, 53 and 54) are not the step's spawns
+                spawnedInFirst = System.Math.Max(spawnedInFirst, RoomDataManager.instance.GetEnemiesByTeamID(RoomDataManager.PlayerTeam).FindAll(m => m.ppData.MonsterId != 53 && m.ppData.MonsterId != 54).Count);
             }
             return Mission.Door.Open;
         }, 6000));

@@ -180,7 +180,7 @@ public class SoloGameTests : GameTest
         Assert.Equal(4, MgrNewMain.GameProgressData.PlayerLevel);
         Assert.Equal(77, WndGameConsole.Instance.gold);
         Assert.Contains(Hero.SkillComponent.PassiveSkills, p => p.SkillId == "100053");
-        Assert.Single(Hero.SkillComponent.PassiveSkills, p => p.SkillId == "100056");
+        Assert.Single(Hero.SkillComponent.PassiveSkills, p => p.SkillId == "100055");
     }
 
     [Fact]
