@@ -309,8 +309,8 @@ public class CharacterBaseCtrl : MonoBehaviour
         if (health <= 0)
         {
             OnDeath(atkerId);
-            CharacterBaseCtrl killer = RoomDataManager.instance.GetPlayerCtrl(atkerId);
-            if (skillId == 20000062 && killer != null)
+            CharacterBaseCtrl killer = skillId == 20000062 ? RoomDataManager.instance.GetPlayerCtrl(atkerId) : null;
+            if (killer != null)
             {
                 // 100058 给的技能击杀：击杀者的 100059 再放一次
                 killer.Notify.broadcast(UtilEvent.OnPassive_Mission_Finish, ConditionType.KillPlayerBy100058, new PassiveItemParam(new string[] { atkerId }, atkerId, SelfTrans.position));
