@@ -135,7 +135,7 @@ public class EndlessTests : GameTest
         Assert.Contains(PlayerCtrl.LocalPlayerInstance.SkillComponent.PassiveSkills, s => s.SkillId == id);
         Assert.Equal(id, JsonUtility.FromJson<SkillChooseData>(GameDataManager.EndlessHaveChoosen).Passives);
         ClearWave();
-        Assert.Equal("100055|" + id, Saved.PassiveSkill);
+        Assert.Equal("100054|" + id, Saved.PassiveSkill);
     }
 
     [Fact]
@@ -212,7 +212,7 @@ public class EndlessTests : GameTest
         ClearWave();
         Assert.Equal(4, Saved.LevelId);
         Assert.Equal(40, Saved.Gold);
-        Assert.Equal("100055|" + id, Saved.PassiveSkill);
+        Assert.Equal("100054|" + id, Saved.PassiveSkill);
     }
 
     [Fact]
@@ -285,7 +285,7 @@ public class EndlessTests : GameTest
     [Fact]
     public void AResumedBossWaveStaysTheBossWaveOfItsBlock()
     {
-        SaveRun(20, 2, "100054");
+        SaveRun(20, 2, "100053");
         Start();
         Assert.True(Host.RunUntil(() => Waves.Boss != null, 60));
 
@@ -294,7 +294,7 @@ public class EndlessTests : GameTest
         Assert.Equal(1, Mode.ReviveCount);
         Assert.Equal(70, UI.EndlessResultPanel.Gold);
         Assert.Equal(100, PlayerCtrl.LocalPlayerInstance.Health);
-        Assert.Single(PlayerCtrl.LocalPlayerInstance.SkillComponent.PassiveSkills, s => s.SkillId == "100054");
+        Assert.Single(PlayerCtrl.LocalPlayerInstance.SkillComponent.PassiveSkills, s => s.SkillId == "100053");
         Assert.False(Panel.gameObject.activeSelf);
     }
 }

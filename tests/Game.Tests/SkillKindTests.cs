@@ -81,6 +81,8 @@ public class SkillKindTests : GameTest
     [InlineData("20000097")]
     [InlineData("20000103")]
     [InlineData("20000111")]
+    [InlineData("20000028")]
+    [InlineData("20000057")]
     public void AStrikeGivenToTheHeroHitsAMonsterThatCameAtIt(string id)
     {
         PlayerCtrl enemy = Came();

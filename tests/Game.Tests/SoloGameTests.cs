@@ -46,6 +46,8 @@ public class SoloGameTests : GameTest
 
         Assert.True(Host.RunUntil(() => GameModeManager.Instance.CurMission.Door.Open, 3000));
         Assert.Empty(RoomDataManager.instance.GetEnemiesByTeamID(RoomDataManager.PlayerTeam));
+        // the guide's Zombies struck the hero before they fell
+        Assert.True(Hero.Health < Hero.MaxHealth);
         Host.Run(60);
         if (Shown("UIFight/UIFightBase/SkillPanel"))
         {
@@ -180,7 +182,7 @@ public class SoloGameTests : GameTest
         Assert.Equal(4, MgrNewMain.GameProgressData.PlayerLevel);
         Assert.Equal(77, WndGameConsole.Instance.gold);
         Assert.Contains(Hero.SkillComponent.PassiveSkills, p => p.SkillId == "100053");
-        Assert.Single(Hero.SkillComponent.PassiveSkills, p => p.SkillId == "100055");
+        Assert.Single(Hero.SkillComponent.PassiveSkills, p => p.SkillId == "100054");
     }
 
     [Fact]

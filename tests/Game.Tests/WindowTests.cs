@@ -155,8 +155,8 @@ public class WindowTests : GameTest
         WndCombineResult.Instance.Show(Info("a", "20004"), Info("b", "20004"));
 
         WndItemEquipEffectMono row = WndCombineResult.Instance.mono.goAttr.GetComponentsInChildren<WndItemEquipEffectMono>(true)[0];
-        Assert.Equal("Skill: 100055", row.Text.text);
-        Assert.True(row.Icon.gameObject.activeSelf && RefPassiveDataList.Instance.Get("100055") != null);
+        Assert.Equal("Skill: 100054", row.Text.text);
+        Assert.True(row.Icon.gameObject.activeSelf && RefPassiveDataList.Instance.Get("100054") != null);
     }
 
     [Fact]
