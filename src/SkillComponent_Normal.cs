@@ -217,7 +217,11 @@ public class SkillComponent_Normal : SkillComponent_Abs
         {
             return null;
         }
-        SkillTarget skillTarget = new SkillTarget(Vector3.zero, _ctrl.SelfTrans.position, target.OwnerID, type, false);
+        // 技能的方向朝目标（对自己放时为自己的朝向）
+        Vector3 dir = target.SelfTrans.position - _ctrl.SelfTrans.position;
+        dir.y = 0;
+        float yaw = dir.sqrMagnitude > 0.0001f ? Quaternion.LookRotation(dir).eulerAngles.y : _ctrl.SelfTrans.eulerAngles.y;
+        SkillTarget skillTarget = new SkillTarget(new Vector3(0, yaw, 0), _ctrl.SelfTrans.position, target.OwnerID, type, false);
         skillTarget.TargerPos = target.SelfTrans.position;
         return skillTarget;
     }

@@ -87,6 +87,8 @@ public class SkillMain
             SubSkillBase sub = _firstSkills[i];
             if (target != null && sub.SkillTarget != null)
             {
+                // 子技能自己的方向是相对技能方向的偏转
+                sub.SkillTarget.StartEuler += target.StartEuler;
                 sub.SkillTarget.TargetId = target.TargetId;
                 sub.SkillTarget.StartPos = target.StartPos;
                 sub.SkillTarget.TargerPos = target.TargerPos;

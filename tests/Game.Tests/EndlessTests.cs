@@ -98,7 +98,7 @@ public class EndlessTests : GameTest
     public void WavesRunOneAfterAnotherEachPayingGoldAndSavingTheRun()
     {
         Start();
-        Pick(0);
+        Pick(1);
         List<int> saved = new List<int> { Saved.LevelId };
 
         // The hero fights the waves by itself.

@@ -95,9 +95,10 @@ public class MissionTests : GameTest
         Host.Run(60);
         Assert.Equal(boss.MaxHealth, SubMission_Boss.bossBar.MaxHp);
         int gold = GameModeManager.Instance.UIFightBase.ResultPanel.Gold;
+        int hp = boss.Health;
 
         boss.OnDamage(100, Hero.OwnerID);
-        Assert.Equal(boss.MaxHealth - 100, SubMission_Boss.bossBar.CurHp);
+        Assert.Equal(hp - 100, SubMission_Boss.bossBar.CurHp);
         // the boss's last minion dying leaves the boss fight running
         Monster(53, boss.SelfTrans.position + Vector3.right * 3);
         foreach (PlayerCtrl m in RoomDataManager.instance.GetEnemiesByTeamID(1).FindAll(m => m != boss))

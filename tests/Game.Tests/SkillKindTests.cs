@@ -94,6 +94,18 @@ public class SkillKindTests : GameTest
     }
 
     /// <summary>
+    /// A shot given to the hero flies at the monster it is cast at, whichever side that stands on.
+    /// </summary>
+    [Fact]
+    public void AShotGivenToTheHeroFliesAtItsTarget()
+    {
+        PlayerCtrl enemy = Arena(new Vector3(6, 0, 0));
+        _hero.SkillComponent.AddSkill("20000058", true);
+
+        Assert.True(Host.RunUntil(() => enemy.Health < 100000, 30));
+    }
+
+    /// <summary>
     /// 20000027 sets a camera shake on its hit: the hit on a monster that came at the hero shakes.
     /// </summary>
     [Fact]
