@@ -366,7 +366,7 @@ public class CharacterBaseCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// 死亡只发生一次：触发死亡类被动，清掉 buff，打断主动技能，通知房间
+    /// 死亡只发生一次：触发死亡类被动，清掉 buff，打断主动技能，通知房间；主角以外的角色随后离开场景
     /// </summary>
     public virtual void OnDeath(string killerId)
     {
@@ -387,6 +387,12 @@ public class CharacterBaseCtrl : MonoBehaviour
         BuffManager.RemoveAllBuff();
         SkillComponent.StopActiveSkill();
         RoomDataManager.instance.OnCtrlDied(this, killerId);
+        if (characterType != CharacterType.Player)
+        {
+            // 模型回到对象池，角色（连同碰撞体）在帧末销毁，血条随之消失
+            GamePool.instance.RecycleGO(modelEntity.name, modelEntity.transform);
+            Destroy(gameObject);
+        }
     }
 }
 

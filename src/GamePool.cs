@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -78,6 +79,23 @@ public class GamePool
 public class FxDuration : MonoBehaviour
 {
     public float DestroyTime;
+
+    private void OnEnable()
+    {
+        if (DestroyTime > 0)
+        {
+            StartCoroutine(Recycle());
+        }
+    }
+
+    /// <summary>
+    /// 到时自己回到对象池（先被回收而隐藏时不再回收）
+    /// </summary>
+    private IEnumerator Recycle()
+    {
+        yield return new WaitForSeconds(DestroyTime);
+        GamePool.instance.RecycleGO(name, transform);
+    }
 
     /// <summary>
     /// 清掉拖尾（拖尾是美术，这里没有可清的点）

@@ -172,6 +172,17 @@ public class SkillKindTests : GameTest
         Assert.True(enemy.Health < 100000);
     }
 
+    [Fact]
+    public void TheVortexLinesLeaveTheSceneOnTheirOwnTime()
+    {
+        PlayerCtrl enemy = Arena(new Vector3(0, 0, 2));
+
+        Assert.True(Cast(_hero, "20000065", enemy));
+        Host.Run(90);
+
+        Assert.DoesNotContain(Object.FindObjectsOfType<Collider>(), c => c.name == "Effect_109054");
+    }
+
     [Theory]
     [InlineData("20000037")]
     [InlineData("20000076")]

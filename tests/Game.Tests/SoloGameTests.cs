@@ -48,6 +48,8 @@ public class SoloGameTests : GameTest
         Assert.Empty(RoomDataManager.instance.GetEnemiesByTeamID(RoomDataManager.PlayerTeam));
         // the guide's Zombies struck the hero before they fell
         Assert.True(Hero.Health < Hero.MaxHealth);
+        // the fallen monsters left the scene: the hero is the only character in it
+        Assert.Equal(new[] { Hero }, GameObject.FindObjectsOfType<PlayerCtrl>());
         Host.Run(60);
         if (Shown("UIFight/UIFightBase/SkillPanel"))
         {
