@@ -546,7 +546,13 @@ public class ModelEntity : MonoBehaviour
             Transform_FXParent.SetParent(transform, false);
             Transform_FXParent.localPosition = Vector3.up;
         }
-        Transform_ShootStartPoint = Transform_ShootStartPoint ?? transform;
+        if (Transform_ShootStartPoint == null)
+        {
+            // 发射点在身体前方、与身体特效挂点同高：弹幕从身体朝它飞出，即朝角色面对的方向
+            Transform_ShootStartPoint = new GameObject("ShootPoint").transform;
+            Transform_ShootStartPoint.SetParent(transform, false);
+            Transform_ShootStartPoint.localPosition = new Vector3(0, 1, 1);
+        }
         Transform_HpBar = Transform_HpBar ?? transform;
         Hand = Hand ?? transform;
         FxPoint_109053 = FxPoint_109053 ?? transform;

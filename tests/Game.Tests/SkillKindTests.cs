@@ -94,15 +94,18 @@ public class SkillKindTests : GameTest
     }
 
     /// <summary>
-    /// A shot given to the hero flies at the monster it is cast at, whichever side that stands on.
+    /// A shot given to the hero flies at the monster it is cast at, whichever side that stands on;
+    /// a barrage leaves from the hero's shoot point, toward where the hero faces as it casts.
     /// </summary>
-    [Fact]
-    public void AShotGivenToTheHeroFliesAtItsTarget()
+    [Theory]
+    [InlineData("20000058", 30)]
+    [InlineData("20000041", 900)]
+    public void AShotGivenToTheHeroFliesAtItsTarget(string id, int frames)
     {
         PlayerCtrl enemy = Arena(new Vector3(6, 0, 0));
-        _hero.SkillComponent.AddSkill("20000058", true);
+        _hero.SkillComponent.AddSkill(id, true);
 
-        Assert.True(Host.RunUntil(() => enemy.Health < 100000, 30));
+        Assert.True(Host.RunUntil(() => enemy.Health < 100000, frames));
     }
 
     /// <summary>
