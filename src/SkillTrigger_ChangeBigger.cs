@@ -41,8 +41,7 @@ public class SkillTrigger_ChangeBigger : SkillTrigger.SkillTriggerBase
         }
 
         _time += Time.deltaTime;
-        // Once the time passes the duration, End runs without a final lerp, so the last set values
-        // stay just short of the full scale.
+        // Once the time passes the duration, the full scale and radius are set and End runs.
         if (_time <= _changeTime)
         {
             // The fraction runs from 0 to 1 over the duration; with a scale of 2 at half time, the
@@ -50,7 +49,12 @@ public class SkillTrigger_ChangeBigger : SkillTrigger.SkillTriggerBase
             _subSkill.Ctrl.transform.localScale = Vector3.Lerp(_scaleStart, _scaleEnd, _time / _changeTime);
             _subSkill.Ctrl.ppData.ModelRadius = Mathf.Lerp(_modelRadiusStart, _modelRadiusEnd, _time / _changeTime);
         }
-        else End();
+        else
+        {
+            _subSkill.Ctrl.transform.localScale = _scaleEnd;
+            _subSkill.Ctrl.ppData.ModelRadius = _modelRadiusEnd;
+            End();
+        }
 
     }
 

@@ -24,9 +24,9 @@ public class SkillTrigger_Charge : SkillTrigger.SkillTriggerBase
         Vector3 forward = (movePos - startPos).normalized;
         RaycastHit hit;
         bool stopAtHit = false;
-        // The cast runs along the aim up to the maximum distance; the first hit on the masked
-        // layers becomes the stop point.
-        if (Physics.Raycast(startPos, forward, out hit, maxDistance, 99328))
+        // The cast runs along the aim up to the maximum distance (in aim mode no farther than the
+        // aimed point); the first hit on the masked layers becomes the stop point.
+        if (Physics.Raycast(startPos, forward, out hit, _aimTargetPos ? Mathf.Min(maxDistance, Vector3.Distance(startPos, movePos)) : maxDistance, 99328))
         {
             stopAtHit = true;
             movePos = hit.point;
@@ -63,6 +63,8 @@ public class SkillTrigger_Charge : SkillTrigger.SkillTriggerBase
     public override void End()
     {
         base.End();
+        // A charge cut off before it arrives (death, interruption) stops moving.
+        _subSkill.Ctrl.MoveComponent.Stop();
         // Removes the speed and debuff-immunity buffs given for the charge.
         SubSkill.Ctrl.BuffManager.RemoveBuffByType(SkillEffectType.SpeedUp);
         SubSkill.Ctrl.BuffManager.RemoveBuffByType(SkillEffectType.ImmuneDeBuff);
@@ -95,8 +97,9 @@ public class SkillTrigger_Charge_Fire : SkillTrigger_Charge
     {
         base.Action();
 
-        // The effect is pinned each frame to the body point it follows while charging.
-        _subSkill.Fx.transform.position = _subSkill.Ctrl.TranSurroundFxStay.position;
+        // The effect, if any, is pinned each frame to the body point it follows while charging.
+        if (_triggerState == SkillTrigger.TriggerState.Running && _subSkill.Fx != null)
+            _subSkill.Fx.transform.position = _subSkill.Ctrl.TranSurroundFxStay.position;
 
     }
 
@@ -106,6 +109,7 @@ public class SkillTrigger_Charge_Fire : SkillTrigger_Charge
         // Sets the end state directly instead of calling the base End, so the parent's buff
         // removal and result broadcast are skipped.
         _triggerState = SkillTrigger.TriggerState.End;
+        _subSkill.Ctrl.MoveComponent.Stop();
         _subSkill.Ctrl.playerStateNum[(int)PlayerStateType.performingsprint]--;
         SubSkill.Ctrl.BuffManager.RemoveBuffByType(SkillEffectType.SpeedUp);
         // Only with auto finish is the skill result sent; otherwise a plain event is raised for

@@ -39,6 +39,8 @@ public class SkillTrigger_ChargeToPlayer : SkillTrigger.SkillTriggerBase
     public override void End()
     {
         base.End();
+        // A charge cut off before it arrives (death, interruption) stops moving.
+        _subSkill.Ctrl.MoveComponent.Stop();
 
         SubSkill.Ctrl.BuffManager.RemoveBuffByType(SkillEffectType.ImmuneDeBuff);
 
@@ -49,13 +51,13 @@ public class SkillTrigger_ChargeToPlayer : SkillTrigger.SkillTriggerBase
 
     void StartMove()
     {
-        // The aim is 100 units straight ahead along the body's facing, not toward any target.
-        movePos = _subSkill.Ctrl.SelfTrans.position + _subSkill.Ctrl.SelfTrans.forward * 100;
+        // The aim is the maximum distance straight ahead along the body's facing, not toward any target.
+        movePos = _subSkill.Ctrl.SelfTrans.position + _subSkill.Ctrl.SelfTrans.forward * maxDistance;
         Vector3 startPos = _subSkill.Ctrl.SelfTrans.position;
         Vector3 forward = (movePos - startPos).normalized;
         RaycastHit hit;
-        // Capped at the maximum distance only when a masked collider is hit; without a hit the
-        // full 100 units is used.
+        // Stops at the first masked collider within the maximum distance; without a hit the
+        // full maximum distance is used.
         if (Physics.Raycast(startPos, forward, out hit, maxDistance, 99328))
         {
             movePos = hit.point;

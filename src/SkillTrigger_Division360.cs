@@ -9,7 +9,7 @@ using UnityEngine;
 public class SkillTrigger_Division360 : SkillTrigger.SkillTriggerBase
 {
     protected int[] childs;
-    protected List<CharacterBaseCtrl> _list;
+    protected List<CharacterBaseCtrl> _list = new List<CharacterBaseCtrl>();
     protected float _spawnRadius;
     protected float _time;
     protected Vector3[] _StartVectors;
@@ -71,10 +71,10 @@ public class SkillTrigger_Division360 : SkillTrigger.SkillTriggerBase
                     this._list.Add(characterBaseCtrl);
                     // AI stays paused while the position is driven by the slide below.
                     characterBaseCtrl.AiComponent.Pause = true;
-                    // Indexed by i, not by list position, so entries for ids with no monster data
-                    // stay default.
-                    this._StartVectors[i] = startPos;
-                    this._EndVectors[i] = endPos;
+                    // Indexed by list position, so each spawn keeps its own slide even when an id
+                    // has no monster data.
+                    this._StartVectors[this._list.Count - 1] = startPos;
+                    this._EndVectors[this._list.Count - 1] = endPos;
                 }
             }
         }
@@ -83,8 +83,7 @@ public class SkillTrigger_Division360 : SkillTrigger.SkillTriggerBase
     {
         base.Action();
         this._time += Time.deltaTime;
-        // _list skips missing ids, so list index j lines up with vector index j only when every id
-        // resolved.
+        // _list skips missing ids; the vectors are stored at the same list index.
         for (int i = 0; i < this._list.Count; i++)
         {
             if (!this._list[i].HasDead)

@@ -49,7 +49,7 @@ public class SkillTrigger_Division360UseBossHp:SkillTrigger_Division360
                         int maxHp = smEndless.BossBar.CurHp;
                         // Boss bar at 5000 with _hpPercent 0.25 gives each spawn 1250.
                         maxHp = Mathf.RoundToInt(maxHp*_hpPercent);
-                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, num * Vector3.up, maxHp, false);
+                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, i * num * Vector3.up, maxHp, false);
                         characterBaseCtrl.ppData.Attack = (smEndless.EcData != null ? smEndless.EcData.LevelAttack : 0) + 
                             Mathf.CeilToInt((smEndless.DiffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
                     }
@@ -62,13 +62,13 @@ public class SkillTrigger_Division360UseBossHp:SkillTrigger_Division360
                         // Attack is only overridden in the endless branch; here it keeps whatever
                         // CreateMonster assigns.
                         characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, 
-                            startPos, num * Vector3.up, Mathf.RoundToInt(hp*_hpPercent), false);
+                            startPos, i * num * Vector3.up, Mathf.RoundToInt(hp*_hpPercent), false);
                     }
                     
                     _list.Add(characterBaseCtrl);
                     characterBaseCtrl.AiComponent.Pause = true;
-                    _StartVectors[i] = startPos;
-                    _EndVectors[i] = endPos;
+                    _StartVectors[_list.Count - 1] = startPos;
+                    _EndVectors[_list.Count - 1] = endPos;
                 }
             }
         }

@@ -13,7 +13,7 @@ public class SkillTrigger_FxRotation_Speed : SkillTrigger.SkillTriggerBase
     private float _rotateTime;
 
     /// <summary>
-    /// Never reset in Start, so a reused instance skips the delay on its next run.
+    /// Reset in Start, so each run waits out the delay.
     /// </summary>
     private float _time;
 
@@ -27,6 +27,7 @@ public class SkillTrigger_FxRotation_Speed : SkillTrigger.SkillTriggerBase
     public override void Start()
     {
         base.Start();
+        _time = 0;
     }
 
     public override void Action()

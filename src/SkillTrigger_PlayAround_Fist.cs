@@ -267,9 +267,9 @@ public class SkillTrigger_PlayAround_Fist : SkillTrigger_PlayAround
     public override void End()
     {
         base.End();
-        // The Fire subscription made in the constructor is not released here.
         _subSkill.Notify.release<bool>((ushort)SubSkill.SubSkillEvent.FxFly, Fly);
         _subSkill.Notify.release((ushort)SubSkill.SubSkillEvent.FxResetPos, ResetPosition);
         _subSkill.Notify.release<Collider, Vector3,SkillCollider.OnTriggerType>((ushort)SubSkill.SubSkillEvent.FxHitTarget, ReceiveHit);
+        _subSkill.Notify.release((ushort)SubSkill.SubSkillEvent.Fire, Fire);
     }
 }

@@ -412,4 +412,22 @@ public class SkillKindTests : GameTest
             Assert.True(Cast(_hero, id, enemy), id);
         }
     }
+
+    /// <summary>
+    /// The hero's dash (20000076) is cut off when the hero dies: revived, the hero stays where it stands.
+    /// </summary>
+    [Fact]
+    public void ADashCutOffByDeathDoesNotGoOnAfterTheRevive()
+    {
+        PlayerCtrl enemy = Arena(new Vector3(0, 0, 8));
+        _hero.SkillComponent.AddSkill("20000076", true);
+        Assert.True(Host.RunUntil(() => _hero.SelfTrans.position.z > 1, 900));
+
+        _hero.OnDamage(_hero.Health, enemy.OwnerID);
+        _hero.Reborn();
+        Vector3 at = _hero.SelfTrans.position;
+        Host.Run(20);
+
+        Assert.Equal(at, _hero.SelfTrans.position);
+    }
 }
