@@ -119,7 +119,7 @@ public class McDebug : MonoBehaviour {
 
     IEnumerator GetText()
     {
-        WWW myWWW = new WWW("http://203.0.113.10/helloWorld.php");
+        using WWW myWWW = new WWW("http://203.0.113.10/helloWorld.php");
         yield return myWWW;
         if (myWWW.text.Equals("Hello World!"))
         {
@@ -151,7 +151,7 @@ public class McDebug : MonoBehaviour {
     public IEnumerator dealCoroutine()
     {
         string paths = GetWriteToTxtPath();
-        WWW _m_wDownloadingObj = new WWW(paths);
+        WWW _m_wDownloadingObj = new WWW("file://" + paths);
         if (_m_wDownloadingObj == null)
         {
             yield break;

@@ -1,6 +1,7 @@
-// Plain stand-in for the Unity engine: WWW, a real HTTP GET done in the background (a coroutine waits for it).
+// Plain stand-in for the Unity engine: WWW, a real HTTP GET (or a file:// read) done in the background (a coroutine waits for it).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -29,9 +30,15 @@ namespace UnityEngine
         }
 
         /// <summary>Sends only to this machine: the host is first mapped through Host.AddressMap, and any address
-        /// that is then not a loopback one answers with an error instead of being called.</summary>
+        /// that is then not a loopback one answers with an error instead of being called; a file:// URL reads that file.</summary>
         private static async Task<(string, string)> Get(string url)
         {
+            // As Unity: only a URL that names the file scheme reads a local file.
+            if (url.StartsWith("file://"))
+            {
+                string path = new Uri(url).LocalPath;
+                return File.Exists(path) ? (await File.ReadAllTextAsync(path), null) : ("", "Cannot open file " + url);
+            }
             if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri) || uri.Scheme != "http" && uri.Scheme != "https")
             {
                 return ("", "Malformed URL: " + url);

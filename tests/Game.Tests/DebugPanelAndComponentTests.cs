@@ -138,6 +138,23 @@ public class DebugPanelAndComponentTests : GameTest
     }
 
     [Fact]
+    public void DebugConfigFileSetsTheResourcePath()
+    {
+        System.IO.Directory.CreateDirectory(DataPath);
+        System.IO.File.WriteAllText(DataPath + "/DebugConfig.txt", "Res/Debug");
+        McDebug panel = OpenPanel();
+
+        panel.StartCoroutine(panel.dealCoroutine());
+        for (int i = 0; i < 100 && McDebug.ResPath != "Res/Debug"; i++)
+        {
+            Thread.Sleep(10);
+            Host.Step();
+        }
+
+        Assert.Equal("Res/Debug", McDebug.ResPath);
+    }
+
+    [Fact]
     public void ScaleTweenGrowsZFromZeroOverOneSecond()
     {
         var go = new GameObject("Fx");
