@@ -76,15 +76,6 @@ public class GameCamera : MonoBehaviour
         OrthographicSize *= 0.5625f / Screen.width * Screen.height;
         cam.orthographicSize = OrthographicSize;
 
-        //特定的东西管用自动引导
-        if (GameDataManager.IsOpenGuide)
-        {
-            FollowLerpSpeed = 1f;
-            // This wait also delays creating shake_T and placing the walls below.
-            yield return new WaitForSeconds(3f);
-            FollowLerpSpeed = 0.1f;
-        }
-
         // Shakes move this child's localPosition. LateUpdate adds it as an offset, so the follow
         // code does not overwrite the shake.
         if (shake_T == null)
@@ -93,6 +84,15 @@ public class GameCamera : MonoBehaviour
             shake_T.parent = transform;
             shake_T.localPosition = Vector3.zero;
             shake_T.localRotation = Quaternion.identity;
+        }
+
+        //特定的东西管用自动引导
+        if (GameDataManager.IsOpenGuide)
+        {
+            FollowLerpSpeed = 1f;
+            // This wait also delays placing the walls below.
+            yield return new WaitForSeconds(3f);
+            FollowLerpSpeed = 0.1f;
         }
 
         // The z of ScreenToWorldPoint is the distance from the camera. CamWall sits at the
