@@ -92,6 +92,7 @@ public class ChestLogic : MonoBehaviour
                 item.EndPos = _selfTrans.position + Quaternion.Euler(0f, Random.Range(-60, 60), 0f) * _selfTrans.forward * 8f;
 
                 go.transform.parent = item.Trans;
+                item.QualityFx = go;
                 go.transform.localPosition = new Vector3(0,-207,90);
                 go.transform.localRotation = Quaternion.identity;
                 go.transform.localScale = new Vector3(300, 100, 300);
@@ -181,6 +182,7 @@ public class ChestLogic : MonoBehaviour
         public int AddGold;
         public AnimationCurve Curve;
         public GameObject Chest;
+        public GameObject QualityFx;
         public Transform Trans;
         public float FlyTotalTime;
         public Vector3 StartPos;
@@ -221,7 +223,7 @@ public class ChestLogic : MonoBehaviour
 
         /// <summary>
         /// The first call only arms the return and resets the timer. Later calls lerp from the last
-        /// arc position to BackPos over 0.4 s, then recycle the icon.
+        /// arc position to BackPos over 0.4 s, then recycle the icon and its quality effect.
         /// </summary>
         public void Back()
         {
@@ -242,6 +244,10 @@ public class ChestLogic : MonoBehaviour
                 {
                     Trans.position = BackPos;
                     _stop = true;
+                    if (QualityFx != null)
+                    {
+                        GamePool.instance.RecycleGO(QualityFx.name, QualityFx.transform);
+                    }
                     GamePool.instance.RecycleGO(Chest.name, Trans);
                     // The gold is added and the label refreshed when the icon arrives, not when it
                     // spawns.

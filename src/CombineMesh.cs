@@ -16,9 +16,9 @@ public class CombineMesh : MonoBehaviour
         for (int i = 0; i < meshFilters.Length; i++)
         {
             CombineInstance combineInstance = new CombineInstance();
-            // Reading .mesh makes an instance copy; positions are baked in world space from
-            // localToWorldMatrix.
-            combineInstance.mesh = meshFilters[i].mesh;
+            // The shared mesh is only read, so no instance copy is made; positions are baked in
+            // world space from localToWorldMatrix.
+            combineInstance.mesh = meshFilters[i].sharedMesh;
             combineInstance.transform = meshFilters[i].transform.localToWorldMatrix;
             Material material = meshFilters[i].GetComponent<MeshRenderer>().sharedMaterial;
             //添加模型所用材质

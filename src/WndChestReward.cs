@@ -264,7 +264,7 @@ public class WndChestReward : BaseWndSingleton<WndChestReward, WndChestRewardMon
         CommonFunction.SetText(mono.txtCost, openCost + "");
         // Rich text that shows the original price struck through in red, next to the discounted
         // cost.
-        CommonFunction.SetText(mono.txtOriginal, string.Format("<s color=@FF0000>{0}</s>", openOriginal));
+        CommonFunction.SetText(mono.txtOriginal, string.Format("<s color=#FF0000>{0}</s>", openOriginal));
 
         PlayChestFx(openType == 1 ? "Chest1_Open" : "Chest2_Open");
 

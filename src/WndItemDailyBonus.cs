@@ -36,6 +36,7 @@ public class WndItemDailyBonus : MonoBehaviour
             gameObject.SetActive(false);
             return;
         }
+        gameObject.SetActive(true);
         // Title shows the day as one-based, so index 0 reads as day 1.
         CommonFunction.SetText(txtTitle, 1018, index + 1);
 

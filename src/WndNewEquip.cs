@@ -25,6 +25,7 @@ public class WndNewEquip : BaseWndSingleton<WndNewEquip, WndNewEquipMono>
     private int canUpgrade;
 
     private bool hasItemLoaded;
+    private Coroutine gridBuild;
 
     private RawImage modelImage;
     private Dictionary<string, GameObject> m_dicWeapons;
@@ -333,6 +334,11 @@ public class WndNewEquip : BaseWndSingleton<WndNewEquip, WndNewEquipMono>
             item.SetData(EquipData[i]);
             item.gameObject.SetActive(true);
         }
+        // Cells a stopped build filled beyond the current data are hidden.
+        for (int i = EquipData.Count; i < mono.lstItem.Count; i++)
+        {
+            mono.lstItem[i].gameObject.SetActive(false);
+        }
 
         hasItemLoaded = true;
     }
@@ -341,10 +347,10 @@ public class WndNewEquip : BaseWndSingleton<WndNewEquip, WndNewEquipMono>
     {
         if (!hasItemLoaded)
         {
-            // StopCoroutine with a fresh enumerator does not stop a running build, so two builds
-            // may overlap.
-            mono.StopCoroutine(IE_RefreshGrid());
-            mono.StartCoroutine(IE_RefreshGrid());
+            // A running build is stopped, so two builds never overlap.
+            if (gridBuild != null)
+                mono.StopCoroutine(gridBuild);
+            gridBuild = mono.StartCoroutine(IE_RefreshGrid());
             return;
         }
         // After the first build cells are filled at once and surplus cells hidden.
