@@ -52,7 +52,7 @@ public class Skill_20000046 : SkillConfigBase_Abs
                 new SkillTriggerCondition_AnimaFinish(ssb1.Ctrl, "StartAttack"), true, false, 0, true),
             new SkillTrigger_Aim(i++, ssb1,
                 new SkillTriggerCondition_AnimaFinish(ssb1.Ctrl, "StartAttack")),
-            new SkillTrigger_ChangeBigger(++i, ssb1, new SkillTriggerCondition_Time(0), 0.8f, 1.3f),
+            new SkillTrigger_ChangeBigger(i++, ssb1, new SkillTriggerCondition_Time(0), 0.8f, 1.3f),
             new SkillTrigger_AddBuff(i++, ssb1, new SkillTriggerCondition_AnimaFinish(ssb1.Ctrl, "AddBuff"),
                 new List<SkillEffect>() {scEffect}, true),
         });

@@ -102,7 +102,7 @@ public class Skill_20000100 : SkillTrigger.SkillConfigBase_Abs
             SkillTargetEnum.Enemy, 999, 0, false),
             new SkillTrigger.SkillTrigger_Hit(m++, skill_3, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_3.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", parent: BodyBips.BodySurroundRoot),
             new SkillTrigger_EndTriggerForAni(m++, skill_3, new SkillTrigger.SkillTriggerCondition_Time(0), "EndAttack"),
-            new SkillTrigger_PlayFxWarning(i++, skill_3, new SkillTrigger.SkillTriggerCondition_Time(0.1f), "CubeWarningTween", effectEndDur, new Vector3(0, 0.075f, 0), true, true, effectScale: effectScale, delET: 0.5f)
+            new SkillTrigger_PlayFxWarning(m++, skill_3, new SkillTrigger.SkillTriggerCondition_Time(0.1f), "CubeWarningTween", effectEndDur, new Vector3(0, 0.075f, 0), true, true, effectScale: effectScale, delET: 0.5f)
             );
 
 
@@ -126,7 +126,7 @@ public class Skill_20000100 : SkillTrigger.SkillConfigBase_Abs
             SkillTargetEnum.Enemy, 999, 0, false),
             new SkillTrigger.SkillTrigger_Hit(x++, skill_4, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_4.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", parent: BodyBips.BodySurroundRoot),
             new SkillTrigger_EndTriggerForAni(x++, skill_4, new SkillTrigger.SkillTriggerCondition_Time(0), "EndAttack"),
-            new SkillTrigger_PlayFxWarning(i++, skill_4, new SkillTrigger.SkillTriggerCondition_Time(0.1f), "CubeWarningTween", effectEndDur, new Vector3(0, 0.075f, 0), true, true, effectScale: effectScale, delET: 0.5f)
+            new SkillTrigger_PlayFxWarning(x++, skill_4, new SkillTrigger.SkillTriggerCondition_Time(0.1f), "CubeWarningTween", effectEndDur, new Vector3(0, 0.075f, 0), true, true, effectScale: effectScale, delET: 0.5f)
             );
 
         skill_4.SkillPerf = new SkillPerf_NextSkill(skill_4);

@@ -19,7 +19,7 @@ namespace SkillTrigger
             _ctrl = ctrl;
             _animaEventName = animaEventName;
             _animFinish = false;
-            // The handler is registered in the constructor and never released here.
+            // The handler is registered in the constructor and released once the animation ends.
             _ctrl.Notify.add<string>((ushort)EventID.ON_ANIM_END, CheckAnimName);
         }
 
@@ -34,6 +34,7 @@ namespace SkillTrigger
             if (_animaEventName.Equals(animaEventName))
             {
                 _animFinish = true;
+                _ctrl.Notify.release<string>((ushort)EventID.ON_ANIM_END, CheckAnimName);
             }
         }
     }

@@ -24,8 +24,8 @@ namespace SkillTrigger
             //如果击中玩家且玩家的状态处于减速则返回true，用来控制是否触发触发器，具体OnHit放在触发器里面
             if (_ctrl.playerStateNum[(int)SkillEffectType.SpeedReduce]>0)
             {
-                // Probability p passes rolls 0..p out of 0..99, so 50 passes 51 of 100.
-                if (_probability >= UnityEngine.Random.Range(0, 100))
+                // Probability p passes rolls 0..p-1 out of 0..99, so 50 passes 50 of 100.
+                if (_probability > UnityEngine.Random.Range(0, 100))
                 {
                     return true;
                 }

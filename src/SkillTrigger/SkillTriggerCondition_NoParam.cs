@@ -17,11 +17,11 @@ namespace SkillTrigger
         }
 
         /// <summary>
-        /// Probability p passes rolls 0..p out of 0..99, so 100 or more always passes.
+        /// Probability p passes rolls 0..p-1 out of 0..99, so 100 or more always passes.
         /// </summary>
         public override bool CheckCondition()
         {
-            if (_probability >= UnityEngine.Random.Range(0, 100))
+            if (_probability > UnityEngine.Random.Range(0, 100))
             {
                 return true;
             }

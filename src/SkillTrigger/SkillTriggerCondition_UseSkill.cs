@@ -20,9 +20,9 @@ namespace SkillTrigger
 
         public override bool CheckCondition()
         {
-            // Random.Range(0, 100) on ints returns 0 to 99, so 0 still passes one time in 100 and
-            // 99 or more always passes.
-            if(_probability >= Random.Range(0, 100))
+            // Random.Range(0, 100) on ints returns 0 to 99, so 0 never passes and 100 or more
+            // always passes.
+            if(_probability > Random.Range(0, 100))
             {
                 return true;
             }

@@ -167,6 +167,47 @@ public class BuffAndPassiveTests : GameTest
     }
 
     [Fact]
+    public void TheBladesABuffAddsGoWhenItEnds()
+    {
+        PlayerCtrl hero = Fight();
+        SkillComponent_Normal skills = (SkillComponent_Normal)hero.SkillComponent;
+        SkillEffect outer = new SkillEffect { effectType = SkillEffectType.AddWeapon_1, effectValue = 2, effectTime = 1, effectInterval = -1, SuperpositionMax = 2, shoterID = hero.OwnerID };
+
+        hero.RPC_BuffAdd("blades", outer);
+        hero.RPC_BuffAdd("blades", outer);
+        hero.RPC_BuffAdd("inner", new SkillEffect { effectType = SkillEffectType.AddWeapon_2, effectValue = 2, effectTime = 1, effectInterval = -1, SuperpositionMax = 1, shoterID = hero.OwnerID });
+        Assert.Equal(4, skills.Around_Outside.Count);
+        Assert.Equal(2, skills.Around_Inside.Count);
+        Host.Run(32);
+
+        Assert.Equal(0, skills.Around_Outside.Count);
+        Assert.Equal(0, skills.Around_Inside.Count);
+    }
+
+    /// <summary>
+    /// The jump (20000081) lands on a tough slime: the landing hit and the six bullets each take the
+    /// hero's attack.
+    /// </summary>
+    [Fact]
+    public void TheJumpsLandingHitsTheEnemyItLandsOn()
+    {
+        PlayerCtrl hero = Fight();
+        PlayerCtrl enemy = RoomDataManager.instance.CreateMonster(RefMonsterList.Instance.Get(1022), new Vector3(0, 0, 5), Vector3.zero, 100000);
+        Host.Step();
+        SkillMain main = ParseSkillTxt.Instance.GetSkillMain(hero.OwnerID, Skill_20000081.ID);
+        main.Start(new SkillTarget(Vector3.zero, Vector3.zero, enemy.OwnerID, SkillTargetEnum.Enemy) { TargerPos = enemy.SelfTrans.position });
+
+        for (int i = 0; i < 300 && !main.IsEnd; i++)
+        {
+            Host.Step();
+            main.OnUpdate();
+        }
+
+        Assert.True(main.IsEnd);
+        Assert.Equal(100000 - 70, enemy.Health);
+    }
+
+    [Fact]
     public void BloodRageSpinsTheOuterBladesFasterAsHealthFalls()
     {
         PlayerCtrl hero = Fight();
@@ -197,5 +238,6 @@ public class BuffAndPassiveTests : GameTest
         Host.Run(32);
         Assert.True(monster.modelEntity.gameObject.activeSelf);
         Assert.Same(monster.modelEntity.Animator, monster.Animator);
+        Assert.Equal(0, monster.playerStateNum[(int)PlayerStateEnum.SheepFrom]);
     }
 }

@@ -92,10 +92,14 @@ namespace SkillTrigger.Buff
         }
 
         /// <summary>
-        /// Blades added by this buff are not removed here; only base.Finish runs.
+        /// Takes off the blades this buff added, then runs base.Finish.
         /// </summary>
         public override void Finish()
         {
+            for (int i = 0; i < _addKnifeCount; i++)
+            {
+                (_owner.SkillComponent as SkillComponent_Normal).Around_Outside.RemoveSkillBase();
+            }
             base.Finish();
         }
     }

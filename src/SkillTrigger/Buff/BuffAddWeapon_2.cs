@@ -91,10 +91,14 @@ namespace SkillTrigger.Buff
         }
 
         /// <summary>
-        /// Inner blades added here are not removed; only base.Finish runs.
+        /// Takes off the inner blades this buff added, then runs base.Finish.
         /// </summary>
         public override void Finish()
         {
+            for (int i = 0; i < _addKnifeCount; i++)
+            {
+                (_owner.SkillComponent as SkillComponent_Normal).Around_Inside.RemoveSkillBase();
+            }
             base.Finish();
         }
     }

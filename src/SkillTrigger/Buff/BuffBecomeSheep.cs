@@ -43,9 +43,9 @@ namespace SkillTrigger.Buff
             {
                 _owner.playerStateNum[(int)PlayerStateEnum.Sheep]--;
             }
-            if (_owner.playerStateNum[(int)PlayerStateEnum.SheepTo] > 0)
+            if (_owner.playerStateNum[(int)PlayerStateEnum.SheepFrom] > 0)
             {
-                _owner.playerStateNum[(int)PlayerStateEnum.SheepTo]--;
+                _owner.playerStateNum[(int)PlayerStateEnum.SheepFrom]--;
             }
             GamePool.instance.RecycleGO(Sheep.name, Sheep.transform);
             _owner.Base_RefreshState(false);
