@@ -132,8 +132,10 @@ public class RoguelikeData
             }
         }
         // SpawnsTick is rewritten as each count divided by the smallest count, floored. Counts 3
-        // and 7 give ticks 1 and 2. At least one entry must remain here.
-        cacheInt = cache.OrderBy (d => d.LimitCount).ToList () [0].LimitCount;
+        // and 7 give ticks 1 and 2. With no entry left there is nothing to rewrite.
+        if (cache.Count > 0) {
+            cacheInt = cache.OrderBy (d => d.LimitCount).ToList () [0].LimitCount;
+        }
         for (int i = 0; i < cache.Count; i++) {
             cache [i].SpawnsTick = Mathf.FloorToInt ((float)cache [i].LimitCount / cacheInt);
         }

@@ -70,8 +70,7 @@ public abstract class SubMission : MonoBehaviour
             int[] ids = ValueParseTool.ToInts(monsterIds, '_');
 
             // A single id fixes the region. A range "a_b" picks at random among existing rows in
-            // a..b, leaving out the last region; if none are left, Random.Range(0,0) returns 0 and
-            // indexing the empty list throws.
+            // a..b, leaving out the last region; if none are left, the last region is kept.
             if (ids.Length == 1)
             {
                 _lastRegion = ids[0];
@@ -97,7 +96,10 @@ public abstract class SubMission : MonoBehaviour
                     }
                 }
 
-                _lastRegion = _randomRegions[UnityEngine.Random.Range(0, _randomRegions.Count)].MonsterId;
+                if (_randomRegions.Count > 0)
+                {
+                    _lastRegion = _randomRegions[UnityEngine.Random.Range(0, _randomRegions.Count)].MonsterId;
+                }
             }
 
             RoguelikeData dt = BaseRefDataSingleton<RefRoguelikeList, RoguelikeData>.Instance.Get(_lastRegion);

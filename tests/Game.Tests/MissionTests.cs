@@ -135,6 +135,19 @@ public class MissionTests : GameTest
     }
 
     [Fact]
+    public void ARangeWhoseOnlyRowWasJustChosenIsChosenAgain()
+    {
+        SubMission_ClearAllMonster first = new GameObject("Mission1").AddComponent<SubMission_ClearAllMonster>();
+        SubMission_ClearAllMonster second = new GameObject("Mission2").AddComponent<SubMission_ClearAllMonster>();
+
+        first.Init("1_1", 10, "1|2");
+        second.Init("1_1", 10, "1|2");
+
+        Assert.True(second.TotalHp > 0);
+        Assert.Contains(Assert.Single(second.RegionIds).MonsterId, new[] { 1, 21 });
+    }
+
+    [Fact]
     public void MonstersComeToTheHeroAndUseTheirSkillsUnderTheirConditions()
     {
         PlayerCtrl hero = Fight();

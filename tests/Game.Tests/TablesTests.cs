@@ -132,4 +132,12 @@ public class TablesTests : GameTest
         Assert.Equal(5, ids.FindAll(id => id == 1).Count);
         Assert.Equal(new[] { 0, 0 }, regions.ConvertAll(r => r.LimitCount));
     }
+
+    [Fact]
+    public void ARowWithNoDrawableMonsterGivesOnlyWhatItHas()
+    {
+        // Monster_2000 alone, and a grouped row whose pick weights are all zero
+        Assert.Equal(new[] { 2000 }, new RoguelikeData { Monster_2000 = 3 }.ConvertToRegions(false).ConvertAll(r => r.MonsterId));
+        Assert.Empty(new RoguelikeData { Group = 1, Monster_1 = 3 }.ConvertToRegions(false));
+    }
 }
