@@ -180,9 +180,10 @@ public class GameModeSolo : GameModeBasic
             {
                 GameModeManager.Instance.UIFightBase.ResultPanel.OnOpen();  
             }, true);
-            // Unlocks level 1 of the next chapter unless CurrentLevel is already at LastLevel. Max
-            // keeps progress from moving backwards when an earlier chapter is replayed.
-            if (GameDataManager.CurrentLevel < BaseRefDataSingleton<RefLevelList, LevelData>.Instance.LastLevel)
+            // Unlocks level 1 of the next chapter unless CurrentLevel is already at LastLevel or
+            // there is no next chapter. Max keeps progress from moving backwards when an earlier
+            // chapter is replayed.
+            if (GameDataManager.CurrentLevel < BaseRefDataSingleton<RefLevelList, LevelData>.Instance.LastLevel && BaseRefDataSingleton<RefLevelList, LevelData>.Instance.Get(_curLevelDt.Chapter + 1, 1) != null)
             {
                 // nextLevel is reassigned only to update CurrentLevel; the method returns below
                 // without loading it.

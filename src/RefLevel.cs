@@ -93,16 +93,18 @@ public class RefLevelList : BaseRefDataSingleton<RefLevelList, LevelData>
         }
 
         // When the game was marked cleared but the table now has levels past CurrentLevel, the
-        // flag is cleared and the player moves to level 1 of the next chapter. Max keeps the
-        // player from moving back. This expects CurrentLevel to exist and the next chapter to have
-        // a first level.
+        // flag is cleared and the player moves to level 1 of the next chapter, if there is one.
+        // Max keeps the player from moving back. This expects CurrentLevel to exist.
         if (GameDataManager.GameClear && GameDataManager.CurrentLevel < LastLevel)
         {
             GameDataManager.GameClear = false;
 
             LevelData last = Instance.Get(GameDataManager.CurrentLevel);
             last = Instance.Get(last.Chapter + 1, 1);
-            GameDataManager.CurrentLevel = Mathf.Max(GameDataManager.CurrentLevel, last.Id);
+            if (last != null)
+            {
+                GameDataManager.CurrentLevel = Mathf.Max(GameDataManager.CurrentLevel, last.Id);
+            }
         }
     }
 

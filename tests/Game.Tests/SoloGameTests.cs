@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -104,6 +105,37 @@ public class SoloGameTests : GameTest
 
         Assert.True(GameDataManager.GameClear);
         Assert.True(Host.RunUntil(() => Host.QuitRequested, 120));
+    }
+
+    [Fact]
+    public void ALastChapterOfTwoLevelsClearsTheGameAndTheNextStartKeepsThePlayerInIt()
+    {
+        // the tables with a second level (id 5) in the last chapter
+        string resources = Host.ResourcesPath;
+        string folder = Path.Combine(DataPath, "Resources");
+        Directory.CreateDirectory(folder);
+        string table = File.ReadAllText(Path.Combine(resources, "Level.json")).TrimEnd().TrimEnd(']');
+        string row = table.Substring(table.IndexOf("{\"Id\": 4,")).Replace("\"Id\": 4,", "\"Id\": 5,").Replace("\"Level\": 1,", "\"Level\": 2,");
+        File.WriteAllText(Path.Combine(folder, "Level.json"), table + "," + row + "]");
+        Host.ResourcesPath = folder;
+        RefLevelList.Instance.Init();
+        Host.ResourcesPath = resources;
+        try
+        {
+            BootAt(5);
+            GameDataManager.CurrentLevel = 4;
+            Solo.MissionEnd();
+
+            Assert.True(GameDataManager.GameClear);
+            Assert.True(Host.RunUntil(() => Host.QuitRequested, 120));
+            RefLevelList.Instance.Init();
+            Assert.Equal(4, GameDataManager.CurrentLevel);
+        }
+        finally
+        {
+            Host.Reset();
+            RefLevelList.Instance.Init();
+        }
     }
 
     [Fact]
