@@ -288,7 +288,7 @@ public class GameModeEndless : GameModeBasic
 
         // The object in the loaded scene must be named exactly "MissionManager".
         GameModeManager.Instance.CurMission = GameObject.Find("MissionManager").GetComponent<MissionManager>();
-        GameModeManager.Instance.CurMission.Init(_loadLevelId,_loadlevel);
+        GameModeManager.Instance.CurMission.Init(id,_loadlevel);
 
         if (_loadlevel!=1)
         {

@@ -265,7 +265,7 @@ public class MissionManager : MonoBehaviour
                                 // Hitting a counted mission that is not a Clock stops all further
                                 // TD setup, leaving the later missions with their inspector
                                 // settings.
-                                return;
+                                break;
                             }
 
                             MissionConfigData dt = BaseRefDataSingleton<RefMissionConfigList, MissionConfigData>.Instance.Get(mId);

@@ -195,6 +195,7 @@ public class SubMission_Boss : SubMission
     void OnDestroy()
     {
         DestroyTimer();
+        Timer.DelTimer("warning");
     }
 
     public override void SubMissionEnd()

@@ -20,6 +20,7 @@ public class SubMission_Clock : SubMission
         // regions. For example, y = 2 with counts 5 and 3 gives 16 s.
         if (TotalTime <= 0)
         {
+            TotalTime = 0;
             foreach (var item in RegionIds)
             {
                 TotalTime += SpawnRangeTime.y * item.LimitCount;
