@@ -37,7 +37,7 @@ public class FlyAction_Around : FlyActionBase
             _firstFrame = false;
         }
         _moveDisDelta = _param.Speed * Time.deltaTime;
-        if (_ctrl.HasDead && !Fx.activeSelf)
+        if (_ctrl.HasDead && Fx.activeSelf)
         {
             Fx.SetActive(false);
             _ctrl.Notify.broadcast((ushort)CharacterBaseCtrl.TargetChange, false);

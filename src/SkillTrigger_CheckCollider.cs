@@ -35,6 +35,9 @@ public class SkillTrigger_CheckCollider : SkillTrigger.SkillTriggerBase
             _collider.enabled = false;
             TimerSystem.Inst.AddTimer((int)(_startTime * 1000f), () =>
             {
+                // The trigger ended during the delay: its collider stays off.
+                if (_triggerState == SkillTrigger.TriggerState.End)
+                    return;
                 _collider.enabled = true;
                 collider.Init(SubSkill, _colliderInfo);
             });
@@ -49,8 +52,8 @@ public class SkillTrigger_CheckCollider : SkillTrigger.SkillTriggerBase
         if (_useFrame)
         {
             // In frame mode the collider shuts itself off after its frame budget runs out; the
-            // count waits while the collider is off.
-            if (_frame > 0 && _collider.enabled)
+            // count waits while the collider is off or missing.
+            if (_frame > 0 && _collider != null && _collider.enabled)
             {
                 _frame--;
                 if (_frame <= 0)

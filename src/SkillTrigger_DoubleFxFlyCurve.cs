@@ -23,8 +23,13 @@ public class SkillTrigger_DoubleFxFlyCurve : SkillTrigger.SkillTriggerBase
     private Vector3 _playerStartPos;
     private float _dis;
 
-    public SkillTrigger_DoubleFxFlyCurve(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition) : base(index, subSkillBase, condition)
+    public SkillTrigger_DoubleFxFlyCurve(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition, string fxName1, string fxName2, Vector3 fxOffset1, Vector3 fxOffset2, float dis) : base(index, subSkillBase, condition)
     {
+        _fxName1 = fxName1;
+        _fxName2 = fxName2;
+        _fxOffset1 = fxOffset1;
+        _fxOffset2 = fxOffset2;
+        _dis = dis;
     }
     public override void Start()
     {
@@ -49,13 +54,12 @@ public class SkillTrigger_DoubleFxFlyCurve : SkillTrigger.SkillTriggerBase
             this._fx2.transform.position = new Vector3(_fx2.transform.position.x, 0.8f, _fx2.transform.position.z);
             this._fx2.transform.localScale = Vector3.one;
         }
-        // Measured against _endPos before it is recalculated below, so this uses the previous
-        // run's end point (zero on the first run).
-        this._width = Vector3.Distance(_endPos, _subSkill.Ctrl.transform.position) / 8f * 1.5f;
         Vector3 forward = SubSkill.Ctrl.SelfTrans.forward;
         forward.y = 0f;
         _endPos = SubSkill.Ctrl.transform.position + forward * _dis;
         _endPos.y = SubSkill.Ctrl.transform.position.y;
+        // The bow is 1.5 wide for every 8 units of flight to this run's end point.
+        this._width = Vector3.Distance(_endPos, _subSkill.Ctrl.transform.position) / 8f * 1.5f;
         this._fx1.transform.LookAt(_endPos);
         this._fx2.transform.LookAt(_endPos);
         // Casts down from 30 units above the end point against mask 66560; a hit makes the effects

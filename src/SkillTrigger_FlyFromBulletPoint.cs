@@ -110,10 +110,11 @@ public class SkillTrigger_FlyFromBulletPoint : SkillTrigger.SkillTriggerBase
             case FlyType.SLine:
                 this._flyAction = new FlyAction_SLine(this.SubSkill.Ctrl.SelfTrans);
                 break;
-            // Unlike the fly trigger, there is no ReflectFollow case here, so that type leaves no
-            // action.
             case FlyType.ReflectLine:
                 this._flyAction = new FlyAction_ReflectFly(this.SubSkill.Ctrl);
+                break;
+            case FlyType.ReflectFollow:
+                this._flyAction = new FlyAction_ReflectFollow(this.SubSkill.Ctrl);
                 break;
             case FlyType.Reflect:
                 this._flyAction = new FlyAction_Reflect(this.SubSkill.Ctrl);

@@ -14,15 +14,17 @@ public class SkillTrigger_Jump : SkillTrigger.SkillTriggerBase
     Vector3 _dir;
 
     /// <summary>
-    /// _dir and _dis are never set here, so they stay at their zero defaults unless assigned
-    /// elsewhere.
+    /// _dir (in the owner's local space) and _dis are the dash's direction and distance, given at
+    /// construction.
     /// </summary>
     float _dis;
 
     int _layer;
 
-    public SkillTrigger_Jump(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition) : base(index, subSkillBase, condition)
+    public SkillTrigger_Jump(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition, Vector3 dir, float dis) : base(index, subSkillBase, condition)
     {
+        _dir = dir;
+        _dis = dis;
     }
 
     public override void Start()

@@ -146,5 +146,10 @@ public class SkillTrigger_LaserHitEnemy : SkillTrigger.SkillTriggerBase
         // them again.
         GamePool.instance.RecycleGO(_fx.name, _fx.transform);
         GamePool.instance.RecycleGO(_hitFx.name, _hitFx.transform);
+        // Releases the target from the shared table, so other skills can pick it again.
+        if (_target != null && _subSkill.Ctrl.SkillComponent.SkillTargetDic.ContainsKey(_target.OwnerID))
+        {
+            _subSkill.Ctrl.SkillComponent.SkillTargetDic.Remove(_target.OwnerID);
+        }
     }
 }

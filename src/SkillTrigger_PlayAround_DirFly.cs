@@ -59,10 +59,10 @@ public class SkillTrigger_PlayAround_DirFly : SkillTrigger_PlayAround
         _curTime += Time.deltaTime;
         if (!_hasFlyBack && _activeFly)
         {
-            _point = Vector3.zero;
-            Quaternion rot =Quaternion.identity;
-            // Raycast throttled to about 30 per second; on frames without a ray _point stays zero
-            // and rot stays identity, so the weapon lerps toward the world origin.
+            _point = _subSkill.Fx.transform.position;
+            Quaternion rot =_subSkill.Fx.transform.rotation;
+            // Raycast throttled to about 30 per second; on frames without a ray, or when it
+            // misses, the weapon holds where it is.
             if (_curTime >= 0.0333f)
             {
                 _curTime -= 0.0333f;
@@ -80,7 +80,7 @@ public class SkillTrigger_PlayAround_DirFly : SkillTrigger_PlayAround
 
             _lerpSpeed = 0.4f;
             lerpValue = 0.4f;
-            // Fixed factor 0.4 per frame, so the approach rate depends on frame rate.
+            // Fixed factor 0.4 each time the ray hits.
             _subSkill.Fx.transform.rotation = Quaternion.Lerp(_subSkill.Fx.transform.rotation, rot, lerpValue);
             _subSkill.Fx.transform.position = Vector3.Lerp(_subSkill.Fx.transform.position,_point,_lerpSpeed);
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using SkillTrigger;
 using UnityEngine;
 using Xunit;
@@ -140,5 +141,121 @@ public class SkillTests : GameTest
         Assert.True(key.CheckCondition());
         notify.broadcast<string>(EventT.EventID.SKILLTRIGGER_BROADCAST, "Other");
         Assert.False(key.CheckCondition());
+    }
+
+    /// <summary>
+    /// A sub-skill of the caster with one trigger and an effect of its own, started as a skill
+    /// starts it.
+    /// </summary>
+    private static SubSkillBase Run(CharacterBaseCtrl ctrl, string mainSkillId, GameObject fx, System.Func<SubSkillBase, SkillTriggerBase> trigger)
+    {
+        SubSkillBase sub = new SubSkillBase();
+        sub.Init(ctrl, mainSkillId, mainSkillId + "1");
+        sub.SetSkillTarget(new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy));
+        sub.Fx = fx;
+        sub.SetTriggers(trigger(sub));
+        sub.Start(null);
+        return sub;
+    }
+
+    [Fact]
+    public void AnOrbitIsHiddenWhenItsCasterDies()
+    {
+        PlayerCtrl hero = Fight();
+        PlayerCtrl monster = Monster(1, new Vector3(5, 0, 5));
+        GameObject orb = new GameObject("Orb");
+        bool? targetChange = null;
+        monster.Notify.add<bool>(CharacterBaseCtrl.TargetChange, value => targetChange = value);
+        Run(monster, "20000035", orb, sub => new SkillTrigger_Fly(1, sub, new SkillTriggerConditionBase(), FlyType.Around, new FlyAction.FlyParam(1, 40)));
+        Host.Run(3);
+
+        monster.OnDamage(monster.Health, hero.OwnerID);
+        Host.Run(1);
+
+        Assert.False(orb.activeSelf);
+        Assert.False(targetChange);
+    }
+
+    [Fact]
+    public void ACheckColliderThatEndsOrHasNoEffectLeavesNoColliderOn()
+    {
+        PlayerCtrl hero = Fight();
+        List<string> errors = new List<string>();
+        Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(message); };
+        GameObject fx = GamePool.instance.GetGO("Flower_attack", true, GamePool.PoolType.Effect);
+        SubSkillBase delayed = Run(hero, "20000054", fx, sub => new SkillTrigger_CheckCollider(1, sub, new SkillTriggerConditionBase(), SkillCollider.OnTriggerType.EnterAndStay, new[] { 12, 19, 20 }, SkillTargetEnum.Enemy, 999f, 1f));
+        Run(hero, "20000035", null, sub => new SkillTrigger_CheckCollider(1, sub, new SkillTriggerConditionBase(), SkillCollider.OnTriggerType.EnterAndStay, new[] { 12, 19, 20 }, SkillTargetEnum.Enemy, 999f, 0f, true));
+        Host.Run(5);
+
+        delayed.Finish();
+        Host.Run(40);
+
+        Assert.False(fx.GetComponent<Collider>().enabled);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void ALaserReleasesItsTargetWhenItEnds()
+    {
+        PlayerCtrl hero = Fight();
+        PlayerCtrl monster = Monster(1, new Vector3(0, 0, 4));
+        SubSkillBase laser = Run(hero, "20000044", null, sub => new SkillTrigger_LaserHitEnemy(1, sub, new SkillTriggerConditionBase(), 10f, 0.5f));
+        Host.Run(3);
+        Assert.Equal("20000044", hero.SkillComponent.SkillTargetDic[monster.OwnerID]);
+
+        laser.Finish();
+
+        Assert.False(hero.SkillComponent.SkillTargetDic.ContainsKey(monster.OwnerID));
+    }
+
+    [Fact]
+    public void ADashMovesItsOwnerByItsDirectionAndDistance()
+    {
+        PlayerCtrl hero = Fight();
+        Run(hero, "20000035", null, sub => new SkillTrigger_Jump(1, sub, new SkillTriggerConditionBase(), Vector3.forward, 5f));
+        Host.Run(30);
+
+        Assert.Equal(5f, hero.SelfTrans.position.z, 2);
+    }
+
+    [Fact]
+    public void TwoCurvingEffectsBowOutByTheirFlightsWidth()
+    {
+        PlayerCtrl hero = Fight();
+        Run(hero, "20000035", null, sub => new SkillTrigger_DoubleFxFlyCurve(1, sub, new SkillTriggerConditionBase(), "109063", "109063_3", Vector3.zero, Vector3.zero, 8f));
+        GameObject[] fx = GameObject.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name.StartsWith("Effect_109063")).ToArray();
+        Host.Run(7);
+
+        // halfway out (t = 0.48) each effect stands 1.5 (8 / 8 * 1.5) to its side of the line
+        Assert.Equal(new[] { 1.5f, -1.5f }, fx.Select(g => (float)System.Math.Round(g.transform.position.x, 1)));
+    }
+
+    [Fact]
+    public void AShotFromTheBulletPointCanReflectAndFollow()
+    {
+        PlayerCtrl hero = Fight();
+        GameObject fx = GamePool.instance.GetGO("109063", true, GamePool.PoolType.Effect);
+        Run(hero, "20000035", fx, sub => new SkillTrigger_FlyFromBulletPoint(1, sub, new SkillTriggerConditionBase(), FlyType.ReflectFollow, new FlyAction.FlyParam_Reflect(10, 10, 1)));
+        Host.Run(5);
+
+        Assert.True(fx.transform.position.z > 1f);
+    }
+
+    [Fact]
+    public void AFlyingBladeHoldsWhereItIsWhileTheAimFindsNoGround()
+    {
+        PlayerCtrl hero = Fight();
+        hero.BindJoyStick();
+        hero.JoyStick.thumbTransform = new GameObject("Thumb").transform;
+        SubSkillAround sub = new SubSkillAround();
+        sub.Init(hero, "20000035", "200000351");
+        sub.Fx = new GameObject("Blade");
+        sub.Fx.transform.position = new Vector3(3, 1, 3);
+        sub.SetTriggers(new SkillTrigger_PlayAround_DirFly(1, sub, new SkillTriggerConditionBase(), 90f, 2f, 0f, 1, BodyBips.Body));
+        sub.Notify.broadcast<bool>((ushort)SubSkillBase.SubSkillEvent.FxFly, false);
+        sub.Start(null);
+        Host.Run(5);
+
+        Assert.Equal(new Vector3(3, 1, 3), sub.Fx.transform.position);
     }
 }
