@@ -49,9 +49,6 @@ public class SkillTrigger_CheckDistanceAnimation : SkillTrigger_CheckDistance
         }
         else
         {
-            // On the way down the time is taken off a second time, so shrinking runs twice as fast
-            // as growing.
-            _curTime += Time.deltaTime * value;
             if (_curTime <= 0)
             {
                 value = 1;

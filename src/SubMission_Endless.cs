@@ -81,14 +81,14 @@ public class SubMission_Endless : SubMission
         {
             diffcult = (GameDataManager.EndlessHighestLevel - 1) / 10;
             // Without saved progress, the run starts at the first wave of the block holding the
-            // highest level (27 gives 21). The skipped waves are paid as 21 * EndlessRewardGold.
+            // highest level (27 gives 21). The 20 skipped waves are paid as 20 * EndlessRewardGold.
             _diffcultLevel = ((GameDataManager.EndlessHighestLevel - 1) / 10) * 10 + 1;
             ((GameModeEndless)GameModeManager.Instance.GameMode).EndlessLevel = _diffcultLevel;
             endlessLevel = diffcult + 1;
             ShowSkillPanel(diffcult + 1);
 
-            GameModeManager.Instance.UIFightBase.EndlessResultPanel.AddGold(_diffcultLevel * MgrNewMain.instance.Params.EndlessRewardGold);
-            BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.AddGold(RewardType.Gold, Vector3.zero, _diffcultLevel * MgrNewMain.instance.Params.EndlessRewardGold, 20f);
+            GameModeManager.Instance.UIFightBase.EndlessResultPanel.AddGold((_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessRewardGold);
+            BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.AddGold(RewardType.Gold, Vector3.zero, (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessRewardGold, 20f);
         }
 
         BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.SetEndlessLevelText(_diffcultLevel);

@@ -113,9 +113,9 @@ public class EndlessTests : GameTest
 
         Assert.Equal(new[] { 1, 2, 3, 4 }, saved);
         Assert.Equal(RoomType.BlateEndless, Saved.GameMode);
-        Assert.Equal(40, Saved.Gold);
-        Assert.Equal(40, WndGameConsole.Instance.gold);
-        Assert.Equal(40, UI.EndlessResultPanel.Gold);
+        Assert.Equal(30, Saved.Gold);
+        Assert.Equal(30, WndGameConsole.Instance.gold);
+        Assert.Equal(30, UI.EndlessResultPanel.Gold);
         Assert.Equal("4", WndGameConsole.Instance.mono.txtLevel.text);
     }
 
@@ -159,8 +159,8 @@ public class EndlessTests : GameTest
         Assert.True(Host.RunUntil(() => UI.EndlessResultPanel.gameObject.activeSelf, 60));
         int alive = (int)(Time.time - fightStart);
         Assert.False(UI.RevivePanel.gameObject.activeSelf);
-        Assert.Equal(20, UI.EndlessResultPanel.Gold);
-        Assert.Equal(1020, GameDataManager.PlayerCurrencyGD);
+        Assert.Equal(10, UI.EndlessResultPanel.Gold);
+        Assert.Equal(1010, GameDataManager.PlayerCurrencyGD);
         Assert.Equal(2, GameDataManager.EndlessHighestLevel);
         Assert.True(Host.RunUntil(() => Host.QuitRequested, 60));
         Assert.InRange(int.Parse(GameDataManager.PlayerAliveTimeMax), alive - 1, alive);
@@ -186,7 +186,7 @@ public class EndlessTests : GameTest
 
         Assert.True(UI.EndlessResultPanel.gameObject.activeSelf);
         Assert.False(UI.ResultPanel.gameObject.activeSelf);
-        Assert.Equal(1010, GameDataManager.PlayerCurrencyGD);
+        Assert.Equal(1000, GameDataManager.PlayerCurrencyGD);
         Assert.Equal(1, GameDataManager.EndlessHighestLevel);
         Assert.True(Host.RunUntil(() => Host.QuitRequested, 60));
     }
@@ -208,10 +208,10 @@ public class EndlessTests : GameTest
         Assert.Equal(3, Mode.EndlessLevel);
         Assert.Single(PlayerCtrl.LocalPlayerInstance.SkillComponent.PassiveSkills, s => s.SkillId == id);
         Assert.False(Panel.gameObject.activeSelf);
-        Assert.Equal(30, WndGameConsole.Instance.gold);
+        Assert.Equal(20, WndGameConsole.Instance.gold);
         ClearWave();
         Assert.Equal(4, Saved.LevelId);
-        Assert.Equal(40, Saved.Gold);
+        Assert.Equal(30, Saved.Gold);
         Assert.Equal("100054|" + id, Saved.PassiveSkill);
     }
 
