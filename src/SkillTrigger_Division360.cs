@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using EventT;
 
 /// <summary>
 /// Spawns one monster per configured id, evenly spaced on a circle around the skill start point,
@@ -111,6 +112,6 @@ public class SkillTrigger_Division360 : SkillTrigger.SkillTriggerBase
     {
         base.End();
         // Message 106 with true; other triggers here send false on 106.
-        this.SubSkill.Notify.broadcast<bool>(106, true);
+        this.SubSkill.Notify.broadcast<bool>(EventID.SKILLTRIGGER_ON_END, true);
     }
 }

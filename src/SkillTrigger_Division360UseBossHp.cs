@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using EventT;
 
 /// <summary>
 /// Same circular split, but spawn health is a share of the boss bar's current health instead of
@@ -77,6 +78,6 @@ public class SkillTrigger_Division360UseBossHp:SkillTrigger_Division360
     public override void End()
     {
         base.End();
-        SubSkill.Notify.broadcast<bool>(106, true);
+        SubSkill.Notify.broadcast<bool>(EventID.SKILLTRIGGER_ON_END, true);
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventT;
 
 /// <summary>
 /// Two pooled effects fly from offsets on the caster to a point ahead, bowing out left and right,
@@ -120,7 +121,7 @@ public class SkillTrigger_DoubleFxFlyCurve : SkillTrigger.SkillTriggerBase
         // End recycles both effects without null checks, so both must have come from the pool.
         GamePool.instance.RecycleGO(this._fx1.name, _fx1.transform);
         GamePool.instance.RecycleGO(this._fx2.name, _fx2.transform);
-        base.SubSkill.Notify.broadcast<bool>(106, false);
+        base.SubSkill.Notify.broadcast<bool>(EventID.SKILLTRIGGER_ON_END, false);
     }
 
     private void CurveFly(GameObject fx, Vector3 startPos, Vector3 endPos, bool isRight)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using EventT;
 
 /// <summary>
 /// Pick-up: on the first enter of a character, applies one configured effect to it and then deals
@@ -14,13 +15,13 @@ public class SkillTrigger_EatBuff : SkillTrigger.SkillTriggerBase
         this.buff = param;
         // Subscribes in the constructor, so hits are received even before Start; End removes the
         // handler.
-        this.SubSkill.Notify.add<Collider,Vector3, SkillCollider.OnTriggerType>((ushort)103, ReceiveHit);
+        this.SubSkill.Notify.add<Collider,Vector3, SkillCollider.OnTriggerType>(EventID.SKILLTRIGGER_ACTION, ReceiveHit);
     }
     
     public override void End()
     {
         base.End();
-        this.SubSkill.Notify.release<Collider,Vector3, SkillCollider.OnTriggerType>((ushort)103, ReceiveHit);
+        this.SubSkill.Notify.release<Collider,Vector3, SkillCollider.OnTriggerType>(EventID.SKILLTRIGGER_ACTION, ReceiveHit);
     }
 
     protected virtual void ReceiveHit(Collider collider, Vector3 hitPoint, SkillCollider.OnTriggerType type)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventT;
 
 /// <summary>
 /// Ends the skill when an animation event with the configured name arrives on message 401.
@@ -19,7 +20,7 @@ public class SkillTrigger_EndTriggerForAni : SkillTrigger.SkillTriggerBase
     {
         base.Start();
         // Subscribed on Start and released in End, so events before Start are ignored.
-        _subSkill.Ctrl.Notify.add<string>((ushort)401, OnAnimEvent);
+        _subSkill.Ctrl.Notify.add<string>(EventID.ON_ANIM_END, OnAnimEvent);
     }
 
     public override void Action()
@@ -42,12 +43,12 @@ public class SkillTrigger_EndTriggerForAni : SkillTrigger.SkillTriggerBase
         if (_finish)
         {
             // finish sends 106 false; otherwise message 134 is sent instead.
-            SubSkill.Notify.broadcast(106, false);
+            SubSkill.Notify.broadcast(EventID.SKILLTRIGGER_ON_END, false);
         }
         else
         {
             SubSkill.Notify.broadcast((ushort)134);
         }
-        _subSkill.Ctrl.Notify.release<string>((ushort)401, OnAnimEvent);
+        _subSkill.Ctrl.Notify.release<string>(EventID.ON_ANIM_END, OnAnimEvent);
     }
 }

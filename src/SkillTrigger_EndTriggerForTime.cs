@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventT;
 
 /// <summary>
 /// Ends the skill after a countdown, optionally cross-fading into a finishing animation.
@@ -48,7 +49,7 @@ public class SkillTrigger_EndTriggerForTime : SkillTrigger.SkillTriggerBase
         }
         if (_finish)
         {
-            SubSkill.Notify.broadcast(106, false);
+            SubSkill.Notify.broadcast(EventID.SKILLTRIGGER_ON_END, false);
         }
         else
         {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventT;
 
 /// <summary>
 /// Instant teleport to the skill's target point, or to a player plus an offset.
@@ -49,7 +50,7 @@ public class SkillTrigger_FlashToPosition : SkillTrigger.SkillTriggerBase
         base.End();
         if (_sendEndMsg)
         {
-            SubSkill.Notify.broadcast(106, false);
+            SubSkill.Notify.broadcast(EventID.SKILLTRIGGER_ON_END, false);
         }
     }
 }

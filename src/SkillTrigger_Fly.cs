@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventT;
 
 /// <summary>
 /// Moves the skill effect with a fly action chosen by type, optionally after a delay, and reports
@@ -61,7 +62,7 @@ public class SkillTrigger_Fly : SkillTrigger.SkillTriggerBase
         // The broadcast repeats every frame while the distance stays at or below zero.
         if (this._remainDistance <= 0f)
         {
-            base.SubSkill.Notify.broadcast(106, false);
+            base.SubSkill.Notify.broadcast(EventID.SKILLTRIGGER_ON_END, false);
         }
     }
 

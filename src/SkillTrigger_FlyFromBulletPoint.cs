@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventT;
 
 /// <summary>
 /// Like the fly trigger, but the effect always faces from the caster toward its shoot point on the
@@ -55,7 +56,7 @@ public class SkillTrigger_FlyFromBulletPoint : SkillTrigger.SkillTriggerBase
         // Sends 106 false every frame once the distance reaches zero.
         if (this._remainDistance <= 0f)
         {
-            base.SubSkill.Notify.broadcast(106, false);
+            base.SubSkill.Notify.broadcast(EventID.SKILLTRIGGER_ON_END, false);
         }
     }
 

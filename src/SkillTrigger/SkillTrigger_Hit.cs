@@ -56,7 +56,7 @@ namespace SkillTrigger
             _hitSound = hitSound;
             // The handler is registered during construction and released in End. Until End runs,
             // every action event reaches ReceiveHit.
-            SubSkill.Notify.add<Collider, Vector3, OnTriggerType>((ushort) EventID.SKILLTRIGGER_ACTION, ReceiveHit);
+            SubSkill.Notify.add<Collider, Vector3, OnTriggerType>(EventID.SKILLTRIGGER_ACTION, ReceiveHit);
             // The rune data is looked up by MainSkillId; it supplies SkillId, Speed and FxScale to
             // this class and its subclasses.
             _dt = BaseMgrSingleton<ParseSkillTxt>.Instance.GetRuneSkillData(SubSkill.MainSkillId);
@@ -78,7 +78,7 @@ namespace SkillTrigger
         public override void End()
         {
             base.End();
-            SubSkill.Notify.release<Collider, Vector3, OnTriggerType>((ushort) EventID.SKILLTRIGGER_ACTION,
+            SubSkill.Notify.release<Collider, Vector3, OnTriggerType>(EventID.SKILLTRIGGER_ACTION,
                 ReceiveHit);
         }
 
@@ -148,7 +148,7 @@ namespace SkillTrigger
                 // The float result is cut toward zero before the damage is dealt and broadcast.
                 damage = (int)FightTools.GetDamage(_damageType, SubSkill.Ctrl, _target, _damage);
                 _target.OnDamage(damage ,SubSkill.Ctrl.OwnerID, effects, skillId, _subSkill.Fx != null ? _subSkill.Fx.transform : null,_thrust);
-                SubSkill.Notify.broadcast((ushort)EventID.NOTIFY_HERO_DAMAGE, damage);
+                SubSkill.Notify.broadcast(EventID.NOTIFY_HERO_DAMAGE, damage);
                 pos = _target.TranFx.position;
 
             }
@@ -198,7 +198,7 @@ namespace SkillTrigger
                         SubSkill.Fx.GetComponent<SkillCollider.SkillCollider>().HitPlayerPos = pos;
                     }
 
-                    SubSkill.Notify.broadcast((ushort)EventID.SKILLTRIGGER_ON_END, true);
+                    SubSkill.Notify.broadcast(EventID.SKILLTRIGGER_ON_END, true);
                 }
             }
         }

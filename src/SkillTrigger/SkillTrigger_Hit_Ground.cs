@@ -37,7 +37,7 @@ namespace SkillTrigger
                         ShowHitFx(hitPoint);
                         // This ends the sub-skill as soon as layer 18 is touched, whatever hit
                         // count remains.
-                        _subSkill.Notify.broadcast((ushort)EventID.SKILLTRIGGER_ON_END, true);
+                        _subSkill.Notify.broadcast(EventID.SKILLTRIGGER_ON_END, true);
                     }
                 //计算伤害
                 CalculateDamage(ref pos);

@@ -43,7 +43,7 @@ namespace SkillTrigger
                         finishFx.transform.position = pos;
                         // This returns right away, so a wall finish deals no damage and does not
                         // count as a hit.
-                        _subSkill.Notify.broadcast((ushort)EventID.SKILLTRIGGER_ON_END, true);
+                        _subSkill.Notify.broadcast(EventID.SKILLTRIGGER_ON_END, true);
                         return;
                     }
                 }

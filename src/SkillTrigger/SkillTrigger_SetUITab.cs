@@ -27,7 +27,7 @@ namespace SkillTrigger
         {
             base.End();
             // This releases ReceiveHit, but no registration of it appears in this class.
-            SubSkill.Notify.release<Collider, Vector3, OnTriggerType>((ushort)EventID.SKILLTRIGGER_ACTION, ReceiveHit);
+            SubSkill.Notify.release<Collider, Vector3, OnTriggerType>(EventID.SKILLTRIGGER_ACTION, ReceiveHit);
         }
         protected virtual void ReceiveHit(Collider collider, Vector3 hitPoint, OnTriggerType type)
         {
@@ -41,7 +41,7 @@ namespace SkillTrigger
             }
             
             // Any hit, even one on a non-character, ends the trigger after one call.
-            SubSkill.Notify.broadcast((ushort)EventID.SKILLTRIGGER_ON_END, true);
+            SubSkill.Notify.broadcast(EventID.SKILLTRIGGER_ON_END, true);
             this.End();
         }
     }
