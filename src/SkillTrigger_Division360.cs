@@ -29,7 +29,7 @@ public class SkillTrigger_Division360 : SkillTrigger.SkillTriggerBase
         if (this.childs != null && this.childs.Length > 0)
         {
             // Angle step between spawns; with 4 ids each is 90 degrees apart (0, 90, 180, 270).
-            float num = 360f / (float)this.childs.Length;
+            float angleStep = 360f / (float)this.childs.Length;
             this._list = new List<CharacterBaseCtrl>();
             this._StartVectors = new Vector3[this.childs.Length];
             this._EndVectors = new Vector3[this.childs.Length];
@@ -42,15 +42,15 @@ public class SkillTrigger_Division360 : SkillTrigger.SkillTriggerBase
                 {
                     // Unit direction on the ground plane, rotated i steps around the vertical axis
                     // from world forward.
-                    Vector3 vector = Quaternion.AngleAxis((float)i * num, Vector3.up) * Vector3.forward;
-                    Vector3 endPos = startPos + vector * this._spawnRadius;
-                    Ray ray = new Ray(startPos, vector);
+                    Vector3 direction = Quaternion.AngleAxis((float)i * angleStep, Vector3.up) * Vector3.forward;
+                    Vector3 endPos = startPos + direction * this._spawnRadius;
+                    Ray ray = new Ray(startPos, direction);
                     RaycastHit rayHit;
                     // If a collider on layer mask 65536 lies within the radius, the end point is
                     // pulled back from the hit point by a full radius along the direction.
                     if (Physics.Raycast(ray, out rayHit, this._spawnRadius, 65536))
                     {
-                        endPos = rayHit.point - vector * this._spawnRadius;
+                        endPos = rayHit.point - direction * this._spawnRadius;
                     }
                     CharacterBaseCtrl characterBaseCtrl = null;
                     if(GameModeManager.Instance.GameMode is GameModeEndless)
@@ -61,13 +61,13 @@ public class SkillTrigger_Division360 : SkillTrigger.SkillTriggerBase
                         // Endless scaling: hp 1000 at difficulty 3 with an add of 0.1 gives
                         // ceil(1000 * 1.2) = 1200.
                         hp = Mathf.CeilToInt(hp * (1f + (subMission_Endless.DiffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAdd));
-                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, i * num * Vector3.up, hp, false);
+                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, i * angleStep * Vector3.up, hp, false);
                         characterBaseCtrl.ppData.Attack = (subMission_Endless.EcData != null ? subMission_Endless.EcData.LevelAttack : 0) +
                             Mathf.CeilToInt((subMission_Endless.DiffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
                     }
                     else
                     {
-                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, i * num * Vector3.up, 0, true);
+                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, i * angleStep * Vector3.up, 0, true);
                     }
                     this._list.Add(characterBaseCtrl);
                     // AI stays paused while the position is driven by the slide below.

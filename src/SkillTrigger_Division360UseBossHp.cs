@@ -25,7 +25,7 @@ public class SkillTrigger_Division360UseBossHp:SkillTrigger_Division360
         _time = 0f;
         if (childs != null && childs.Length > 0)
         {
-            float num = 360f / (float)childs.Length;
+            float angleStep = 360f / (float)childs.Length;
             _list = new List<CharacterBaseCtrl>();
             _StartVectors = new Vector3[childs.Length];
             _EndVectors = new Vector3[childs.Length];
@@ -35,13 +35,13 @@ public class SkillTrigger_Division360UseBossHp:SkillTrigger_Division360
                 MonsterData monsterData = BaseRefDataSingleton<RefMonsterList, MonsterData>.Instance.Get(this.childs[i]);
                 if (monsterData != null)
                 {
-                    Vector3 vector = Quaternion.AngleAxis((float)i * num, Vector3.up) * Vector3.forward;
-                    Vector3 endPos = startPos + vector * _spawnRadius;
-                    Ray ray = new Ray(startPos, vector);
+                    Vector3 direction = Quaternion.AngleAxis((float)i * angleStep, Vector3.up) * Vector3.forward;
+                    Vector3 endPos = startPos + direction * _spawnRadius;
+                    Ray ray = new Ray(startPos, direction);
                     RaycastHit rayHit;
                     if (Physics.Raycast(ray, out rayHit, _spawnRadius, 65536))
                     {
-                        endPos = rayHit.point - vector * _spawnRadius;
+                        endPos = rayHit.point - direction * _spawnRadius;
                     }
                     CharacterBaseCtrl characterBaseCtrl = null;
                     if(GameModeManager.Instance.GameMode is GameModeEndless)
@@ -50,7 +50,7 @@ public class SkillTrigger_Division360UseBossHp:SkillTrigger_Division360
                         int maxHp = smEndless.BossBar.CurHp;
                         // Boss bar at 5000 with _hpPercent 0.25 gives each spawn 1250.
                         maxHp = Mathf.RoundToInt(maxHp*_hpPercent);
-                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, i * num * Vector3.up, maxHp, false);
+                        characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, i * angleStep * Vector3.up, maxHp, false);
                         characterBaseCtrl.ppData.Attack = (smEndless.EcData != null ? smEndless.EcData.LevelAttack : 0) + 
                             Mathf.CeilToInt((smEndless.DiffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
                     }
@@ -63,7 +63,7 @@ public class SkillTrigger_Division360UseBossHp:SkillTrigger_Division360
                         // Attack is only overridden in the endless branch; here it keeps whatever
                         // CreateMonster assigns.
                         characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, 
-                            startPos, i * num * Vector3.up, Mathf.RoundToInt(hp*_hpPercent), false);
+                            startPos, i * angleStep * Vector3.up, Mathf.RoundToInt(hp*_hpPercent), false);
                     }
                     
                     _list.Add(characterBaseCtrl);

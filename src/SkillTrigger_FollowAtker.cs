@@ -24,18 +24,18 @@ public class SkillTrigger_FollowAtker : SkillTrigger.SkillTriggerBase
     public override void Start()
     {
         base.Start();
-        Vector3 vector = Vector3.zero;
+        Vector3 followPos = Vector3.zero;
         if (this._relative)
         {
             // relative places the offset in the anchor's local space; otherwise it is a world
             // offset.
-            vector = this._subSkill.Ctrl.TranFx.TransformPoint(this._offset);
+            followPos = this._subSkill.Ctrl.TranFx.TransformPoint(this._offset);
         }
         else
         {
-            vector = this._subSkill.Ctrl.TranFx.position + this._offset;
+            followPos = this._subSkill.Ctrl.TranFx.position + this._offset;
         }
-        this._subSkill.Fx.transform.position = vector;
+        this._subSkill.Fx.transform.position = followPos;
     }
 
     public override void Action()
@@ -48,16 +48,16 @@ public class SkillTrigger_FollowAtker : SkillTrigger.SkillTriggerBase
             this.End();
             return;
         }
-        Vector3 vector = Vector3.zero;
+        Vector3 followPos = Vector3.zero;
         if (this._relative)
         {
-            vector = this._subSkill.Ctrl.TranFx.TransformPoint(this._offset);
+            followPos = this._subSkill.Ctrl.TranFx.TransformPoint(this._offset);
         }
         else
         {
-            vector = this._subSkill.Ctrl.TranFx.position + this._offset;
+            followPos = this._subSkill.Ctrl.TranFx.position + this._offset;
         }
         // Per-frame blend, so a _lerp of 1 snaps and 0.1 closes a tenth of the gap each frame.
-        this._subSkill.Fx.transform.position = Vector3.Lerp(this._subSkill.Fx.transform.position, vector, this._lerp);
+        this._subSkill.Fx.transform.position = Vector3.Lerp(this._subSkill.Fx.transform.position, followPos, this._lerp);
     }
 }
