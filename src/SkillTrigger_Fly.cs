@@ -110,14 +110,14 @@ public class SkillTrigger_Fly : SkillTrigger.SkillTriggerBase
                 break;
             case FlyType.Follow:
             {
-                var targerCtrl = RoomDataManager.instance.GetPlayerCtrl(this._subSkill.SkillTarget.TargetId);
-                if (targerCtrl == null)
+                var targetCtrl = RoomDataManager.instance.GetPlayerCtrl(this._subSkill.SkillTarget.TargetId);
+                if (targetCtrl == null)
                 {
                     // With no target the effect faces the caster's way; the follow action still
                     // gets a null target.
                     this.SubSkill.Fx.transform.rotation = this.SubSkill.Ctrl.SelfTrans.rotation;
                 }
-                this._flyAction = new FlyAction_Follow(targerCtrl);
+                this._flyAction = new FlyAction_Follow(targetCtrl);
                 break;
             }
             case FlyType.SLine:
@@ -134,10 +134,10 @@ public class SkillTrigger_Fly : SkillTrigger.SkillTriggerBase
                 break;
             case FlyType.CurveAngle:
             {
-                GameObject gameObject2 = new GameObject();
-                gameObject2.transform.rotation = Quaternion.Euler(this.SubSkill.SkillTarget.StartEuler);
-                this._flyAction = new FlyAction_CurveAngle(this.SubSkill.Ctrl.SelfTrans, gameObject2.transform.forward);
-                Object.Destroy(gameObject2);
+                GameObject gameObject = new GameObject();
+                gameObject.transform.rotation = Quaternion.Euler(this.SubSkill.SkillTarget.StartEuler);
+                this._flyAction = new FlyAction_CurveAngle(this.SubSkill.Ctrl.SelfTrans, gameObject.transform.forward);
+                Object.Destroy(gameObject);
                 break;
             }
                

@@ -27,12 +27,12 @@ public class SkillTrigger_FlyFromBulletPoint : SkillTrigger.SkillTriggerBase
         GetFlyAction(_flyType, _flyParam);
         RefreshFlyDis();
         var nozzlePos = _subSkill.Ctrl.modelEntity.Transform_ShootStartPoint.position;
-        var ownnerPos = _subSkill.Ctrl.SelfTrans.position;
+        var ownerPos = _subSkill.Ctrl.SelfTrans.position;
         // Both heights are flattened so the facing has no tilt.
         nozzlePos.y = 0f;
-        ownnerPos.y = 0f;
+        ownerPos.y = 0f;
         // Rotation is taken at Start, not when a delayed flight begins.
-        var tarQ = Quaternion.LookRotation(nozzlePos- ownnerPos);
+        var tarQ = Quaternion.LookRotation(nozzlePos- ownerPos);
         if (_delayTime > 0f)
         {
             // Delay is passed as whole milliseconds.
@@ -99,12 +99,12 @@ public class SkillTrigger_FlyFromBulletPoint : SkillTrigger.SkillTriggerBase
                 break;
             case FlyType.Follow:
                 {
-                    var targerCtrl = RoomDataManager.instance.GetPlayerCtrl(this._subSkill.SkillTarget.TargetId);
-                    if (targerCtrl == null)
+                    var targetCtrl = RoomDataManager.instance.GetPlayerCtrl(this._subSkill.SkillTarget.TargetId);
+                    if (targetCtrl == null)
                     {
                         this.SubSkill.Fx.transform.rotation = this.SubSkill.Ctrl.SelfTrans.rotation;
                     }
-                    this._flyAction = new FlyAction_Follow(targerCtrl);
+                    this._flyAction = new FlyAction_Follow(targetCtrl);
                     break;
                 }
                 
@@ -122,10 +122,10 @@ public class SkillTrigger_FlyFromBulletPoint : SkillTrigger.SkillTriggerBase
                 break;
             case FlyType.CurveAngle:
                 {
-                    GameObject gameObject2 = new GameObject();
-                    gameObject2.transform.rotation = Quaternion.Euler(this.SubSkill.SkillTarget.StartEuler);
-                    this._flyAction = new FlyAction_CurveAngle(this.SubSkill.Ctrl.SelfTrans, gameObject2.transform.forward);
-                    UnityEngine.Object.Destroy(gameObject2);
+                    GameObject gameObject = new GameObject();
+                    gameObject.transform.rotation = Quaternion.Euler(this.SubSkill.SkillTarget.StartEuler);
+                    this._flyAction = new FlyAction_CurveAngle(this.SubSkill.Ctrl.SelfTrans, gameObject.transform.forward);
+                    UnityEngine.Object.Destroy(gameObject);
                     break;
                 }
                 
