@@ -15,7 +15,7 @@ public class SkillTrigger_DoubleFxFlyCurve : SkillTrigger.SkillTriggerBase
     private GameObject _fx2;
 
     private bool _hasObstacle;
-    private float _index;
+    private float _progress;
     private Vector3 _startPos1;
     private Vector3 _startPos2;
     private Vector3 _endPos;
@@ -35,7 +35,7 @@ public class SkillTrigger_DoubleFxFlyCurve : SkillTrigger.SkillTriggerBase
     public override void Start()
     {
         base.Start();
-        this._index = 0f;
+        this._progress = 0f;
         this._isForward = true;
         this._playerStartPos = _subSkill.Ctrl.transform.position;
         this._startPos1 = _subSkill.Ctrl.SelfTrans.TransformPoint(this._fxOffset1);
@@ -74,11 +74,11 @@ public class SkillTrigger_DoubleFxFlyCurve : SkillTrigger.SkillTriggerBase
         if (this._isForward)
         {
             // Progress is 0..100; at 180 per second the outward pass takes about 0.56 s.
-            this._index += 180f * Time.deltaTime;
+            this._progress += 180f * Time.deltaTime;
             this.CurveFly(_fx1, _startPos1, _endPos, true);
             this.CurveFly(_fx2, _startPos2, _endPos, false);
-            _subSkill.Ctrl.transform.position = Vector3.Lerp(_playerStartPos, _endPos, _index / 100f);
-            if (_index > 100f)
+            _subSkill.Ctrl.transform.position = Vector3.Lerp(_playerStartPos, _endPos, _progress / 100f);
+            if (_progress > 100f)
             {
                 if (!_hasObstacle)
                 {
@@ -86,7 +86,7 @@ public class SkillTrigger_DoubleFxFlyCurve : SkillTrigger.SkillTriggerBase
                     return;
                 }
                 // Clamped to 100 so the return pass starts exactly at the end point.
-                _index = 100f;
+                _progress = 100f;
                 if (_fx1.GetComponent<FxDuration>() != null)
                 {
                     _fx1.GetComponent<FxDuration>().ClearTrailRenderPoint();
@@ -104,11 +104,11 @@ public class SkillTrigger_DoubleFxFlyCurve : SkillTrigger.SkillTriggerBase
         {
             // Return pass steps 3 per frame, so its length depends on frame rate (about 34
             // frames).
-            this._index -= 3f;
-            _subSkill.Ctrl.transform.position = Vector3.Lerp(_playerStartPos, _endPos, _index / 100f);
+            this._progress -= 3f;
+            _subSkill.Ctrl.transform.position = Vector3.Lerp(_playerStartPos, _endPos, _progress / 100f);
             this.CurveFly(this._fx1, this._startPos1, this._endPos, true);
             this.CurveFly(this._fx2, this._startPos2, this._endPos, false);
-            if (this._index <= 0f)
+            if (this._progress <= 0f)
             {
                 this.End();
             }
@@ -127,13 +127,13 @@ public class SkillTrigger_DoubleFxFlyCurve : SkillTrigger.SkillTriggerBase
     private void CurveFly(GameObject fx, Vector3 startPos, Vector3 endPos, bool isRight)
     {
         // Sideways bow is sin(pi * t): zero at both ends, full _width at t = 0.5.
-        float t = _index / 100f;
-        Vector3 vector = Vector3.Lerp(startPos, endPos, t);
-        fx.transform.position = vector;
+        float t = _progress / 100f;
+        Vector3 position = Vector3.Lerp(startPos, endPos, t);
+        fx.transform.position = position;
         // Offset is applied in the effect's local space, so it depends on the LookAt rotation set
         // earlier.
-        Vector3 localPosition = new Vector3((float)((!isRight) ? -1 : 1) * Mathf.Lerp(0f, this._width, Mathf.Sin(t * 3.14159274f)), 0f, 0f);
-        vector = fx.transform.TransformPoint(localPosition);
-        fx.transform.position = vector;
+        Vector3 localPosition = new Vector3((float)((!isRight) ? -1 : 1) * Mathf.Lerp(0f, this._width, Mathf.Sin(t * Mathf.PI)), 0f, 0f);
+        position = fx.transform.TransformPoint(localPosition);
+        fx.transform.position = position;
     }
 }
