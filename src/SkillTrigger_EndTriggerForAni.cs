@@ -47,7 +47,7 @@ public class SkillTrigger_EndTriggerForAni : SkillTrigger.SkillTriggerBase
         }
         else
         {
-            SubSkill.Notify.broadcast((ushort)134);
+            SubSkill.Notify.broadcast((ushort)SubSkillBase.SubSkillEvent.BrokeAction_0);
         }
         _subSkill.Ctrl.Notify.release<string>(EventID.ON_ANIM_END, OnAnimEvent);
     }

@@ -53,7 +53,7 @@ public class SkillTrigger_EndTriggerForTime : SkillTrigger.SkillTriggerBase
         }
         else
         {
-            SubSkill.Notify.broadcast((ushort)134);
+            SubSkill.Notify.broadcast((ushort)SubSkillBase.SubSkillEvent.BrokeAction_0);
         }
     }
 
