@@ -74,12 +74,12 @@ public class SkillTrigger_PlayAround : SkillTrigger.SkillTriggerBase
         base.Action();
 
         SetVelocity();
-        Calcute();
+        Calculate();
         _subSkill.Fx.transform.rotation = _fxRot;
         _subSkill.Fx.transform.position = _calculatePos;
     }
 
-    protected virtual void Calcute()
+    protected virtual void Calculate()
     {
         // Angle in degrees; multiplying by deltaTime keeps the orbit rate frame-independent.
         _startAngle += _forward * RunningSpeed * Time.deltaTime;
@@ -100,7 +100,7 @@ public class SkillTrigger_PlayAround : SkillTrigger.SkillTriggerBase
     /// Fly true zeroes the blade's local yaw so it points along travel; false restores the orbit
     /// tilt for the direction.
     /// </summary>
-    protected virtual void SetBlateAngle(bool fly)
+    protected virtual void SetBladeAngle(bool fly)
     {
         if (fly)
         {
@@ -133,7 +133,7 @@ public class SkillTrigger_PlayAround : SkillTrigger.SkillTriggerBase
 
     protected void ResetPosition()
     {
-        Calcute();
+        Calculate();
         if (_subSkill.Fx != null)
         {
             _subSkill.Fx.transform.rotation = _fxRot;

@@ -62,7 +62,7 @@ public class SkillTrigger_PlayAround_ChainBullet : SkillTrigger_PlayAround_Fly
 
 
         SetVelocity();
-        Calcute();
+        Calculate();
 
 
         if (!_hasFlyBack && _activeFly)
@@ -83,7 +83,7 @@ public class SkillTrigger_PlayAround_ChainBullet : SkillTrigger_PlayAround_Fly
         else
         {
 
-            SetBlateAngle(false);
+            SetBladeAngle(false);
             _subSkill.Fx.transform.rotation = _fxRot;
             _subSkill.Fx.transform.position = _calculatePos;
         }
@@ -141,7 +141,7 @@ public class SkillTrigger_PlayAround_ChainBullet : SkillTrigger_PlayAround_Fly
 
         if (_target != null)
         {
-            SetBlateAngle(true);
+            SetBladeAngle(true);
             _subSkill.Fx.transform.LookAt(new Vector3(_target.SelfTrans.position.x, _subSkill.Fx.transform.position.y, _target.SelfTrans.position.z));
             if (!_target.HasDead )
             {
@@ -206,7 +206,7 @@ public class SkillTrigger_PlayAround_ChainBullet : SkillTrigger_PlayAround_Fly
     protected void FlyAround()
     {
         _curTime += Time.deltaTime;
-        SetBlateAngle(false);
+        SetBladeAngle(false);
         if (_forward == -1)
         {
             _subSkill.Fx.transform.rotation = _fxRot;

@@ -38,7 +38,7 @@ public class SkillTrigger_PlayAround_DirFly : SkillTrigger_PlayAround
             _subSkill.Fx.SetActive(false);
         }
     }
-    protected override void Calcute()
+    protected override void Calculate()
     {
         _startAngle += _forward * Speed * Time.deltaTime;
         _fxRot = Quaternion.Euler(0, _startAngle + _angleOffset * _forward, 0);
@@ -72,7 +72,7 @@ public class SkillTrigger_PlayAround_DirFly : SkillTrigger_PlayAround
                     _clickPoint = hit.point;
                     _point = _clickPoint;
                     _point.y = _subSkill.Ctrl.modelEntity.Transform_FXParent.transform.position.y;
-                    Vector3 diriction = (_point - _subSkill.Fx.transform.position);
+                    Vector3 direction = (_point - _subSkill.Fx.transform.position);
                     _point += _subSkill.Fx.transform.right * _offset + _subSkill.Fx.transform.forward * _offset;
                     rot = Quaternion.LookRotation(_point - _subSkill.Fx.transform.position);
                 }
@@ -88,7 +88,7 @@ public class SkillTrigger_PlayAround_DirFly : SkillTrigger_PlayAround
         }
         else if (_hasFlyBack)
         {
-            Calcute();
+            Calculate();
             _subSkill.Fx.transform.rotation = _fxRot;
             _subSkill.Fx.transform.position = _calculatePos;
         }

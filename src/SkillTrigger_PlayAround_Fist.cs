@@ -73,14 +73,14 @@ public class SkillTrigger_PlayAround_Fist : SkillTrigger_PlayAround
         if (_target != null)
         {
             (_subSkill as SubSkillAround_Bullet).FlyIdle = false;
-            SetBlateAngle(true);
+            SetBladeAngle(true);
             _fire = true;
             _playTime = 0;
             _subSkill.Fx.transform.LookAt(new Vector3(_target.SelfTrans.position.x, _subSkill.Fx.transform.position.y, _target.SelfTrans.position.z));
         }
         else
         {
-            SetBlateAngle(false);
+            SetBladeAngle(false);
             _subSkill.Fx.transform.rotation = _calculateRot;
         }
     }
@@ -142,7 +142,7 @@ public class SkillTrigger_PlayAround_Fist : SkillTrigger_PlayAround
 
     }
 
-    protected override void Calcute()
+    protected override void Calculate()
     {
         // While flying the orbit slows to a tenth so the punch direction stays steady.
         _startAngle += _forward * (_activeFly ? 0.1f : 1) * RunningSpeed * Time.deltaTime;
@@ -170,7 +170,7 @@ public class SkillTrigger_PlayAround_Fist : SkillTrigger_PlayAround
 
 
         SetVelocity();
-        Calcute();
+        Calculate();
 
         if (!_hasFlyBack && _activeFly)
         {
@@ -194,7 +194,7 @@ public class SkillTrigger_PlayAround_Fist : SkillTrigger_PlayAround
             }
             else
             {
-                SetBlateAngle(false);
+                SetBladeAngle(false);
                 if (_forward == -1)
                 {
                     _subSkill.Fx.transform.rotation = _fxRot;
@@ -214,7 +214,7 @@ public class SkillTrigger_PlayAround_Fist : SkillTrigger_PlayAround
         }
         else
         {
-            SetBlateAngle(false);
+            SetBladeAngle(false);
             _subSkill.Fx.transform.rotation = _fxRot;
             _subSkill.Fx.transform.position = _calculatePos;
         }
@@ -224,7 +224,7 @@ public class SkillTrigger_PlayAround_Fist : SkillTrigger_PlayAround
     float _startPlayTime;
     public void Fly(bool activeFly)
     {
-        SetBlateAngle(true);
+        SetBladeAngle(true);
         if (activeFly)
         {
             // Cooldown between punches: 0.5 s minus 0.3 per unit of speed bonus, clamped to [0.1,
@@ -241,9 +241,9 @@ public class SkillTrigger_PlayAround_Fist : SkillTrigger_PlayAround
 
                 _playTime = 0;
                 // Faces outward from the player before Fire may turn it toward the target.
-                Vector3 diriction = (_subSkill.Fx.transform.position - (_subSkill.Ctrl.modelEntity.Transform_FXParent.transform.position));
-                diriction.y = 0;
-                _subSkill.Fx.transform.rotation = Quaternion.LookRotation(diriction.normalized);
+                Vector3 direction = (_subSkill.Fx.transform.position - (_subSkill.Ctrl.modelEntity.Transform_FXParent.transform.position));
+                direction.y = 0;
+                _subSkill.Fx.transform.rotation = Quaternion.LookRotation(direction.normalized);
                 _hasFlyBack = false;
                 Fire();
             }
