@@ -27,30 +27,30 @@ public class FlyAction_Around : FlyActionBase
         _firstFrame = true;
     }
 
-    public override float FlyUpdate(GameObject Fx)
+    public override float FlyUpdate(GameObject fx)
     {
         if (_firstFrame)
         {
             // The first position is set from world forward, 60 degrees to the left, not from the
             // caster's facing.
-            Fx.transform.position = _ctrl.transform.position + Quaternion.Euler(0, -60, 0) * Vector3.forward * _radius;
+            fx.transform.position = _ctrl.transform.position + Quaternion.Euler(0, -60, 0) * Vector3.forward * _radius;
             _firstFrame = false;
         }
         _moveDisDelta = _param.Speed * Time.deltaTime;
-        if (_ctrl.HasDead && Fx.activeSelf)
+        if (_ctrl.HasDead && fx.activeSelf)
         {
-            Fx.SetActive(false);
-            _ctrl.Notify.broadcast((ushort)CharacterBaseCtrl.TargetChange, false);
+            fx.SetActive(false);
+            _ctrl.Notify.broadcast(CharacterBaseCtrl.TargetChange, false);
         }
         else
         {
-            _dir = (Fx.transform.position - _ctrl.transform.position).normalized;
+            _dir = (fx.transform.position - _ctrl.transform.position).normalized;
             _dir.y = 0f;
             // The orbit radius scales with the caster's Y scale.
-            Fx.transform.position = _ctrl.transform.position + _dir * _radius * _ctrl.transform.localScale.y;
+            fx.transform.position = _ctrl.transform.position + _dir * _radius * _ctrl.transform.localScale.y;
             _radius += Time.deltaTime * 0.8f;
             // The angle is in degrees, the same units as the budget.
-            Fx.transform.RotateAround(_ctrl.transform.position, Vector3.up, _moveDisDelta);
+            fx.transform.RotateAround(_ctrl.transform.position, Vector3.up, _moveDisDelta);
         }
         _param.Distance -= _moveDisDelta;
         return _param.Distance;
