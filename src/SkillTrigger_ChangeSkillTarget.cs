@@ -33,8 +33,8 @@ public class SkillTrigger_ChangeSkillTarget : SkillTrigger.SkillTriggerBase
         forward.y = 0;
         // The camera's yaw is added to the look rotation, so the stored angle is in the
         // camera-turned frame the skill target expects.
-        SkillTarget skillTaget = new SkillTarget((Quaternion.LookRotation(forward) * Quaternion.Euler(0, Camera.main.transform.eulerAngles.y, 0)).eulerAngles, Vector3.zero, _target.OwnerID, SkillTargetEnum.Enemy, false);
-        _subSkill.Combine(skillTaget);
+        SkillTarget skillTarget = new SkillTarget((Quaternion.LookRotation(forward) * Quaternion.Euler(0, Camera.main.transform.eulerAngles.y, 0)).eulerAngles, Vector3.zero, _target.OwnerID, SkillTargetEnum.Enemy, false);
+        _subSkill.Combine(skillTarget);
         // Claims this enemy for the main skill; Add throws if the same owner id is already
         // present.
         if (!_ignoreRepeat) _subSkill.Ctrl.SkillComponent.SkillTargetDic.Add(_target.OwnerID, _subSkill.MainSkillId);

@@ -73,12 +73,12 @@ public class SkillTrigger_Division : SkillTrigger.SkillTriggerBase
         // stays as is.
         if (count % 2 == 1)//奇数
         {
-            int number = (count - 1) / 2;
-            if (number > 0)
+            int sideCount = (count - 1) / 2;
+            if (sideCount > 0)
             {
-                float number2 = 90f / (number+1);
-                diff = Vector3.up * number2;
-                start = start - Vector3.up * (90f - number2);
+                float angleStep = 90f / (sideCount+1);
+                diff = Vector3.up * angleStep;
+                start = start - Vector3.up * (90f - angleStep);
             }
         }
         else//偶数

@@ -15,14 +15,14 @@ public class SkillTrigger_KillAllPlayer : SkillTrigger.SkillTriggerBase
     public override void Start()
     {
         base.Start();
-        List<PlayerCtrl> hittedList = RoomDataManager.instance.GetTeamPlayerCtrl(_teamId);
-        int hittedCount = hittedList.Count;
-        for (int i = 0; i < hittedCount; i++)
+        List<PlayerCtrl> teamPlayers = RoomDataManager.instance.GetTeamPlayerCtrl(_teamId);
+        int count = teamPlayers.Count;
+        for (int i = 0; i < count; i++)
         {
-            if (hittedList[i] != null && !hittedList[i].HasDead)
+            if (teamPlayers[i] != null && !teamPlayers[i].HasDead)
             {
                 // 999999999 is taken to exceed any health; null and dead entries are skipped.
-                hittedList[i].OnDamage(999999999, "", null, 0, null,0);
+                teamPlayers[i].OnDamage(999999999, "", null, 0, null,0);
             }
         }
         End();

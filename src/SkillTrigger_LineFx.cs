@@ -72,10 +72,10 @@ public class SkillTrigger_LineFx : SkillTrigger.SkillTriggerBase
             _fx.SetActive(true);
             if (_fx.GetComponent<SkillCollider.SkillCollider>() != null)
             {
-                GameObject obj = _fx.GetComponent<SkillCollider.SkillCollider>().Root;
-                if (obj != null)
+                GameObject root = _fx.GetComponent<SkillCollider.SkillCollider>().Root;
+                if (root != null)
                 {
-                    obj.SetActive(true);
+                    root.SetActive(true);
                 }
             }
         }
