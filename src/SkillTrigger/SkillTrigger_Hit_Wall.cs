@@ -28,7 +28,7 @@ namespace SkillTrigger
                 Vector3 pos = Vector3.zero;
                 // A layer-16 contact that is not near the door falls through to damage without a
                 // hit effect. Any other contact shows the hit effect.
-                if (!_hasHitWall && collider.gameObject.layer == 16)
+                if (!_hasHitWall && collider.gameObject.layer == (int)GameLayer.Wall)
                 {
                     // The wall finish counts only within 5 units of the current mission door on x.
                     if (Mathf.Abs(hitPoint.x-GameModeManager.Instance.CurMission.Door.transform.position.x)<5)
