@@ -24,7 +24,7 @@ public class SkillTrigger_CheckCollider : SkillTrigger.SkillTriggerBase
         base.Start();
         if (SubSkill.Fx == null) return;
         _collider = SubSkill.Fx.GetComponent<Collider>();
-        var collider = SubSkill.Fx.GetComponent<SkillCollider.SkillCollider>();
+        var skillCollider = SubSkill.Fx.GetComponent<SkillCollider.SkillCollider>();
         // Gives the collider 15 Action frames once enabled, replacing the field's default of 30.
         _frame = 15;
         _collider.enabled = true;
@@ -39,11 +39,11 @@ public class SkillTrigger_CheckCollider : SkillTrigger.SkillTriggerBase
                 if (_triggerState == SkillTrigger.TriggerState.End)
                     return;
                 _collider.enabled = true;
-                collider.Init(SubSkill, _colliderInfo);
+                skillCollider.Init(SubSkill, _colliderInfo);
             });
         }
         else
-            collider.Init(SubSkill, _colliderInfo);
+            skillCollider.Init(SubSkill, _colliderInfo);
     }
 
     public override void Action()

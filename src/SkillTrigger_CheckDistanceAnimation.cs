@@ -9,7 +9,7 @@ public class SkillTrigger_CheckDistanceAnimation : SkillTrigger_CheckDistance
     float _disStart;
     float _disEnd;
     float _curTime;
-    int value = 1;
+    int _timeDirection = 1;
     float _baseScale = 1f;
 
     public SkillTrigger_CheckDistanceAnimation(int index, SubSkillBase subSkillBase, SkillTrigger.SkillTriggerConditionBase condition, float disStart, float disEnd, float changeTime, float checkInterval, bool update = false) : base(index, subSkillBase, condition, disStart, checkInterval, update)
@@ -18,7 +18,7 @@ public class SkillTrigger_CheckDistanceAnimation : SkillTrigger_CheckDistance
         _disEnd = disEnd;
         _changeTime = changeTime;
         _checkInterval = checkInterval;
-        value = 1;
+        _timeDirection = 1;
     }
 
     public override void Start()
@@ -39,19 +39,19 @@ public class SkillTrigger_CheckDistanceAnimation : SkillTrigger_CheckDistance
 
         // The time rises to the duration, then falls back to zero, making the range grow and then
         // shrink.
-        _curTime += Time.deltaTime * value;
-        if (value == 1)
+        _curTime += Time.deltaTime * _timeDirection;
+        if (_timeDirection == 1)
         {
             if (_curTime >= _changeTime)
             {
-                value = -1;
+                _timeDirection = -1;
             }
         }
         else
         {
             if (_curTime <= 0)
             {
-                value = 1;
+                _timeDirection = 1;
                 End();
             }
         }

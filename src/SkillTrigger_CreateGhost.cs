@@ -34,14 +34,14 @@ public class SkillTrigger_CreateGhost : SkillTrigger.SkillTriggerBase
         monsterData.DeadFx = _deadFx;
         // The ghost appears half a unit above the caster, with the same facing and attack.
         _ctrl = RoomDataManager.instance.CreateGhost(_side, monsterData, _subSkill.Ctrl.SelfTrans.position + Vector3.up * 0.5f, _subSkill.Ctrl.SelfTrans.rotation.eulerAngles);
-        SkillEffect _skillEffect = new SkillEffect();
-        _skillEffect.buffProbability = 100;
-        _skillEffect.effectType = SkillEffectType.Invincible;
+        SkillEffect skillEffect = new SkillEffect();
+        skillEffect.buffProbability = 100;
+        skillEffect.effectType = SkillEffectType.Invincible;
         // Invincible for the ghost's lifetime, so it only dies when this trigger ends.
-        _skillEffect.effectInterval = -1;
-        _skillEffect.effectTime = _destroyTime;
-        _skillEffect.SuperpositionMax = 1;
-        _ctrl.SkillEffectSelfCheck(new List<SkillEffect>() { _skillEffect });
+        skillEffect.effectInterval = -1;
+        skillEffect.effectTime = _destroyTime;
+        skillEffect.SuperpositionMax = 1;
+        _ctrl.SkillEffectSelfCheck(new List<SkillEffect>() { skillEffect });
     }
 
     public override void Action()

@@ -24,27 +24,27 @@ public class SkillTrigger_Division : SkillTrigger.SkillTriggerBase
             _property = new BufferAddition();
             _property.PlayerSpeedPer = _divisionSpeed;
             _list = new List<CharacterBaseCtrl>();
-            Vector3 mainforward = _subSkill.SkillTarget.StartPos;
+            Vector3 startPos = _subSkill.SkillTarget.StartPos;
             // Angles fan out around the direction from the local player to the skill's start
             // position.
-            Vector3 start = Quaternion.LookRotation(mainforward-PlayerCtrl.LocalPlayerInstance.SelfTrans.position).eulerAngles;
+            Vector3 start = Quaternion.LookRotation(startPos-PlayerCtrl.LocalPlayerInstance.SelfTrans.position).eulerAngles;
             Vector3 diff = Vector3.zero;
             CalcAngle(ref start, ref diff, childs.Length);
             for (int i = 0; i < childs.Length; i++)
             {
-                MonsterData _data = BaseRefDataSingleton<RefMonsterList, MonsterData>.Instance.Get(childs[i]);
-                if (_data != null)
+                MonsterData monsterData = BaseRefDataSingleton<RefMonsterList, MonsterData>.Instance.Get(childs[i]);
+                if (monsterData != null)
                 {
                     Vector3 euler = start + diff * i;
                     Vector3 forward = Quaternion.AngleAxis(euler.y, Vector3.up) * Vector3.forward;
-                    Vector3 pos = mainforward + forward * _data.Radius;
+                    Vector3 pos = startPos + forward * monsterData.Radius;
                     RaycastHit hit;
                     // Clones are moved back from a blocking body so they do not spawn inside it.
-                    if (Physics.Raycast(new Ray(mainforward, forward), out hit, _data.Radius, (int)CloudConst.LayerMask.PlayerBody))
+                    if (Physics.Raycast(new Ray(startPos, forward), out hit, monsterData.Radius, (int)CloudConst.LayerMask.PlayerBody))
                     {
-                        pos = hit.point - forward * _data.Radius;
+                        pos = hit.point - forward * monsterData.Radius;
                     }
-                    CharacterBaseCtrl ctrl = RoomDataManager.instance.CreateMonster(_data, pos, euler);
+                    CharacterBaseCtrl ctrl = RoomDataManager.instance.CreateMonster(monsterData, pos, euler);
                     if (ctrl != null)
                     {
                         ctrl.TotalAddition.AddProperty(_property);

@@ -34,11 +34,11 @@ public class SkillTrigger_MoveAndRotate : SkillTrigger.SkillTriggerBase
         base.Start();
         movePos = _subSkill.SkillTarget.TargerPos;
         //防止把障碍物冲过去
-        Vector3 form = SubSkill.Ctrl.transform.position;
-        Vector3 toDir = (movePos - form).normalized;
+        Vector3 from = SubSkill.Ctrl.transform.position;
+        Vector3 toDir = (movePos - from).normalized;
         RaycastHit hitInfo;
         // Layer 15 is blocked alongside obstacles and terrain; the hit point becomes the new goal.
-        if (Physics.Raycast(form, toDir, out hitInfo, maxDistance, 1 << (int)RealLayer.AfterPhysicsObsc | 1 << (int)RealLayer.Terrain | 1 << 15))
+        if (Physics.Raycast(from, toDir, out hitInfo, maxDistance, 1 << (int)RealLayer.AfterPhysicsObsc | 1 << (int)RealLayer.Terrain | 1 << 15))
         {
             movePos = hitInfo.point;
         }
