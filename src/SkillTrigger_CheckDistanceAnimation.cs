@@ -25,8 +25,7 @@ public class SkillTrigger_CheckDistanceAnimation : SkillTrigger_CheckDistance
     {
         base.Start();
         _checkDis = _disStart;
-        // Ratio of the current radius to the base radius; it is stored but not used in the shown
-        // code.
+        // Ratio of the current radius to the base radius; it is stored but never read.
         _baseScale = _subSkill.Ctrl.ppData.ModelRadius / _subSkill.Ctrl.ppData.BaseRadius;
     }
 

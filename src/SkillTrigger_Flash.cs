@@ -8,7 +8,7 @@ public class SkillTrigger_Flash : SkillTrigger.SkillTriggerBase
 {
     private Vector3 _endPoint;
     /// <summary>
-    /// Never assigned in the shown code, so it holds the float default.
+    /// Never assigned, so it holds the float default.
     /// </summary>
     private float _flashDis;
 

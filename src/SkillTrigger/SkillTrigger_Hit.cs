@@ -24,7 +24,7 @@ namespace SkillTrigger
         protected DamageType _damageType;
         protected SkillEffect[] _buffList;
         /// <summary>
-        /// Declared here but never written in the shown code.
+        /// Declared here but never written.
         /// </summary>
         protected float[] _buffValue;
         /// <summary>
