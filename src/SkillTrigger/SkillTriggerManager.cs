@@ -130,28 +130,28 @@ namespace SkillTrigger
             _list.Clear();
         }
 
-        public void SetTriggerData(string _triggerId, object value)
+        public void SetTriggerData(string triggerId, object value)
         {
             if (triggerData == null)
             {
                 triggerData = new Dictionary<string, object>();
             }
             
-            triggerData[_triggerId] = value;
+            triggerData[triggerId] = value;
         }
 
         /// <summary>
         /// Returns default(T) for a missing key; a stored value of another type throws
         /// InvalidCastException.
         /// </summary>
-        public T GetTriggerData<T>(string _triggerId)
+        public T GetTriggerData<T>(string triggerId)
         {
-            if (triggerData == null || !triggerData.ContainsKey(_triggerId))
+            if (triggerData == null || !triggerData.ContainsKey(triggerId))
             {
                 return default(T);
             }
 
-            return (T)triggerData[_triggerId];
+            return (T)triggerData[triggerId];
         }
     }
 }
