@@ -29,7 +29,7 @@ public class SkillTrigger_EatBuff : SkillTrigger.SkillTriggerBase
         var targetCtrl = collider.GetComponent<CharacterBaseCtrl>();
         if (targetCtrl != null && type == SkillCollider.OnTriggerType.Enter)
         {
-            List<SkillEffect> list = new List<SkillEffect>();
+            List<SkillEffect> effects = new List<SkillEffect>();
             // Needs at least four values: effect type, time in hundredths, damage type, value in
             // hundredths.
             if (this.buff.Length < 4)
@@ -38,7 +38,7 @@ public class SkillTrigger_EatBuff : SkillTrigger.SkillTriggerBase
             }
             else
             {
-                SkillEffect item = new SkillEffect()
+                SkillEffect effect = new SkillEffect()
                 {
                     buffProbability = 100f,
                     buffTarget = SkillEffect.BuffTargetType.Beattacker,
@@ -49,11 +49,11 @@ public class SkillTrigger_EatBuff : SkillTrigger.SkillTriggerBase
                     effectValue = (float)this.buff[3] * 0.01f,
                     SuperpositionMax = 1
                 };
-                list.Add(item);
+                effects.Add(effect);
             }
             
             // Called even when the buff list is empty, dealing zero damage.
-            targetCtrl.OnDamage(0, this.SubSkill.Ctrl.OwnerID, list, int.Parse(SubSkill.MainSkillId), this.SubSkill.Ctrl.transform, 0);
+            targetCtrl.OnDamage(0, this.SubSkill.Ctrl.OwnerID, effects, int.Parse(SubSkill.MainSkillId), this.SubSkill.Ctrl.transform, 0);
             SubSkill.Ctrl.OnDamage(999, SubSkill.Ctrl.OwnerID, null, 0, null, 0);
         }
     }
