@@ -297,7 +297,7 @@ public class MissionManager : MonoBehaviour
             int minId = _level.Chapter * 1000 + _level.Level * 10 + 1;
             // Each level can have at most ten config missions, n = 1 to 10.
             int maxId = _level.Chapter * 1000 + _level.Level * 10 + 10;
-            List<SubMission> temSubMissionData = new List<SubMission>();
+            List<SubMission> newMissions = new List<SubMission>();
             int index = 1;
             for (int i = minId; i <= maxId; i++)
             {
@@ -320,7 +320,7 @@ public class MissionManager : MonoBehaviour
                         SubMission_ReachPos subMission_ReachPos = subMissionGo.AddComponent<SubMission_ReachPos>();
                         subMission_ReachPos.transform.parent = transform;
                         subMission_ReachPos.Init(ValueParseTool.ToVector(dt.MissionParam, '|'), dt.MonsterIds, dt.MaxRange, dt.SpawnTime);
-                        temSubMissionData.Add(subMission_ReachPos);
+                        newMissions.Add(subMission_ReachPos);
                         if (subMission_ReachPos.TotalHp != 0)
                         {
                             subMissionList.Add(subMission_ReachPos);
@@ -328,13 +328,13 @@ public class MissionManager : MonoBehaviour
 
                         break;
                     case MissionType.ClearFixedMonster:
-                        SubMission_ClearFixedMonster subMission_ClearAllMonster = subMissionGo.AddComponent<SubMission_ClearFixedMonster>();
-                        subMission_ClearAllMonster.transform.parent = transform;
-                        subMission_ClearAllMonster.Init(ValueParseTool.ToInt(dt.MissionParam), dt.MonsterIds, dt.MaxRange, dt.SpawnTime);
-                        temSubMissionData.Add(subMission_ClearAllMonster);
-                        if (subMission_ClearAllMonster.TotalHp != 0)
+                        SubMission_ClearFixedMonster subMission_ClearFixedMonster = subMissionGo.AddComponent<SubMission_ClearFixedMonster>();
+                        subMission_ClearFixedMonster.transform.parent = transform;
+                        subMission_ClearFixedMonster.Init(ValueParseTool.ToInt(dt.MissionParam), dt.MonsterIds, dt.MaxRange, dt.SpawnTime);
+                        newMissions.Add(subMission_ClearFixedMonster);
+                        if (subMission_ClearFixedMonster.TotalHp != 0)
                         {
-                            subMissionList.Add(subMission_ClearAllMonster);
+                            subMissionList.Add(subMission_ClearFixedMonster);
                         }
 
                         break;
@@ -342,7 +342,7 @@ public class MissionManager : MonoBehaviour
                         SubMission_Clock subMission_Clock = subMissionGo.AddComponent<SubMission_Clock>();
                         subMission_Clock.transform.parent = transform;
                         subMission_Clock.Init(ValueParseTool.ToInt(dt.MissionParam), dt.MonsterIds, dt.MaxRange, dt.SpawnTime, false);
-                        temSubMissionData.Add(subMission_Clock);
+                        newMissions.Add(subMission_Clock);
                         if (subMission_Clock.TotalHp != 0)
                         {
                             subMissionList.Add(subMission_Clock);
@@ -353,7 +353,7 @@ public class MissionManager : MonoBehaviour
                         SubMission_ClearAllMonster subMission_Monster = subMissionGo.AddComponent<SubMission_ClearAllMonster>();
                         subMission_Monster.transform.parent = transform;
                         subMission_Monster.Init(dt.MonsterIds, dt.MaxRange, dt.SpawnTime);
-                        temSubMissionData.Add(subMission_Monster);
+                        newMissions.Add(subMission_Monster);
                         if (subMission_Monster.TotalHp != 0)
                         {
                             subMissionList.Add(subMission_Monster);
@@ -367,14 +367,14 @@ public class MissionManager : MonoBehaviour
                         // Boss parameters are "id|vector", and the vector uses ':' between its
                         // parts; a string with no '|' fails at datas[1].
                         subMission_MonsterBoss.Init(ValueParseTool.ToInt(datas[0]), ValueParseTool.ToVector(datas[1], ':'), dt.MonsterIds, dt.MaxRange, dt.SpawnTime);
-                        temSubMissionData.Add(subMission_MonsterBoss);
+                        newMissions.Add(subMission_MonsterBoss);
                         subMissionList.Add(subMission_MonsterBoss);
                         break;
                     case MissionType.Adventure:
                         SubMission_Adventure subMission_Adventure = subMissionGo.AddComponent<SubMission_Adventure>();
                         subMission_Adventure.transform.parent = transform;
                         subMission_Adventure.Init(LevelDt.Chapter, ValueParseTool.ToInt(dt.MissionParam));
-                        temSubMissionData.Add(subMission_Adventure);
+                        newMissions.Add(subMission_Adventure);
                         subMissionList.Add(subMission_Adventure);
                         break;
                 }
@@ -382,12 +382,12 @@ public class MissionManager : MonoBehaviour
 
             // A closing ClearAllMonster with no monsters is always added last, so Missions is
             // never empty and this last step finishes at once.
-            GameObject lastGo = new GameObject(string.Format("Mission{0}", temSubMissionData.Count + 1));
+            GameObject lastGo = new GameObject(string.Format("Mission{0}", newMissions.Count + 1));
             SubMission_ClearAllMonster lastPoint = lastGo.AddComponent<SubMission_ClearAllMonster>();
             lastPoint.transform.parent = transform;
             lastPoint.Init("", 0, "");
-            temSubMissionData.Add(lastPoint);
-            Missions = temSubMissionData.ToArray();
+            newMissions.Add(lastPoint);
+            Missions = newMissions.ToArray();
             // The warning goes on the last real mission before the closing step; with only one
             // real mission it is turned off.
             if (Missions.Length > 2)

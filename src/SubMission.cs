@@ -38,7 +38,7 @@ public abstract class SubMission : MonoBehaviour
     public bool IsLastMap;
     protected float _hpRatio = 1;
     protected List<RegionId> _randomRegions = new List<RegionId>();
-    protected int _bakeupTotalHp;
+    protected int _backupTotalHp;
     /// <summary>
     /// Static, so the region chosen last is shared by every sub mission and the next random pick
     /// leaves it out.
@@ -46,9 +46,9 @@ public abstract class SubMission : MonoBehaviour
     protected static int _lastRegion;
     protected virtual void Start()
     {
-        if (_bakeupTotalHp == 0)
+        if (_backupTotalHp == 0)
         {
-            _bakeupTotalHp = TotalHp;
+            _backupTotalHp = TotalHp;
         }
     }
 
@@ -115,7 +115,7 @@ public abstract class SubMission : MonoBehaviour
         }
         // TotalHp and its backup are reset on every call; with no regions the mission has 0 HP and
         // spawns nothing.
-        TotalHp = _bakeupTotalHp = RegionIds != null ? Mathf.CeilToInt(BaseRefDataSingleton<RefMonsterList, MonsterData>.Instance.GetMaxHp(RegionIds)*_hpRatio) : 0;
+        TotalHp = _backupTotalHp = RegionIds != null ? Mathf.CeilToInt(BaseRefDataSingleton<RefMonsterList, MonsterData>.Instance.GetMaxHp(RegionIds)*_hpRatio) : 0;
     }
 
     protected virtual void ShowWarningUI(float warningTm = 1.5f, float moveTm = 1f)
@@ -196,7 +196,7 @@ public abstract class SubMission : MonoBehaviour
             ctrl.ppData.PlayerScore = Mathf.Clamp(Mathf.CeilToInt(ctrl.MaxHealth*1f/2000), 1, 20);
             // A monster's share of the mission experience matches its share of total HP: 500 of
             // 5000 HP with ExpPercent 0.2 gives 0.02.
-            ctrl.ppData.ExpPercent = hp*1f/_bakeupTotalHp * ExpPercent;
+            ctrl.ppData.ExpPercent = hp*1f/_backupTotalHp * ExpPercent;
             if (dt.Type == 0)
             {
                 float[] collScales = ValueParseTool.ToFloats(dt.Scale, '|');

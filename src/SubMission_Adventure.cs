@@ -29,10 +29,9 @@ public class SubMission_Adventure : SubMission
         PlayerCtrl.LocalPlayerInstance.Notify.broadcast((ushort)Notifier.BattleEnd, true);
         var go = GamePool.instance.GetGO("Adventure", true, GamePool.PoolType.Model);
 
-        Door Door = GameModeManager.Instance.CurMission.Door;
-        Vector3 pos = Door.transform.position;
-        go.transform.position = pos;
-        go.transform.rotation = Quaternion.Euler(0f, Door.transform.eulerAngles.y, 0f);
+        Door door = GameModeManager.Instance.CurMission.Door;
+        go.transform.position = door.transform.position;
+        go.transform.rotation = Quaternion.Euler(0f, door.transform.eulerAngles.y, 0f);
         model = go.GetComponent<AdventureModel>();
         model.Init(eventId);
     }

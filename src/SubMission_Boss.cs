@@ -137,7 +137,7 @@ public class SubMission_Boss : SubMission
             // The bar is instantiated once and reused by later bosses.
             if (bossBar == null)
             {
-                bossBar = GameObject.Instantiate(Resources.Load<GameObject>("Canvas_BossHP")).GetComponent<HpBarCtrl>(); ;
+                bossBar = GameObject.Instantiate(Resources.Load<GameObject>("Canvas_BossHP")).GetComponent<HpBarCtrl>();
                 bossBar.transform.localPosition = Vector3.zero;
                 bossBar.transform.localScale = Vector3.one;
             }
@@ -201,15 +201,15 @@ public class SubMission_Boss : SubMission
     public override void SubMissionEnd()
     {
         //通关关卡生成奖励
-        var dts = BaseRefDataSingleton<RefLevelList, LevelData>.Instance.GetReward(GameModeManager.Instance.CurMission.LevelId);
+        var rewardIds = BaseRefDataSingleton<RefLevelList, LevelData>.Instance.GetReward(GameModeManager.Instance.CurMission.LevelId);
         // Grants the level's exp and reward ids to the result panel before the chest contents are
         // built.
-        GameModeManager.Instance.UIFightBase.ResultPanel.AddExpAndReward(GameModeManager.Instance.CurMission.LevelDt.Exp, dts);
+        GameModeManager.Instance.UIFightBase.ResultPanel.AddExpAndReward(GameModeManager.Instance.CurMission.LevelDt.Exp, rewardIds);
 
         List<int> ids = new List<int> ();
-        for(int i = 0;i<dts.Count;i++)
+        for(int i = 0;i<rewardIds.Count;i++)
         {
-            var rewardData = BaseRefDataSingleton<RefRewardList, RewardData>.Instance.Get(dts[i]);
+            var rewardData = BaseRefDataSingleton<RefRewardList, RewardData>.Instance.Get(rewardIds[i]);
             // RewardParam of each reward is parsed as the item id put into the chest.
             ids.Add(ValueParseTool.ToInt(rewardData.RewardParam));
         }

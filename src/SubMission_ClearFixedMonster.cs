@@ -47,13 +47,13 @@ public class SubMission_ClearFixedMonster : SubMission
 
     void Check()
     {
-        List<PlayerPrivateData> dts = RoomDataManager.instance.GetPlayersBySkillTarget(PlayerCtrl.LocalPlayerInstance.ppData.TeamID, PlayerCtrl.LocalPlayerInstance.OwnerID, SkillTargetEnum.Enemy, true);
-        int count = dts.Count;
+        List<PlayerPrivateData> enemies = RoomDataManager.instance.GetPlayersBySkillTarget(PlayerCtrl.LocalPlayerInstance.ppData.TeamID, PlayerCtrl.LocalPlayerInstance.OwnerID, SkillTargetEnum.Enemy, true);
+        int count = enemies.Count;
         // The living enemies' HP is counted at each check: on a death and once a second.
         _curRemainHp = 0;
         for(int i = 0; i < count; i++)
         {
-            _curRemainHp += dts[i].BaseCtrl.Health;
+            _curRemainHp += enemies[i].BaseCtrl.Health;
         }
         // Ends once the spawn budget is used up and the remaining enemy HP is at or below the
         // threshold.

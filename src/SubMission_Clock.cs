@@ -12,10 +12,10 @@ public class SubMission_Clock : SubMission
     /// <summary>
     /// 初始化Clock
     /// </summary>
-    public void Init(float time, string monsterIds, float maxRange, string spawnTime, bool isID = false)
+    public void Init(float time, string monsterIds, float maxRange, string spawnTime, bool isTD = false)
     {
         TotalTime = time;
-        SetBasicConfig(monsterIds, maxRange, spawnTime, isID);
+        SetBasicConfig(monsterIds, maxRange, spawnTime, isTD);
         // A time of 0 or less is derived as the sum of SpawnRangeTime.y * LimitCount over all
         // regions. For example, y = 2 with counts 5 and 3 gives 16 s.
         if (TotalTime <= 0)

@@ -18,7 +18,7 @@ public class SubMission_Endless : SubMission
     private int endlessSubLevel = 1;
     private int maxLevel = 10;
     int _diffcultLevel;
-    bool needWarnning;
+    bool needWarning;
     private EndlessConfigData ecData;
     float warnCountDown = 0.5f;
 
@@ -100,7 +100,7 @@ public class SubMission_Endless : SubMission
         // Zeroed after the base start, so SpawnMonster spawns nothing until RefreshConfig sets a
         // budget.
         TotalHp = 0;
-        needWarnning = true;
+        needWarning = true;
         BackupData();
 
         //必要的学习
@@ -146,14 +146,14 @@ public class SubMission_Endless : SubMission
         {
             return;
         }
-        if (needWarnning)
+        if (needWarning)
         {
             // warnCountDown is never reset, so only the first wave waits 0.5 s. Later waves start
-            // on the frame after MissionUpdate sets needWarnning.
+            // on the frame after MissionUpdate sets needWarning.
             warnCountDown -= Time.deltaTime;
             if (warnCountDown < 0)
             {
-                needWarnning = false;
+                needWarning = false;
                 ShowWarningUI();
                 
 
@@ -247,9 +247,9 @@ public class SubMission_Endless : SubMission
 
             var mons = RoomDataManager.instance.CreateMonster(data, spawnPoint, new Vector3(0, q.eulerAngles.y + RandomTool.Range(-75, 75), 0), hp);
             // Score is one per 1000 scaled HP, at least 1. Exp share is the scaled HP over
-            // _bakeupTotalHp, times ExpPercent.
+            // _backupTotalHp, times ExpPercent.
             mons.ppData.PlayerScore = Mathf.Max(1, Mathf.CeilToInt(hp * 1f / 1000));
-            mons.ppData.ExpPercent = hp * 1f / _bakeupTotalHp * ExpPercent;
+            mons.ppData.ExpPercent = hp * 1f / _backupTotalHp * ExpPercent;
             mons.ppData.Attack = ecData.LevelAttack + Mathf.CeilToInt((_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
         }
         else
@@ -289,7 +289,7 @@ public class SubMission_Endless : SubMission
             endlessLevel++;
             ShowSkillPanel(1);
         }
-        needWarnning = true;
+        needWarning = true;
     }
 
     void SetBossHp(int hp)
@@ -337,14 +337,14 @@ public class SubMission_Endless : SubMission
             int dataId = data.ID;
             Boss = RoomDataManager.instance.CreateMonster(data, BossSpawnTrans.position, new Vector3(0, -90, 0), hp, false);
             Boss.ppData.PlayerScore = Mathf.Max(1, Mathf.CeilToInt(hp * 1f / 1000));
-            Boss.ppData.ExpPercent = hp * 1f / _bakeupTotalHp * ExpPercent;
+            Boss.ppData.ExpPercent = hp * 1f / _backupTotalHp * ExpPercent;
             Boss.ppData.Attack = ecData.LevelAttack + Mathf.CeilToInt((_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
             Boss.AiComponent.Pause = true;
             // Read before Play("show"); it sets both the pause time and the invincibility time.
-            float _bossAnimTime = Boss.Animator.GetCurrentAnimatorStateInfo(0).length;
+            float bossAnimTime = Boss.Animator.GetCurrentAnimatorStateInfo(0).length;
             Boss.Animator.Play("show", 0, 0);
             _haveSpawnBoss = true;
-            Timer.AddTimer(_bossAnimTime, "boss").OnCompleted(() =>
+            Timer.AddTimer(bossAnimTime, "boss").OnCompleted(() =>
             {
                 //boss和玩家可以动起来
                 if (Boss != null)
@@ -354,7 +354,7 @@ public class SubMission_Endless : SubMission
                 }
                 if (PlayerButtonEventReg.instance != null)
                     PlayerButtonEventReg.instance.SetActive(true);
-            }); ;
+            });
 
             SkillEffect skillEffect = new SkillEffect
             {
@@ -362,7 +362,7 @@ public class SubMission_Endless : SubMission
                 buffTarget = SkillEffect.BuffTargetType.Atker,
                 effectType = SkillEffectType.Invincible,
                 effectInterval = -1,
-                effectTime = _bossAnimTime,
+                effectTime = bossAnimTime,
                 buffProbability = 100,
                 SuperpositionMax = 1,
             };
@@ -373,7 +373,7 @@ public class SubMission_Endless : SubMission
             {
                 if (bossBar == null)
                 {
-                    bossBar = GameObject.Instantiate(Resources.Load<GameObject>("Canvas_BossHP")).GetComponent<HpBarCtrl>(); ;
+                    bossBar = GameObject.Instantiate(Resources.Load<GameObject>("Canvas_BossHP")).GetComponent<HpBarCtrl>();
                     bossBar.transform.localPosition = Vector3.zero;
                     bossBar.transform.localScale = Vector3.one;
                 }
@@ -407,7 +407,7 @@ public class SubMission_Endless : SubMission
         // Recursive: the part's own HP is rolled and scaled by difficulty, plus the totals of the
         // ids listed in Extend. A roll of 1000 at wave 11 with EndlessAdd 0.1 gives 2000.
         MonsterData md = BaseRefDataSingleton<RefMonsterList, MonsterData>.Instance.Get(mid);
-        int retureHp = 0;
+        int subHpTotal = 0;
 
         if(md.Extend.Length > 0)
         {
@@ -415,10 +415,10 @@ public class SubMission_Endless : SubMission
 
             for (int i = 0; i < subHpMids.Length; i++)
             {
-                retureHp += GetSubHpTotal_Endless(subHpMids[i]);
+                subHpTotal += GetSubHpTotal_Endless(subHpMids[i]);
             }
         }
-        return Mathf.CeilToInt(RandomTool.Range(md.Hp, md.TopHp) * (1 + (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAdd)) + retureHp;
+        return Mathf.CeilToInt(RandomTool.Range(md.Hp, md.TopHp) * (1 + (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAdd)) + subHpTotal;
     }
 
     void RefreshConfig()
@@ -427,7 +427,7 @@ public class SubMission_Endless : SubMission
         ecData = BaseRefDataSingleton<RefEndlessConfigList, EndlessConfigData>.Instance.Get(id);
         // The wave budget scales with the wave number: 10000 at wave 6 with EndlessLevelAdd 0.05
         // gives 12500.
-        TotalHp = _bakeupTotalHp = Mathf.CeilToInt(ecData.TotalHp * (1 + (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessLevelAdd));
+        TotalHp = _backupTotalHp = Mathf.CeilToInt(ecData.TotalHp * (1 + (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessLevelAdd));
         // An empty MonsterPool keeps the previous RegionIds.
         if (!string.IsNullOrEmpty(ecData.MonsterPool))
         {
