@@ -59,10 +59,10 @@ public class SkillTrigger_Division360 : SkillTrigger.SkillTriggerBase
                         hp += subMission_Endless.EcData != null ? subMission_Endless.EcData.BaseHp : 0;
                         // Endless scaling: hp 1000 at difficulty 3 with an add of 0.1 gives
                         // ceil(1000 * 1.2) = 1200.
-                        hp = Mathf.CeilToInt(hp * (1f + (subMission_Endless.DiffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAdd));
+                        hp = Mathf.CeilToInt(hp * (1f + (subMission_Endless.DifficultyLevel - 1) * MgrNewMain.instance.Params.EndlessAdd));
                         characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, i * num * Vector3.up, hp, false);
                         characterBaseCtrl.ppData.Attack = (subMission_Endless.EcData != null ? subMission_Endless.EcData.LevelAttack : 0) +
-                            Mathf.CeilToInt((subMission_Endless.DiffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
+                            Mathf.CeilToInt((subMission_Endless.DifficultyLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
                     }
                     else
                     {

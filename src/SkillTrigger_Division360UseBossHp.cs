@@ -51,7 +51,7 @@ public class SkillTrigger_Division360UseBossHp:SkillTrigger_Division360
                         maxHp = Mathf.RoundToInt(maxHp*_hpPercent);
                         characterBaseCtrl = RoomDataManager.instance.CreateMonster(monsterData, startPos, i * num * Vector3.up, maxHp, false);
                         characterBaseCtrl.ppData.Attack = (smEndless.EcData != null ? smEndless.EcData.LevelAttack : 0) + 
-                            Mathf.CeilToInt((smEndless.DiffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
+                            Mathf.CeilToInt((smEndless.DifficultyLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
                     }
                     else
                     {

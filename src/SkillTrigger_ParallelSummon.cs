@@ -84,13 +84,13 @@ public class SkillTrigger_ParallelSummon : SkillTrigger.SkillTriggerBase
             if (GameModeManager.Instance.GameMode is GameModeEndless)
             {
                 SubMission_Endless mission = GameModeManager.Instance.CurMission.CurSubMission as SubMission_Endless;
-                // Endless hp example: Hp 100, TopHp 120, rolled 110, BaseHp 20, DiffcultLevel 3,
+                // Endless hp example: Hp 100, TopHp 120, rolled 110, BaseHp 20, DifficultyLevel 3,
                 // EndlessAdd 0.5 gives ceil(130 * 2) = 260.
                 int hp = RandomTool.Range(monster.Hp, monster.TopHp) + (mission.EcData == null ? 0 : mission.EcData.BaseHp);
-                hp = Mathf.CeilToInt(hp * (1 + (mission.DiffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAdd));
+                hp = Mathf.CeilToInt(hp * (1 + (mission.DifficultyLevel - 1) * MgrNewMain.instance.Params.EndlessAdd));
                 summonMonster = RoomDataManager.instance.CreateMonster(monster, genPosition, _subSkill.Ctrl.SelfTrans.eulerAngles, hp, false);
                 // Attack is set after creation, so it overrides whatever CreateMonster assigned.
-                summonMonster.ppData.Attack = (mission.EcData == null ? 0 : mission.EcData.LevelAttack) + Mathf.CeilToInt((mission.DiffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
+                summonMonster.ppData.Attack = (mission.EcData == null ? 0 : mission.EcData.LevelAttack) + Mathf.CeilToInt((mission.DifficultyLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
 
             }
             else

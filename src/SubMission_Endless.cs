@@ -12,17 +12,17 @@ public class SubMission_Endless : SubMission
 {
     /// <summary>
     /// endlessLevel picks the config row (clamped to maxLevel), endlessSubLevel is the position
-    /// within the block, and _diffcultLevel is the absolute wave number.
+    /// within the block, and _difficultyLevel is the absolute wave number.
     /// </summary>
     private int endlessLevel = 1;
     private int endlessSubLevel = 1;
     private int maxLevel = 10;
-    int _diffcultLevel;
+    int _difficultyLevel;
     bool needWarning;
     private EndlessConfigData ecData;
     float warnCountDown = 0.5f;
 
-    public int DiffcultLevel { get { return _diffcultLevel; } }
+    public int DifficultyLevel { get { return _difficultyLevel; } }
     public EndlessConfigData EcData { get { return ecData; } }
 
     public Transform BossSpawnTrans;
@@ -43,30 +43,30 @@ public class SubMission_Endless : SubMission
     public override void SubMissionStart()
     {       
 
-        int diffcult = 1;
+        int difficulty = 1;
         if (MgrNewMain.GameProgressData != null)
         {
             GameModeManager.Instance.UIFightBase.EndlessResultPanel.AddGold(MgrNewMain.GameProgressData.Gold);
             BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.AddGold(RewardType.Gold, Vector3.zero, MgrNewMain.GameProgressData.Gold, 20f);
 
-            _diffcultLevel = MgrNewMain.GameProgressData.LevelId;
-            // Integer division: LevelId 23 gives diffcult 2, endlessLevel 3 and sub-level 3.
-            diffcult = (_diffcultLevel - 1) / 10;
-            endlessLevel = diffcult + 1;
-            if (_diffcultLevel % 10 == 0)
+            _difficultyLevel = MgrNewMain.GameProgressData.LevelId;
+            // Integer division: LevelId 23 gives difficulty 2, endlessLevel 3 and sub-level 3.
+            difficulty = (_difficultyLevel - 1) / 10;
+            endlessLevel = difficulty + 1;
+            if (_difficultyLevel % 10 == 0)
             {
                 endlessSubLevel = 10;
             }
             else
             {
-                endlessSubLevel = _diffcultLevel % 10;
+                endlessSubLevel = _difficultyLevel % 10;
             }
 
-            ((GameModeEndless)GameModeManager.Instance.GameMode).EndlessLevel = _diffcultLevel;
+            ((GameModeEndless)GameModeManager.Instance.GameMode).EndlessLevel = _difficultyLevel;
             // The skill panel opens when resuming at the highest level or at the first wave of a
-            // block. Already chosen levels are subtracted: diffcult 2 with a saved Level of 1
+            // block. Already chosen levels are subtracted: difficulty 2 with a saved Level of 1
             // offers 2.
-            if (_diffcultLevel == GameDataManager.EndlessHighestLevel || (_diffcultLevel % 10 == 1))
+            if (_difficultyLevel == GameDataManager.EndlessHighestLevel || (_difficultyLevel % 10 == 1))
             {
                 int srcLevel = 0;
                 if (!string.IsNullOrEmpty(GameDataManager.EndlessHaveChoosen))
@@ -74,24 +74,24 @@ public class SubMission_Endless : SubMission
                     srcLevel = JsonUtility.FromJson < SkillChooseData >(GameDataManager.EndlessHaveChoosen).Level;
                 }
 
-                ShowSkillPanel(diffcult + 1 - srcLevel);
+                ShowSkillPanel(difficulty + 1 - srcLevel);
             }
         }
         else
         {
-            diffcult = (GameDataManager.EndlessHighestLevel - 1) / 10;
+            difficulty = (GameDataManager.EndlessHighestLevel - 1) / 10;
             // Without saved progress, the run starts at the first wave of the block holding the
             // highest level (27 gives 21). The 20 skipped waves are paid as 20 * EndlessRewardGold.
-            _diffcultLevel = ((GameDataManager.EndlessHighestLevel - 1) / 10) * 10 + 1;
-            ((GameModeEndless)GameModeManager.Instance.GameMode).EndlessLevel = _diffcultLevel;
-            endlessLevel = diffcult + 1;
-            ShowSkillPanel(diffcult + 1);
+            _difficultyLevel = ((GameDataManager.EndlessHighestLevel - 1) / 10) * 10 + 1;
+            ((GameModeEndless)GameModeManager.Instance.GameMode).EndlessLevel = _difficultyLevel;
+            endlessLevel = difficulty + 1;
+            ShowSkillPanel(difficulty + 1);
 
-            GameModeManager.Instance.UIFightBase.EndlessResultPanel.AddGold((_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessRewardGold);
-            BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.AddGold(RewardType.Gold, Vector3.zero, (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessRewardGold, 20f);
+            GameModeManager.Instance.UIFightBase.EndlessResultPanel.AddGold((_difficultyLevel - 1) * MgrNewMain.instance.Params.EndlessRewardGold);
+            BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.AddGold(RewardType.Gold, Vector3.zero, (_difficultyLevel - 1) * MgrNewMain.instance.Params.EndlessRewardGold, 20f);
         }
 
-        BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.SetEndlessLevelText(_diffcultLevel);
+        BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.SetEndlessLevelText(_difficultyLevel);
 
         ShowWarnning = false;
         // Number of config rows; config ids are clamped to it.
@@ -239,7 +239,7 @@ public class SubMission_Endless : SubMission
         hp += ecData.BaseHp;
         TotalHp = Mathf.Max(0, TotalHp - hp);
 
-        hp = Mathf.CeilToInt(hp * (1 + (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAdd));
+        hp = Mathf.CeilToInt(hp * (1 + (_difficultyLevel - 1) * MgrNewMain.instance.Params.EndlessAdd));
         if (data != null)
         {
             // Faces away from the mission start point, with a yaw jitter of ±75°.
@@ -250,7 +250,7 @@ public class SubMission_Endless : SubMission
             // _backupTotalHp, times ExpPercent.
             mons.ppData.PlayerScore = Mathf.Max(1, Mathf.CeilToInt(hp * 1f / 1000));
             mons.ppData.ExpPercent = hp * 1f / _backupTotalHp * ExpPercent;
-            mons.ppData.Attack = ecData.LevelAttack + Mathf.CeilToInt((_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
+            mons.ppData.Attack = ecData.LevelAttack + Mathf.CeilToInt((_difficultyLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
         }
         else
         {
@@ -274,11 +274,11 @@ public class SubMission_Endless : SubMission
     private void MissionUpdate()
     {
         endlessSubLevel++;
-        _diffcultLevel++;
+        _difficultyLevel++;
         BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.AddGold(RewardType.Gold, Vector3.zero, MgrNewMain.instance.Params.EndlessRewardGold, 20f);
         GameModeManager.Instance.UIFightBase.EndlessResultPanel.AddGold(MgrNewMain.instance.Params.EndlessRewardGold);
-        ((GameModeEndless)GameModeManager.Instance.GameMode).EndlessLevel = _diffcultLevel;
-        BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.SetEndlessLevelText(_diffcultLevel);
+        ((GameModeEndless)GameModeManager.Instance.GameMode).EndlessLevel = _difficultyLevel;
+        BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.SetEndlessLevelText(_difficultyLevel);
 
         // Saved after the counters advance, so a resume starts at the next wave.
         BackupData();
@@ -331,14 +331,14 @@ public class SubMission_Endless : SubMission
         hp += ecData.BaseHp;
         TotalHp = Mathf.Max(0, TotalHp - hp);
 
-        hp = Mathf.CeilToInt(hp * (1 + (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAdd));
+        hp = Mathf.CeilToInt(hp * (1 + (_difficultyLevel - 1) * MgrNewMain.instance.Params.EndlessAdd));
         if (data != null)
         {
             int dataId = data.ID;
             Boss = RoomDataManager.instance.CreateMonster(data, BossSpawnTrans.position, new Vector3(0, -90, 0), hp, false);
             Boss.ppData.PlayerScore = Mathf.Max(1, Mathf.CeilToInt(hp * 1f / 1000));
             Boss.ppData.ExpPercent = hp * 1f / _backupTotalHp * ExpPercent;
-            Boss.ppData.Attack = ecData.LevelAttack + Mathf.CeilToInt((_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
+            Boss.ppData.Attack = ecData.LevelAttack + Mathf.CeilToInt((_difficultyLevel - 1) * MgrNewMain.instance.Params.EndlessAtkAdd);
             Boss.AiComponent.Pause = true;
             // Read before Play("show"); it sets both the pause time and the invincibility time.
             float bossAnimTime = Boss.Animator.GetCurrentAnimatorStateInfo(0).length;
@@ -418,7 +418,7 @@ public class SubMission_Endless : SubMission
                 subHpTotal += GetSubHpTotal_Endless(subHpMids[i]);
             }
         }
-        return Mathf.CeilToInt(RandomTool.Range(md.Hp, md.TopHp) * (1 + (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessAdd)) + subHpTotal;
+        return Mathf.CeilToInt(RandomTool.Range(md.Hp, md.TopHp) * (1 + (_difficultyLevel - 1) * MgrNewMain.instance.Params.EndlessAdd)) + subHpTotal;
     }
 
     void RefreshConfig()
@@ -427,7 +427,7 @@ public class SubMission_Endless : SubMission
         ecData = BaseRefDataSingleton<RefEndlessConfigList, EndlessConfigData>.Instance.Get(id);
         // The wave budget scales with the wave number: 10000 at wave 6 with EndlessLevelAdd 0.05
         // gives 12500.
-        TotalHp = _backupTotalHp = Mathf.CeilToInt(ecData.TotalHp * (1 + (_diffcultLevel - 1) * MgrNewMain.instance.Params.EndlessLevelAdd));
+        TotalHp = _backupTotalHp = Mathf.CeilToInt(ecData.TotalHp * (1 + (_difficultyLevel - 1) * MgrNewMain.instance.Params.EndlessLevelAdd));
         // An empty MonsterPool keeps the previous RegionIds.
         if (!string.IsNullOrEmpty(ecData.MonsterPool))
         {
@@ -454,7 +454,7 @@ public class SubMission_Endless : SubMission
 
     protected override void ShowWarningUI(float warningTm = 1.5f, float moveTm = 1f)
     {
-        BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.ShowWarning(true, string.Format(BaseRefDataSingleton<RefLanguageList, LanguageData>.Instance.GetNewLanguage(2155), _diffcultLevel));
+        BaseWndSingleton<WndGameConsole, WndGameConsoleMono>.Instance.ShowWarning(true, string.Format(BaseRefDataSingleton<RefLanguageList, LanguageData>.Instance.GetNewLanguage(2155), _difficultyLevel));
         MgrMusic.Instance.PlaySound(Vector3.zero, "Effect_Combat_Warning", 1f, MgrMusic.SoundType.Sound2D, 1);
         if (PlayerButtonEventReg.instance != null)
             PlayerButtonEventReg.instance.SetActive(false);

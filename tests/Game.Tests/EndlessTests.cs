@@ -42,7 +42,7 @@ public class EndlessTests : GameTest
     private void Start(bool endless = true)
     {
         new GameObject("LaunchManager").AddComponent<LaunchManager>().Endless = endless;
-        Assert.True(Host.RunUntil(() => Waves != null && Waves.DiffcultLevel > 0, 300));
+        Assert.True(Host.RunUntil(() => Waves != null && Waves.DifficultyLevel > 0, 300));
     }
 
     /// <summary>
@@ -81,11 +81,11 @@ public class EndlessTests : GameTest
     /// </summary>
     private static void ClearWave()
     {
-        int wave = Waves.DiffcultLevel;
+        int wave = Waves.DifficultyLevel;
         Assert.True(Host.RunUntil(() =>
         {
             Enemies.ForEach(e => e.OnDamage(999999, PlayerCtrl.LocalPlayerInstance.OwnerID));
-            return Waves.DiffcultLevel > wave;
+            return Waves.DifficultyLevel > wave;
         }, 900));
     }
 
@@ -204,7 +204,7 @@ public class EndlessTests : GameTest
         Host.Reset();
         Start(false);
 
-        Assert.Equal(3, Waves.DiffcultLevel);
+        Assert.Equal(3, Waves.DifficultyLevel);
         Assert.Equal(3, Mode.EndlessLevel);
         Assert.Single(PlayerCtrl.LocalPlayerInstance.SkillComponent.PassiveSkills, s => s.SkillId == id);
         Assert.False(Panel.gameObject.activeSelf);
@@ -224,7 +224,7 @@ public class EndlessTests : GameTest
         Host.Run(30);
         EndlessConfigData row = RefEndlessConfigList.Instance.Get(2);
 
-        Assert.Equal(11, Waves.DiffcultLevel);
+        Assert.Equal(11, Waves.DifficultyLevel);
         Assert.Same(row, Waves.EcData);
         Assert.Equal(Mathf.CeilToInt(row.TotalHp * (1 + 10 * MgrNewMain.instance.Params.EndlessLevelAdd)), Waves.TotalHp);
         Pick(0);
