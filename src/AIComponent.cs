@@ -84,7 +84,7 @@ public class AiComponent : IComponent
         get
         {
             return !Pause && !_ctrl.HasDead && GameModeManager.Instance != null && GameModeManager.Instance.GameMode != null
-                && GameModeManager.Instance.GameMode.ModeState1 == GameModeBase.ModeState.MissionStart;
+                && GameModeManager.Instance.GameMode.CurModeState == GameModeBase.ModeState.MissionStart;
         }
     }
 

@@ -12,7 +12,7 @@ public class AstarCtrl : PlayerCtrl
         _notify = new EventNotifyBase<ushort>();
         _notify.add<AI.AIFightState>((ushort)E_NetwordEventId.E_NetEvent_FightState, SetFightState);
         _notify.add<GameModeBase.ModeState>((ushort)E_NetwordEventId.E_NetEvent_ModeState, SetModeState);
-        _netSycn = new NetSyncBase(_notify, this);
+        _netSync = new NetSyncBase(_notify, this);
 
         HasDead = false;
         CapsuleCollider collider = gameObject.AddComponent<CapsuleCollider>();
@@ -24,15 +24,15 @@ public class AstarCtrl : PlayerCtrl
         CtrlController = collider;
 
         gameObject.AddComponent<Seeker>();
-        AIPathComponent navMeshAgent = gameObject.AddComponent<AIPathComponent>();
-        navMeshAgent.slowWhenNotFacingTarget = false;
-        navMeshAgent.height = collider.height;
+        AIPathComponent aiPath = gameObject.AddComponent<AIPathComponent>();
+        aiPath.slowWhenNotFacingTarget = false;
+        aiPath.height = collider.height;
         // Zero slowdown and end distance keep full speed right up to the path's end point.
-        navMeshAgent.slowdownDistance = 0f;
-        navMeshAgent.endReachedDistance = 0f;
-        navMeshAgent.rotationSpeed = 1080;
-        navMeshAgent.Init(this);
-        navMeshAgent.maxAcceleration = 9999;
+        aiPath.slowdownDistance = 0f;
+        aiPath.endReachedDistance = 0f;
+        aiPath.rotationSpeed = 1080;
+        aiPath.Init(this);
+        aiPath.maxAcceleration = 9999;
 
         // A kinematic, gravity-free body lets the trigger collider receive events without physics
         // moving the object. Freezing X and Z rotation keeps it upright.
@@ -74,8 +74,7 @@ public class AstarCtrl : PlayerCtrl
         }
         else
         {
-            string model = GameDataManager.GetRoleModeName();
-            LoadModel(model);
+            LoadModel(GameDataManager.GetRoleModeName());
         }
 
         var renderQ = GameModeManager.Instance.GameMode.GetRenderQ();

@@ -67,7 +67,7 @@ public class CharacterBaseCtrl : MonoBehaviour
     protected int health;
     protected TotalAddition _totalAddition = new TotalAddition();
     protected HpBar _hp;
-    protected NetSyncBase _netSycn;
+    protected NetSyncBase _netSync;
     private BuffManager _buffManager;
     private SkillComponent_Normal _skillComponent;
     private MoveComponent _moveComponent;

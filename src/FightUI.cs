@@ -90,7 +90,7 @@ public class FightResultPanel : MonoBehaviour
         }
         Debug.Log("Result: level " + _levelId + ", gold " + Gold + ", exp " + _exp + ", rewards " + RewardList.Count + ", mats " + Mats);
         // 章节打完时结算在 GameOver 之前打开：结束这一局，下次开始从下一章
-        if (GameModeManager.Instance.GameMode.ModeState1 != GameModeBase.ModeState.End)
+        if (GameModeManager.Instance.GameMode.CurModeState != GameModeBase.ModeState.End)
         {
             GameModeManager.Instance.GameMode.GameOver();
         }

@@ -19,7 +19,7 @@ public class GameModeBase
     protected int _playerIndex;
     private int _renderQ = 3000;
 
-    public ModeState ModeState1
+    public ModeState CurModeState
     {
         get { return _modeState; }
     }

@@ -267,7 +267,7 @@ public class GameModeEndless : GameModeBasic
         GameCamera.instance.transform.position = new Vector3(-62.9552f, 35.12973f, -20.15759f);
         // The scene load starts before the fade-in so the two overlap; the coroutine waits for the
         // load only after the fade.
-        var resourceRequest = SceneManager.LoadSceneAsync("Endless", LoadSceneMode.Additive);
+        var sceneLoad = SceneManager.LoadSceneAsync("Endless", LoadSceneMode.Additive);
         // The fade-in runs when HandGuideLevel is 5, or for any level other than 0 and 1.
         if (GameDataManager.HandGuideLevel == 5 || (_loadlevel!=0 && _loadlevel!=1))
         {
@@ -284,7 +284,7 @@ public class GameModeEndless : GameModeBasic
             // 1 afterwards.
             LoadingCanvas.Instance.SetLoadingAlpha(1);
         }
-        yield return resourceRequest;
+        yield return sceneLoad;
 
         // The object in the loaded scene must be named exactly "MissionManager".
         GameModeManager.Instance.CurMission = GameObject.Find("MissionManager").GetComponent<MissionManager>();

@@ -114,19 +114,18 @@ public class GameModeSolo : GameModeBasic
             WndGameConsole.Instance.mono.Level.text = "Lv."+ MgrNewMain.GameProgressData.PlayerLevel.ToString();
             WndGameConsole.Instance.mono.txtGold.text = MgrNewMain.GameProgressData.Gold.ToString();
             GameModeManager.Instance.UIFightBase.ResultPanel.AddGold(MgrNewMain.GameProgressData.Gold);
-            List<int> intList = new List<int>();
+            List<int> rewardIds = new List<int>();
             // Saved reward ids form a '|'-separated list. When it is empty, AddExpAndReward still
             // gets an empty list, so saved experience is restored.
             if (!string.IsNullOrEmpty(MgrNewMain.GameProgressData.SoloRewardStrs))
             {
                 int[] progressLevelRewards = ValueParseTool.ToInts(MgrNewMain.GameProgressData.SoloRewardStrs, '|');
-                intList.AddRange(progressLevelRewards);
+                rewardIds.AddRange(progressLevelRewards);
             }
-            GameModeManager.Instance.UIFightBase.ResultPanel.AddExpAndReward(MgrNewMain.GameProgressData.GameExp,intList);
+            GameModeManager.Instance.UIFightBase.ResultPanel.AddExpAndReward(MgrNewMain.GameProgressData.GameExp,rewardIds);
             if (!string.IsNullOrEmpty(MgrNewMain.GameProgressData.Mats))
             {
-                string mats = MgrNewMain.GameProgressData.Mats;
-                GameModeManager.Instance.UIFightBase.ResultPanel.AddMats(mats);
+                GameModeManager.Instance.UIFightBase.ResultPanel.AddMats(MgrNewMain.GameProgressData.Mats);
             } 
         }
         // 关卡跳转
@@ -393,8 +392,7 @@ public class GameModeSolo : GameModeBasic
         // awaited.
         Resources.UnloadUnusedAssets();
 
-        var resourceRequest = SceneManager.LoadSceneAsync(mapName, LoadSceneMode.Additive);
-        yield return resourceRequest; 
+        yield return SceneManager.LoadSceneAsync(mapName, LoadSceneMode.Additive);
 
         // HandGuideLevel moves from 5 to 6 after the first load, so the tutorial-finish report is
         // sent only once.

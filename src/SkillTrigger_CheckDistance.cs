@@ -33,7 +33,7 @@ public class SkillTrigger_CheckDistance : SkillTrigger.SkillTriggerBase
             End(); return;
         }
         // Checks run only while the mission is in progress.
-        if (GameModeManager.Instance.GameMode.ModeState1 != GameModeBase.ModeState.MissionStart)
+        if (GameModeManager.Instance.GameMode.CurModeState != GameModeBase.ModeState.MissionStart)
         {
             return;
         }

@@ -46,7 +46,7 @@ public class SkillTrigger_LaserHitEnemy : SkillTrigger.SkillTriggerBase
     {
         // Does nothing outside the mission-start state, so the beam freezes rather than ends
         // between rounds.
-        if (GameModeManager.Instance.GameMode.ModeState1 != GameModeBase.ModeState.MissionStart) { return; }
+        if (GameModeManager.Instance.GameMode.CurModeState != GameModeBase.ModeState.MissionStart) { return; }
         // While the owner is dead the trigger pauses unless it has already reached the End state.
         if (_subSkill.Ctrl.HasDead && _triggerState!=SkillTrigger.TriggerState.End) { return; }
         base.Action();

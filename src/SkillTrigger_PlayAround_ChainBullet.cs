@@ -54,7 +54,7 @@ public class SkillTrigger_PlayAround_ChainBullet : SkillTrigger_PlayAround_Fly
 
     public override void Action()
     {
-        if (GameModeManager.Instance.GameMode.ModeState1 != GameModeBase.ModeState.MissionStart)
+        if (GameModeManager.Instance.GameMode.CurModeState != GameModeBase.ModeState.MissionStart)
         {
             return;
         }

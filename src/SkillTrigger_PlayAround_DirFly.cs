@@ -50,7 +50,7 @@ public class SkillTrigger_PlayAround_DirFly : SkillTrigger_PlayAround
     }
     public override void Action()
     {
-        if (GameModeManager.Instance.GameMode.ModeState1 != GameModeBase.ModeState.MissionStart)
+        if (GameModeManager.Instance.GameMode.CurModeState != GameModeBase.ModeState.MissionStart)
         {
             return;
         }

@@ -162,7 +162,7 @@ public class SkillTrigger_PlayAround_Fist : SkillTrigger_PlayAround
 
     public override void Action()
     {
-        if (GameModeManager.Instance.GameMode.ModeState1 != GameModeBase.ModeState.MissionStart || (_subSkill as SubSkillAround).Pause)
+        if (GameModeManager.Instance.GameMode.CurModeState != GameModeBase.ModeState.MissionStart || (_subSkill as SubSkillAround).Pause)
         {
             return;
         }

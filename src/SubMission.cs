@@ -230,7 +230,7 @@ public abstract class SubMission : MonoBehaviour
 
     public virtual void CheckTime()
     {
-        if (GameModeManager.Instance.GameMode.ModeState1 != GameModeBase.ModeState.MissionStart || TotalHp <= 0)
+        if (GameModeManager.Instance.GameMode.CurModeState != GameModeBase.ModeState.MissionStart || TotalHp <= 0)
         {
             return;
         }

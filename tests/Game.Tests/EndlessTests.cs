@@ -131,7 +131,7 @@ public class EndlessTests : GameTest
         Pick(1);
 
         Assert.False(Panel.gameObject.activeSelf);
-        Assert.Equal(GameModeBase.ModeState.MissionStart, Mode.ModeState1);
+        Assert.Equal(GameModeBase.ModeState.MissionStart, Mode.CurModeState);
         Assert.Contains(PlayerCtrl.LocalPlayerInstance.SkillComponent.PassiveSkills, s => s.SkillId == id);
         Assert.Equal(id, JsonUtility.FromJson<SkillChooseData>(GameDataManager.EndlessHaveChoosen).Passives);
         ClearWave();
