@@ -84,12 +84,11 @@ public class FollowPathLogic : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             var t = parent.GetChild(i);
-            var trans = t;
-            if (trans.name.Contains("109"))
+            if (t.name.Contains("109"))
             {
                 var item = new FollowItem(t, parent, t.localPosition, t.rotation);
                 List.Add(item);
-                GetPoint(trans);
+                GetPoint(t);
             }
         }
     }

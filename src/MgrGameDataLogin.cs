@@ -35,10 +35,10 @@ public class MgrGameDataLogin
             {
                 // The openid here is fixed to "NONE", so this branch always logs the error and
                 // keeps the device id.
-                string _wxId = "NONE";
-                if (_wxId != "NONE")
+                string _openId = "NONE";
+                if (_openId != "NONE")
                 {
-                    _uniqueId = _wxId;
+                    _uniqueId = _openId;
                 }
                 else
                 {
@@ -47,10 +47,10 @@ public class MgrGameDataLogin
             }
             else if (loginPlatform == LoginPlatform.QQ)
             {
-                string _wxId = "NONE";
-                if (_wxId != "NONE")
+                string _openId = "NONE";
+                if (_openId != "NONE")
                 {
-                    _uniqueId = _wxId;
+                    _uniqueId = _openId;
                 }
                 else
                 {
@@ -258,26 +258,26 @@ public class MgrGameDataLogin
     {
         // Daily tasks come from group 1 and keep a date field; the regular tasks in group 2 do
         // not. Both are keyed by task id.
-        JsonValue daliyTasksData = JsonValue.Object();
+        JsonValue dailyTasksData = JsonValue.Object();
 
-        List<TaskData> daliyTaskList = RefTaskList.Instance.GetTasksByGroup(1);
-        if (daliyTaskList.Count > 0)
+        List<TaskData> dailyTaskList = RefTaskList.Instance.GetTasksByGroup(1);
+        if (dailyTaskList.Count > 0)
         {
-            for (int i = 0; i < daliyTaskList.Count; i++)
+            for (int i = 0; i < dailyTaskList.Count; i++)
             {
-                TaskData _task = daliyTaskList[i];
+                TaskData _task = dailyTaskList[i];
 
-                JsonValue _jsonDaliyTask = JsonValue.Object();
+                JsonValue _jsonDailyTask = JsonValue.Object();
 
-                _jsonDaliyTask.Add("TaskId", _task.Id.ToString());
-                _jsonDaliyTask.Add("TaskDate", 0);
-                _jsonDaliyTask.Add("TaskStatus", 0);
+                _jsonDailyTask.Add("TaskId", _task.Id.ToString());
+                _jsonDailyTask.Add("TaskDate", 0);
+                _jsonDailyTask.Add("TaskStatus", 0);
 
-                daliyTasksData.Add(_task.Id.ToString(), _jsonDaliyTask);
+                dailyTasksData.Add(_task.Id.ToString(), _jsonDailyTask);
             }
         }
 
-        GameDataManager.PlayerDaliyTasks = JsonUtilityPlus.ToString(daliyTasksData);
+        GameDataManager.PlayerDaliyTasks = JsonUtilityPlus.ToString(dailyTasksData);
 
         JsonValue tasksData = JsonValue.Object();
 

@@ -210,11 +210,11 @@ public class RefLevelList : BaseRefDataSingleton<RefLevelList, LevelData>
                     // The candidate list is rebuilt on every draw, so one id can come out more
                     // than once across draws.
                     tempRewards.Clear();
-                    int seed = RandomTool.Range(0, sumPower);
+                    int roll = RandomTool.Range(0, sumPower);
                     foreach (var range in idRanges)
                     {
-                        seed -= range[2];
-                        if (seed < 0)
+                        roll -= range[2];
+                        if (roll < 0)
                         {
                             for (int j = range[0]; j <= range[1]; j++)
                             {
@@ -249,16 +249,16 @@ public class RefLevelList : BaseRefDataSingleton<RefLevelList, LevelData>
     {
         // Joins the ShowReward ranges of every level in the chapter. An unknown chapter gives an
         // empty list.
-        List<int> l = new List<int>();
+        List<int> rewards = new List<int>();
         if (m_dic.ContainsKey(chapter))
         {
             foreach (LevelData c in m_dic[chapter])
             {
-                ValueParseTool.AddIntRanges(ref l, c.ShowReward, ';', '_');
+                ValueParseTool.AddIntRanges(ref rewards, c.ShowReward, ';', '_');
             }
         }
 
-        return l;
+        return rewards;
     }
 
     //不同章不一样的关卡

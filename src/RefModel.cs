@@ -104,20 +104,20 @@ public class RefModelList : BaseRefDataSingleton<RefModelList, ModelData>
     }
 
     /// <summary>
-    /// The id is rankLevel plus an offset drawn from t_rpm up to 6. Below rank 16 the offset starts
+    /// The id is rankLevel plus an offset drawn from minOffset up to 6. Below rank 16 the offset starts
     /// at 1-rankLevel, so the sum starts at 1; from rank 16 it starts at -15. The clamp to 1..row
     /// count assumes Ids run 1..N, and an id with no row falls back to 1.
     /// </summary>
     public int GetRandomModel(int rankLevel)
     {
-        int t_rpm = 1;
+        int minOffset = 1;
         if (rankLevel < 16)
         {
-            t_rpm = 1 - rankLevel;
+            minOffset = 1 - rankLevel;
         }
         else
-            t_rpm = -15;
-        int id = rankLevel + RandomTool.Range(t_rpm, 6);
+            minOffset = -15;
+        int id = rankLevel + RandomTool.Range(minOffset, 6);
         id = Mathf.Clamp(id, 1, refList.Count);
         ModelData md = Get(id);
         if (md != null)

@@ -224,24 +224,24 @@ public class RefMonsterList : BaseRefDataSingleton<RefMonsterList, MonsterData>
     public MonsterData GetByGroup(List<RegionId> regionIds)
     {
         int count = regionIds.Count;
-        List<RegionId> monsterIds = new List<RegionId>();
+        List<RegionId> candidates = new List<RegionId>();
         for (int i = 0; i < count; i++)
         {
             // MonsterId 2000 is admitted only while the candidate list is still empty.
-            if (monsterIds.Count <= 0 || regionIds[i].MonsterId != 2000)
+            if (candidates.Count <= 0 || regionIds[i].MonsterId != 2000)
             {
                 if (regionIds[i].LimitCount == -1 || regionIds[i].LimitCount > 0)
                 {
-                    monsterIds.Add(regionIds[i]);
+                    candidates.Add(regionIds[i]);
                 }
             }
         }
         int mid = 1;
-        if (monsterIds.Count > 0)
+        if (candidates.Count > 0)
         {
-            if (lastRegion == null || lastRegion.LimitCount <= 0 || !monsterIds.Exists(r => r.MonsterId == lastRegion.MonsterId))
+            if (lastRegion == null || lastRegion.LimitCount <= 0 || !candidates.Exists(r => r.MonsterId == lastRegion.MonsterId))
             {
-                RegionId r = monsterIds[RandomTool.Range(0, monsterIds.Count)];
+                RegionId r = candidates[RandomTool.Range(0, candidates.Count)];
                 lastRegion = new RegionId()
                 {
                     MonsterId = r.MonsterId,

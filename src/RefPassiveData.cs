@@ -82,7 +82,7 @@ public class RefPassiveDataList : BaseRefDataSingleton<RefPassiveDataList, Passi
     public bool GetHasLearn(string passiveId)
     {
         var skillArr = new SkillJson[0];
-        bool flag = false;
+        bool hasLearned = false;
         if (!string.IsNullOrEmpty(GameDataManager.HasLearnSkill))
         {
             skillArr = JsonHelper.getJsonArray<SkillJson>(GameDataManager.HasLearnSkill, false);
@@ -93,13 +93,13 @@ public class RefPassiveDataList : BaseRefDataSingleton<RefPassiveDataList, Passi
                 {
                     if (skillArr[i].SkillId == passiveId)
                     {
-                        flag = true;
+                        hasLearned = true;
                         break;
                     }
                 }
             }
         }
-        return flag;
+        return hasLearned;
     }
 
     /// <summary>
@@ -143,13 +143,13 @@ public class RefPassiveDataList : BaseRefDataSingleton<RefPassiveDataList, Passi
     public PassiveData[] GetRandomPassives(Dictionary<int, int> customDic, int resultCount = 3)
     {
         int maxUnlockChapter = RefLevelList.Instance.Get(GameDataManager.CurrentLevel).Chapter;
-        Array array = Enum.GetValues(typeof(PassiveType));
+        Array passiveTypes = Enum.GetValues(typeof(PassiveType));
         List<int> removeType = new List<int>();
-        foreach (int enumValues in array)
+        foreach (int type in passiveTypes)
         {
-            if (customDic.ContainsKey(enumValues) && customDic[enumValues] >= _maxLimit[enumValues])
+            if (customDic.ContainsKey(type) && customDic[type] >= _maxLimit[type])
             {
-                removeType.Add(enumValues);
+                removeType.Add(type);
             }
         }
         for (int i = 0; i < _tmpList.Count;)

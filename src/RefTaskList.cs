@@ -118,8 +118,8 @@ public class RefTaskList : BaseRefDataSingleton<RefTaskList, TaskData>
     protected override void OnLoaded ()
     {
         base.OnLoaded ();
-        foreach (var len in refList) {
-            len.ParseValue ();
+        foreach (var task in refList) {
+            task.ParseValue ();
         }
     }
 }
@@ -172,9 +172,9 @@ public class TimeTasks
 
     public Info Get (int Id)
     {
-        foreach (var len in Data) {
-            if (len.Id == Id) {
-                return len;
+        foreach (var info in Data) {
+            if (info.Id == Id) {
+                return info;
             }
         }
         return null;

@@ -80,9 +80,8 @@ public class MgrModel : BaseMgrSingleton<MgrModel>
         GameObject _obj = Resources.Load<GameObject>(Name);
         if (_obj != null)
         {
-            GameObject modelObj = _obj;
             UiModelItem _modelItem = new UiModelItem();
-            _modelItem.obj = modelObj;
+            _modelItem.obj = _obj;
             // The check avoids a duplicate-key exception if the name was cached meanwhile.
             if (!list.ContainsKey(Name))
             {
@@ -108,9 +107,8 @@ public class MgrModel : BaseMgrSingleton<MgrModel>
         GameObject _obj = Resources.Load<GameObject>("Motion/" + Name);
         if (_obj != null)
         {
-            GameObject modelObj = _obj;
             UiModelItem _modelItem = new UiModelItem();
-            _modelItem.obj = modelObj;
+            _modelItem.obj = _obj;
             if (!expressionList.ContainsKey(Name))
             {
                 expressionList.Add(Name, _modelItem);
@@ -136,9 +134,8 @@ public class MgrModel : BaseMgrSingleton<MgrModel>
         GameObject _obj = Resources.Load<GameObject>("Hero_Weapon/" + name);
         if (_obj != null)
         {
-            GameObject modelObj = _obj;
             UiModelItem _modelItem = new UiModelItem();
-            _modelItem.obj = modelObj;
+            _modelItem.obj = _obj;
             if (!armsList.ContainsKey(name))
             {
                 armsList.Add(name, _modelItem);
