@@ -25,11 +25,11 @@ public class EffectSystem : MonoBehaviour {
                     // A 0.1-radius sphere cast, up to 5 units, only against the Wall layer. A
                     // BoundWall also needs that layer to bounce.
                     if (Physics.SphereCast(preForward, spColliderRadius, fromPC.MoveForward, out hit, 5, 1 << LayerMask.NameToLayer("Wall"))) {
-                        var reflectVTF = Vector3.Reflect(fromPC.MoveForward, hit.normal);
-                        DebugGame.DrawLine(preForward,preForward+reflectVTF*2,Color.red,2);
+                        var reflectDir = Vector3.Reflect(fromPC.MoveForward, hit.normal);
+                        DebugGame.DrawLine(preForward,preForward+reflectDir*2,Color.red,2);
                         DebugGame.DrawLine(hit.point,hit.point+new Vector3(0,2,0),Color.blue,2);
                         // A missed cast leaves the heading unchanged.
-                        fromPC.MoveRotation = Quaternion.LookRotation(reflectVTF);
+                        fromPC.MoveRotation = Quaternion.LookRotation(reflectDir);
                     }
                 }
             }

@@ -205,17 +205,17 @@ public class MgrGameDataLogin
         JsonValue _equipsData = JsonValue.Object();
         // Equipment storage is emptied before AddNewEquip adds the two starting items.
         GameDataManager.PlayerEquipData = JsonUtilityPlus.ToString(JsonValue.Object());
-        string _equipId = "1";
+        string _subWeaponEquipId = "1";
         // Slot keys are the equip type name plus "_1", each mapping to one of the equipment ids
         // just created.
-        _equipsData.Add(EquipType.SubWeapon.ToString() + "_1", _equipId);
+        _equipsData.Add(EquipType.SubWeapon.ToString() + "_1", _subWeaponEquipId);
         
-        CommonFunction.AddNewEquip(_equipId, "10001");
+        CommonFunction.AddNewEquip(_subWeaponEquipId, "10001");
         
-        string _equipId1 = "2";
-        _equipsData.Add(EquipType.Weapon.ToString() + "_1", _equipId1);
+        string _weaponEquipId = "2";
+        _equipsData.Add(EquipType.Weapon.ToString() + "_1", _weaponEquipId);
         
-        CommonFunction.AddNewEquip(_equipId1, "20004");
+        CommonFunction.AddNewEquip(_weaponEquipId, "20004");
         
         GameDataManager.PlayerEquips = JsonUtilityPlus.ToString(_equipsData);
 

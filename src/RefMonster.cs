@@ -277,10 +277,10 @@ public class RefMonsterList : BaseRefDataSingleton<RefMonsterList, MonsterData>
         MonsterData md = Get(bid);
         if (!string.IsNullOrEmpty(md.Extend))
         {
-            MonsterData md1 = Get(ValueParseTool.ToInts(md.Extend, '|')[0]);
-            if (md1 != null)
+            MonsterData firstPart = Get(ValueParseTool.ToInts(md.Extend, '|')[0]);
+            if (firstPart != null)
             {
-                if (md1.Type == 5)
+                if (firstPart.Type == 5)
                 {
                     return true;
                 }

@@ -67,14 +67,14 @@ public class RefRewardList : BaseRefDataSingleton<RefRewardList, RewardData>
                         d.Icon = "Icon_Key_2";
                         break;
                     case RewardType.Chest:
-                        int[] idArr = ValueParseTool.ToInts(d.RewardParam, '_');
-                        EquipData ed1 = RefEquipList.Instance.Get(idArr[0]);
-                        d.Icon = ed1 != null ? ed1.IconName : "";
+                        int[] chestIds = ValueParseTool.ToInts(d.RewardParam, '_');
+                        EquipData chestEquip = RefEquipList.Instance.Get(chestIds[0]);
+                        d.Icon = chestEquip != null ? chestEquip.IconName : "";
                         break;
                     case RewardType.Item:
-                        int[] idArr1 = ValueParseTool.ToInts(d.RewardParam, '_');
-                        EquipData ed2 = RefEquipList.Instance.Get(idArr1[0]);
-                        d.Icon = ed2 != null ? ed2.IconName : "";
+                        int[] itemIds = ValueParseTool.ToInts(d.RewardParam, '_');
+                        EquipData itemEquip = RefEquipList.Instance.Get(itemIds[0]);
+                        d.Icon = itemEquip != null ? itemEquip.IconName : "";
                         break;
                     default:
                         break;

@@ -82,8 +82,8 @@ public abstract class SubMission : MonoBehaviour
                 {
                     if (i != _lastRegion)
                     {
-                        RoguelikeData dt1 = BaseRefDataSingleton<RefRoguelikeList, RoguelikeData>.Instance.Get(i);
-                        if (dt1 != null)
+                        RoguelikeData regionData = BaseRefDataSingleton<RefRoguelikeList, RoguelikeData>.Instance.Get(i);
+                        if (regionData != null)
                         {
                             if (_lastRegion != i)
                             {
@@ -292,8 +292,8 @@ public abstract class SubMission : MonoBehaviour
                 }
             }
 
-            var config1 = GameCamera.instance.CamWall.GetComponent<SpawnPointConfig>();
-            spawnPoints.AddRange(config1.SpawnPoints);
+            var wallConfig = GameCamera.instance.CamWall.GetComponent<SpawnPointConfig>();
+            spawnPoints.AddRange(wallConfig.SpawnPoints);
             if (spawnPoints.Count > 0)
             {
                 var index = RandomTool.Range(0, spawnPoints.Count);
