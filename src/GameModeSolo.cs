@@ -63,7 +63,7 @@ public class GameModeSolo : GameModeBasic
         playerPrivateData.isRobot = false;
         playerPrivateData.MoveSpeed = 25f;
         playerPrivateData.AutoSkillAI = true;
-        playerPrivateData.TeamID = 1;
+        playerPrivateData.TeamID = RoomDataManager.PlayerTeam;
         playerPrivateData.PassivePoint = 0;
         playerPrivateData.playerMaxHealth = PlayerPrivateData.BaseHealth;
         playerPrivateData.PlayerScore = 0;
