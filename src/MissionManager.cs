@@ -211,8 +211,7 @@ public class MissionManager : MonoBehaviour
             SubMission_ReachPos subMission = Missions[i] as SubMission_ReachPos;
             if (subMission != null)
             {
-                float distance = Vector3.Distance(subMission.transform.position, sPos);
-                length += distance;
+                length += Vector3.Distance(subMission.transform.position, sPos);
                 sPos = subMission.transform.position;
             }
         }
