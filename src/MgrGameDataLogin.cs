@@ -35,10 +35,10 @@ public class MgrGameDataLogin
             {
                 // The openid here is fixed to "NONE", so this branch always logs the error and
                 // keeps the device id.
-                string _wxId = "NONE";
-                if (_wxId != "NONE")
+                string _openId = "NONE";
+                if (_openId != "NONE")
                 {
-                    _uniqueId = _wxId;
+                    _uniqueId = _openId;
                 }
                 else
                 {
@@ -47,10 +47,10 @@ public class MgrGameDataLogin
             }
             else if (loginPlatform == LoginPlatform.QQ)
             {
-                string _wxId = "NONE";
-                if (_wxId != "NONE")
+                string _openId = "NONE";
+                if (_openId != "NONE")
                 {
-                    _uniqueId = _wxId;
+                    _uniqueId = _openId;
                 }
                 else
                 {
@@ -205,17 +205,17 @@ public class MgrGameDataLogin
         JsonValue _equipsData = JsonValue.Object();
         // Equipment storage is emptied before AddNewEquip adds the two starting items.
         GameDataManager.PlayerEquipData = JsonUtilityPlus.ToString(JsonValue.Object());
-        string _equipId = "1";
+        string _subWeaponEquipId = "1";
         // Slot keys are the equip type name plus "_1", each mapping to one of the equipment ids
         // just created.
-        _equipsData.Add(EquipType.SubWeapon.ToString() + "_1", _equipId);
+        _equipsData.Add(EquipType.SubWeapon.ToString() + "_1", _subWeaponEquipId);
         
-        CommonFunction.AddNewEquip(_equipId, "10001");
+        CommonFunction.AddNewEquip(_subWeaponEquipId, "10001");
         
-        string _equipId1 = "2";
-        _equipsData.Add(EquipType.Weapon.ToString() + "_1", _equipId1);
+        string _weaponEquipId = "2";
+        _equipsData.Add(EquipType.Weapon.ToString() + "_1", _weaponEquipId);
         
-        CommonFunction.AddNewEquip(_equipId1, "20004");
+        CommonFunction.AddNewEquip(_weaponEquipId, "20004");
         
         GameDataManager.PlayerEquips = JsonUtilityPlus.ToString(_equipsData);
 
@@ -258,26 +258,26 @@ public class MgrGameDataLogin
     {
         // Daily tasks come from group 1 and keep a date field; the regular tasks in group 2 do
         // not. Both are keyed by task id.
-        JsonValue daliyTasksData = JsonValue.Object();
+        JsonValue dailyTasksData = JsonValue.Object();
 
-        List<TaskData> daliyTaskList = RefTaskList.Instance.GetTasksByGroup(1);
-        if (daliyTaskList.Count > 0)
+        List<TaskData> dailyTaskList = RefTaskList.Instance.GetTasksByGroup(1);
+        if (dailyTaskList.Count > 0)
         {
-            for (int i = 0; i < daliyTaskList.Count; i++)
+            for (int i = 0; i < dailyTaskList.Count; i++)
             {
-                TaskData _task = daliyTaskList[i];
+                TaskData _task = dailyTaskList[i];
 
-                JsonValue _jsonDaliyTask = JsonValue.Object();
+                JsonValue _jsonDailyTask = JsonValue.Object();
 
-                _jsonDaliyTask.Add("TaskId", _task.Id.ToString());
-                _jsonDaliyTask.Add("TaskDate", 0);
-                _jsonDaliyTask.Add("TaskStatus", 0);
+                _jsonDailyTask.Add("TaskId", _task.Id.ToString());
+                _jsonDailyTask.Add("TaskDate", 0);
+                _jsonDailyTask.Add("TaskStatus", 0);
 
-                daliyTasksData.Add(_task.Id.ToString(), _jsonDaliyTask);
+                dailyTasksData.Add(_task.Id.ToString(), _jsonDailyTask);
             }
         }
 
-        GameDataManager.PlayerDaliyTasks = JsonUtilityPlus.ToString(daliyTasksData);
+        GameDataManager.PlayerDaliyTasks = JsonUtilityPlus.ToString(dailyTasksData);
 
         JsonValue tasksData = JsonValue.Object();
 

@@ -38,7 +38,7 @@ public abstract class SubMission : MonoBehaviour
     public bool IsLastMap;
     protected float _hpRatio = 1;
     protected List<RegionId> _randomRegions = new List<RegionId>();
-    protected int _bakeupTotalHp;
+    protected int _backupTotalHp;
     /// <summary>
     /// Static, so the region chosen last is shared by every sub mission and the next random pick
     /// leaves it out.
@@ -46,9 +46,9 @@ public abstract class SubMission : MonoBehaviour
     protected static int _lastRegion;
     protected virtual void Start()
     {
-        if (_bakeupTotalHp == 0)
+        if (_backupTotalHp == 0)
         {
-            _bakeupTotalHp = TotalHp;
+            _backupTotalHp = TotalHp;
         }
     }
 
@@ -82,8 +82,8 @@ public abstract class SubMission : MonoBehaviour
                 {
                     if (i != _lastRegion)
                     {
-                        RoguelikeData dt1 = BaseRefDataSingleton<RefRoguelikeList, RoguelikeData>.Instance.Get(i);
-                        if (dt1 != null)
+                        RoguelikeData regionData = BaseRefDataSingleton<RefRoguelikeList, RoguelikeData>.Instance.Get(i);
+                        if (regionData != null)
                         {
                             if (_lastRegion != i)
                             {
@@ -115,7 +115,7 @@ public abstract class SubMission : MonoBehaviour
         }
         // TotalHp and its backup are reset on every call; with no regions the mission has 0 HP and
         // spawns nothing.
-        TotalHp = _bakeupTotalHp = RegionIds != null ? Mathf.CeilToInt(BaseRefDataSingleton<RefMonsterList, MonsterData>.Instance.GetMaxHp(RegionIds)*_hpRatio) : 0;
+        TotalHp = _backupTotalHp = RegionIds != null ? Mathf.CeilToInt(BaseRefDataSingleton<RefMonsterList, MonsterData>.Instance.GetMaxHp(RegionIds)*_hpRatio) : 0;
     }
 
     protected virtual void ShowWarningUI(float warningTm = 1.5f, float moveTm = 1f)
@@ -196,7 +196,7 @@ public abstract class SubMission : MonoBehaviour
             ctrl.ppData.PlayerScore = Mathf.Clamp(Mathf.CeilToInt(ctrl.MaxHealth*1f/2000), 1, 20);
             // A monster's share of the mission experience matches its share of total HP: 500 of
             // 5000 HP with ExpPercent 0.2 gives 0.02.
-            ctrl.ppData.ExpPercent = hp*1f/_bakeupTotalHp * ExpPercent;
+            ctrl.ppData.ExpPercent = hp*1f/_backupTotalHp * ExpPercent;
             if (dt.Type == 0)
             {
                 float[] collScales = ValueParseTool.ToFloats(dt.Scale, '|');
@@ -230,7 +230,7 @@ public abstract class SubMission : MonoBehaviour
 
     public virtual void CheckTime()
     {
-        if (GameModeManager.Instance.GameMode.ModeState1 != GameModeBase.ModeState.MissionStart || TotalHp <= 0)
+        if (GameModeManager.Instance.GameMode.CurModeState != GameModeBase.ModeState.MissionStart || TotalHp <= 0)
         {
             return;
         }
@@ -292,8 +292,8 @@ public abstract class SubMission : MonoBehaviour
                 }
             }
 
-            var config1 = GameCamera.instance.CamWall.GetComponent<SpawnPointConfig>();
-            spawnPoints.AddRange(config1.SpawnPoints);
+            var wallConfig = GameCamera.instance.CamWall.GetComponent<SpawnPointConfig>();
+            spawnPoints.AddRange(wallConfig.SpawnPoints);
             if (spawnPoints.Count > 0)
             {
                 var index = RandomTool.Range(0, spawnPoints.Count);
