@@ -1,5 +1,5 @@
 using UnityEngine;
-using DrabeVia.Pun;
+using Photon.Pun;
 
 public class EffectSystem : MonoBehaviour {
     private float spColliderRadius = 0.1f;
@@ -15,7 +15,7 @@ public class EffectSystem : MonoBehaviour {
             if (other.CompareTag("Wall") || other.CompareTag("BoundWall"))
             {
                 // 因为在本地逻辑更加准确，所以不广播。如果真的需要广播，需要把此逻辑放到Raycast前
-                if (DrabeViaNetwork.IsMasterClient)
+                if (PhotonNetwork.IsMasterClient)
                 {
                     RaycastHit hit;
                     // Starts one MoveForward step back, so the cast begins in front of the wall

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GCenter.Pun;
+using Photon.Pun;
 
 /// <summary>
 /// Instant blink forward by _flashDis; only the owning client moves the caster.
@@ -19,7 +19,7 @@ public class SkillTrigger_Flash : SkillTrigger.SkillTriggerBase
     public override void Start()
     {
         base.Start();
-        if (GCenterNetwork.IsMine)
+        if (PhotonNetwork.IsMine)
         {
             _endPoint = SubSkill.Ctrl.transform.position + SubSkill.Ctrl.SelfTrans.forward * _flashDis;
             _endPoint.y = SubSkill.Ctrl.transform.position.y;

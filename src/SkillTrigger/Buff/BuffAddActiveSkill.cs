@@ -1,4 +1,4 @@
-using DrabeVia.Pun;
+using Photon.Pun;
 using UnityEngine;
 
 
@@ -15,7 +15,7 @@ namespace SkillTrigger.Buff
         public override void StartLogic()
         {
             base.StartLogic();
-            if (DrabeViaNetwork.IsMine)
+            if (PhotonNetwork.IsMine)
             {
                 (_owner as PlayerCtrl).SkillComponent.AddSkill(_info.ObjStr, _info.effectValue == 1? true : false);
             }

@@ -1,4 +1,4 @@
-using DrabeVia.Pun;
+using Photon.Pun;
 using UnityEngine;
 
 
@@ -12,7 +12,7 @@ namespace SkillTrigger.Buff
         public override void StartLogic()
         {
             base.StartLogic();
-            if (DrabeViaNetwork.IsMine)
+            if (PhotonNetwork.IsMine)
             {
                 (_owner as PlayerCtrl).SkillComponent.AddSkill(_info.ObjStr, false);
             }

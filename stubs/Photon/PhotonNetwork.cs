@@ -1,8 +1,8 @@
-// Plain stand-in for the game's networking library (DrabeVia.Pun): the game runs on one client,
+// Plain stand-in for the Photon PUN networking library (Photon.Pun): the game runs on one client,
 // which owns every object.
-namespace DrabeVia.Pun
+namespace Photon.Pun
 {
-    public static class DrabeViaNetwork
+    public static class PhotonNetwork
     {
         public static bool IsMine
         {
