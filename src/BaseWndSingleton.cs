@@ -35,9 +35,9 @@ public abstract class BaseWndSingleton<TWnd, TMono> : BaseWnd where TWnd : BaseW
         OnInit(_wnd.GetComponent<TMono>());
     }
 
-    public virtual void OnInit(TMono _T2)
+    public virtual void OnInit(TMono _mono)
     {
-        mono = _T2;
+        mono = _mono;
     }
 
     public virtual void OnDestroy()

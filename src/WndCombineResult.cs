@@ -7,8 +7,8 @@ using UnityEngine;
 public class WndCombineResult : BaseWndSingleton<WndCombineResult, WndCombineResultMono> {
     private WndItemEquipEffectMono[] equipEffects;
 
-    public override void OnInit(WndCombineResultMono _T2) {
-        base.OnInit(_T2);
+    public override void OnInit(WndCombineResultMono _mono) {
+        base.OnInit(_mono);
         CommonFunction.SetButtonClick(mono.goMask, delegate {
             OnClose();
         });

@@ -9,9 +9,9 @@ using UnityEngine.UI;
 /// </summary>
 public class WndCommonInfo : BaseWndSingleton<WndCommonInfo, WndCommonInfoMono>
 {
-    public override void OnInit(WndCommonInfoMono _T2)
+    public override void OnInit(WndCommonInfoMono _mono)
     {
-        base.OnInit(_T2);
+        base.OnInit(_mono);
         CommonFunction.SetButtonClick(mono.btnClose, delegate
         {
             OnClose();

@@ -13,9 +13,9 @@ public class WndCurrencyExchange : BaseWndSingleton<WndCurrencyExchange, WndCurr
     private int cost;
     private Action callback;
 
-    public override void OnInit(WndCurrencyExchangeMono _T2)
+    public override void OnInit(WndCurrencyExchangeMono _mono)
     {
-        base.OnInit(_T2);
+        base.OnInit(_mono);
         CommonFunction.SetButtonClick(mono.btnClose, delegate
         {
             OnClose();

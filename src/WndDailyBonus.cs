@@ -26,9 +26,9 @@ public class WndDailyBonus : BaseWndSingleton<WndDailyBonus, WndDailyBonusMono>
         }
     }
 
-    public override void OnInit(WndDailyBonusMono _T2)
+    public override void OnInit(WndDailyBonusMono _mono)
     {
-        base.OnInit(_T2);
+        base.OnInit(_mono);
         wndItems = null;
         
         CommonFunction.SetButtonClick(mono.btnRecv, RecvOnClick);

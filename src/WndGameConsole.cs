@@ -28,9 +28,9 @@ public class WndGameConsole : BaseWndSingleton<WndGameConsole, WndGameConsoleMon
     /// </summary>
     public bool IsLevelUp;
 
-    public override void OnInit(WndGameConsoleMono _T2)
+    public override void OnInit(WndGameConsoleMono _mono)
     {
-        base.OnInit(_T2);
+        base.OnInit(_mono);
         OnOpen();
     }
 

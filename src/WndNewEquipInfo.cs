@@ -9,9 +9,9 @@ public class WndNewEquipInfo : BaseWndSingleton<WndNewEquipInfo, WndNewEquipInfo
 {
     private EquipInfo _info;
 
-    public override void OnInit(WndNewEquipInfoMono _T2)
+    public override void OnInit(WndNewEquipInfoMono _mono)
     {
-        base.OnInit(_T2);
+        base.OnInit(_mono);
         CommonFunction.SetButtonClick(mono.btnClose, OnClose);
         CommonFunction.SetButtonClick(mono.btnEquip, EquipOnClick);
     }
