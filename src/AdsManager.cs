@@ -59,7 +59,7 @@ public class AdsManager : MonoBehaviour
         {
             return false;
         }
-        return GDT_Android.Ins.IsRewardVedioReady();
+        return GDT_Android.Ins.IsRewardVideoReady();
     }
 
     public void ShowRewardVideo(ADType aDType, Callback cb)

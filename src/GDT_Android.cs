@@ -80,7 +80,7 @@ public class GDT_Android : MonoBehaviour
     public void LoadCustomRewardVideo(ADType adType)
     {
         // Skips reloading when an ad of this type is already loaded.
-        if (IsCustomVedioReady(adType))
+        if (IsCustomVideoReady(adType))
         {
             DebugGame.Log("广告已经准备好了：" + adType.ToString());
             return;
@@ -95,7 +95,7 @@ public class GDT_Android : MonoBehaviour
     /// </summary>
     public void LoadIttVideo()
     {
-        if (IsIttVedioReady())
+        if (IsIttVideoReady())
         {
             DebugGame.Log("itt广告已经准备好了");
             return;
@@ -109,7 +109,7 @@ public class GDT_Android : MonoBehaviour
     /// 普通广告是否准备好
     /// </summary>
     /// <returns></returns>
-    public bool IsRewardVedioReady()
+    public bool IsRewardVideoReady()
     {
         if (Android2Unity.InAndroid)
         {
@@ -121,7 +121,7 @@ public class GDT_Android : MonoBehaviour
     /// itt广告是否准备好
     /// </summary>
     /// <returns></returns>
-    public bool IsIttVedioReady()
+    public bool IsIttVideoReady()
     {
         if (Android2Unity.InAndroid)
         {
@@ -134,7 +134,7 @@ public class GDT_Android : MonoBehaviour
     /// </summary>
     /// <param name="type"></param>
     /// <returns></returns>
-    public bool IsCustomVedioReady(ADType type)
+    public bool IsCustomVideoReady(ADType type)
     {
         if (Android2Unity.InAndroid)
         {
