@@ -166,7 +166,7 @@ public class GDT_Android : MonoBehaviour
     {
         DebugGame.Log("广告初始化完成！" + s);
         Android2Unity.SDK_InitDown = true;
-        // Once the SDK is up, ad loading starts with check code 0.
+        // Once the SDK is up, ad loading starts with no delay.
         AdsManager.instance.LoadAdAndCheck(0);
     }
 
@@ -196,8 +196,8 @@ public class GDT_Android : MonoBehaviour
     {
         DebugGame.Log("广告出错：" + s);
         AdsManager.instance.OnPlayFailed();
-        // After a playback error the failure is reported first, then a reload is requested with
-        // code 2.
+        // After a playback error the failure is reported first, then a reload is requested after
+        // 2 seconds.
         AdsManager.instance.LoadAdAndCheck(2);
     }
     /// <summary>
@@ -234,7 +234,7 @@ public class GDT_Android : MonoBehaviour
     public void OnIttVideoError(string s)
     {
         DebugGame.Log("itt广告出错：" + s);
-        // An itt error only requests a reload with code 3; no failure is reported.
+        // An itt error only requests a reload after 3 seconds; no failure is reported.
         AdsManager.instance.LoadAdAndCheck(3);
     }
     #endregion
