@@ -22,7 +22,7 @@ public class Android2Unity : MonoBehaviour
     private GameObject offlineHintObj;
     private GameObject onConnectingObj;
 
-    private bool downloadSuccessed = false;
+    private bool downloadSucceeded = false;
 
     private int frameCount = 0;
 

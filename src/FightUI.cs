@@ -217,7 +217,7 @@ public class EventStatusPanel : MonoBehaviour
 {
     public int CompletedLevels;
 
-    public void UpdateOnLevelCompelted()
+    public void UpdateOnLevelCompleted()
     {
         CompletedLevels++;
     }

@@ -171,7 +171,7 @@ public class GameModeSolo : GameModeBasic
         _loadlevel++;
         _loadLevelId++;
             
-        GameModeManager.Instance.UIFightBase.EventStaus.UpdateOnLevelCompelted();
+        GameModeManager.Instance.UIFightBase.EventStaus.UpdateOnLevelCompleted();
         
         LevelData nextLevel = BaseRefDataSingleton<RefLevelList, LevelData>.Instance.Get(_curLevelDt.Chapter,_loadlevel);
         if (nextLevel == null)//本章完成

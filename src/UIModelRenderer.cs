@@ -39,7 +39,7 @@ public class UIModelRenderer
         }
     }
 
-    public void RandomIdel(int min, int max)
+    public void RandomIdle(int min, int max)
     {
     }
 }

@@ -487,7 +487,7 @@ public class WndNewEquip : BaseWndSingleton<WndNewEquip, WndNewEquipMono>
         {
             var copy = GameObject.Instantiate(item.obj);
             modelRenderer.SetModel(copy, 5f, 1.3f, -0.1f, 5f);
-            modelRenderer.RandomIdel(1, 6);
+            modelRenderer.RandomIdle(1, 6);
         });
     }
 
