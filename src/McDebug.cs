@@ -70,12 +70,12 @@ public class McDebug : MonoBehaviour {
                 JsonValue value = new JsonValue();
                 value.Add("MailTitle", "gmtest1");
                 value.Add("MailContent", "i am gm");
-                var a = "";
-                if (a.Length > 0)
+                var rewards = "";
+                if (rewards.Length > 0)
                 {
-                    a = a.Remove(a.Length - 1);
+                    rewards = rewards.Remove(rewards.Length - 1);
                 }
-                value.Add("MailRewardString", a);
+                value.Add("MailRewardString", rewards);
                 value.Add("MailSenderName", "gm");
                 value.Add("MailSenderIcon", "Avatar_1");
             }
@@ -84,21 +84,21 @@ public class McDebug : MonoBehaviour {
                 JsonValue value = new JsonValue();
                 value.Add("MailTitle", "gmtest1");
                 value.Add("MailContent", "i am gm");
-                var a = "";
+                var rewards = "";
                 for (int i = 0; i < BaseRefDataSingleton<RefSkillList>.Instance.refList.Count; i++)
                 {
                     if ((int)BaseRefDataSingleton<RefSkillList>.Instance.refList[i].skillType == 0)
                     {
                         // Each reward entry is "itemId:0;", and the trailing ';' is stripped
                         // below.
-                        a += BaseRefDataSingleton<RefSkillList>.Instance.refList[i].itemId + ":" + 0 + ";";
+                        rewards += BaseRefDataSingleton<RefSkillList>.Instance.refList[i].itemId + ":" + 0 + ";";
                     }
                 }
-                if (a.Length > 0)
+                if (rewards.Length > 0)
                 {
-                    a = a.Remove(a.Length - 1);
+                    rewards = rewards.Remove(rewards.Length - 1);
                 }
-                value.Add("MailRewardString", a);
+                value.Add("MailRewardString", rewards);
                 value.Add("MailSenderName", "gm");
                 value.Add("MailSenderIcon", "Avatar_1");
             }
@@ -140,8 +140,7 @@ public class McDebug : MonoBehaviour {
     }
     private string GetWriteToTxtPath()
     {
-        string path = Application.persistentDataPath + "/DebugConfig.txt";
-        return path;
+        return Application.persistentDataPath + "/DebugConfig.txt";
     }
 
     /// <summary>
@@ -150,27 +149,27 @@ public class McDebug : MonoBehaviour {
     /// </summary>
     public IEnumerator dealCoroutine()
     {
-        string paths = GetWriteToTxtPath();
-        WWW _m_wDownloadingObj = new WWW("file://" + paths);
-        if (_m_wDownloadingObj == null)
+        string path = GetWriteToTxtPath();
+        WWW www = new WWW("file://" + path);
+        if (www == null)
         {
             yield break;
         }
 
-        while (!_m_wDownloadingObj.isDone)
+        while (!www.isDone)
             yield return 0;
 
         //应用
-        if (!string.IsNullOrEmpty(_m_wDownloadingObj.error))
+        if (!string.IsNullOrEmpty(www.error))
         {
-            Debug.Log(_m_wDownloadingObj.error);
+            Debug.Log(www.error);
         }
         else
         {
-            Debug.Log(_m_wDownloadingObj.text);
-            if (!_m_wDownloadingObj.text.Equals(""))
+            Debug.Log(www.text);
+            if (!www.text.Equals(""))
             {
-                ResPath = _m_wDownloadingObj.text;
+                ResPath = www.text;
             }
 
         }
