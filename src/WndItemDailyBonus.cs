@@ -45,17 +45,17 @@ public class WndItemDailyBonus : MonoBehaviour
         {
             case RewardType.Equip:
                 // For equipment rewards RewardParam holds the equipment row id as a single number.
-                var equipEffect = BaseRefDataSingleton<RefEquipList, EquipData>.Instance.Get(Data.RewardParam.ToInt());
-                if (equipEffect == null)
+                var equipData = BaseRefDataSingleton<RefEquipList, EquipData>.Instance.Get(Data.RewardParam.ToInt());
+                if (equipData == null)
                 {
                     gameObject.SetActive(false);
                 }
                 else
                 {
-                    CommonFunction.SetText(txtItem, equipEffect.Name_Local);
-                    CommonFunction.SetColor(txtItem, CommonFunction.GetQualityColor(equipEffect.Quality));
-                    CommonFunction.SetIcon(imgQuality, CommonFunction.GetQualityImgName(equipEffect.Quality, false));
-                    CommonFunction.SetIcon(imgIcon, equipEffect.IconName);
+                    CommonFunction.SetText(txtItem, equipData.Name_Local);
+                    CommonFunction.SetColor(txtItem, CommonFunction.GetQualityColor(equipData.Quality));
+                    CommonFunction.SetIcon(imgQuality, CommonFunction.GetQualityImgName(equipData.Quality, false));
+                    CommonFunction.SetIcon(imgIcon, equipData.IconName);
                 }
                 break;
             case RewardType.Gold:

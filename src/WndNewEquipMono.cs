@@ -38,8 +38,8 @@ public class WndNewEquipMono : MonoBehaviour
     {
         if (index >= lstItem.Count)
         {
-            var mono = Instantiate(wndItem, itemContent);
-            var wndItemBag = mono.GetComponent<WndItemBagMono>();
+            var itemObj = Instantiate(wndItem, itemContent);
+            var wndItemBag = itemObj.GetComponent<WndItemBagMono>();
             if (wndItemBag != null)
             {
                 lstItem.Add(wndItemBag);
