@@ -11,7 +11,7 @@ public class CombineMesh : MonoBehaviour
     {
         MeshFilter[] meshFilters = gameObject.GetComponentsInChildren<MeshFilter>();
         Dictionary<string, Material> materialDic = new Dictionary<string, Material>();
-        Dictionary<string, List<CombineInstance>> dictionary = new Dictionary<string, List<CombineInstance>>();
+        Dictionary<string, List<CombineInstance>> instanceDic = new Dictionary<string, List<CombineInstance>>();
 
         for (int i = 0; i < meshFilters.Length; i++)
         {
@@ -28,15 +28,15 @@ public class CombineMesh : MonoBehaviour
             }
 
             //把材质使用情况记下来
-            if (dictionary.ContainsKey(material.name))
+            if (instanceDic.ContainsKey(material.name))
             {
-                dictionary[material.name].Add(combineInstance);
+                instanceDic[material.name].Add(combineInstance);
             }
             else
             {
-                List<CombineInstance> list = new List<CombineInstance>();
-                list.Add(combineInstance);
-                dictionary[material.name] = list;
+                List<CombineInstance> instances = new List<CombineInstance>();
+                instances.Add(combineInstance);
+                instanceDic[material.name] = instances;
             }
 
             // Destroy is deferred to the end of the frame, so the collected meshes stay usable for
@@ -60,7 +60,7 @@ public class CombineMesh : MonoBehaviour
             MeshFilter filter = (MeshFilter)go.AddComponent(typeof(MeshFilter));
             filter.mesh = new Mesh();
 
-            filter.mesh.CombineMeshes(dictionary[md.Key].ToArray());
+            filter.mesh.CombineMeshes(instanceDic[md.Key].ToArray());
 
             MeshRenderer meshRenderer = (MeshRenderer)go.AddComponent(typeof(MeshRenderer));
             meshRenderer.sharedMaterial = md.Value;
