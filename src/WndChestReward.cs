@@ -50,7 +50,7 @@ public class WndChestReward : BaseWndSingleton<WndChestReward, WndChestRewardMon
 
         CommonFunction.SetText(mono.TxtTitle, RefLanguageList.Instance.GetNewLanguage(2085));
         CommonFunction.SetText(mono.txtOpen, RefLanguageList.Instance.GetNewLanguage(2018));
-        CommonFunction.SetText(mono.txtReturn, RefLanguageList.Instance.GetNewLanguage((1107)));
+        CommonFunction.SetText(mono.txtReturn, RefLanguageList.Instance.GetNewLanguage(1107));
 
         mono.transform.SetAsLastSibling();
 
