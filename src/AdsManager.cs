@@ -62,10 +62,10 @@ public class AdsManager : MonoBehaviour
         return GDT_Android.Ins.IsRewardVideoReady();
     }
 
-    public void ShowRewardVideo(ADType aDType, Callback cb)
+    public void ShowRewardVideo(ADType adType, Callback cb)
     {
-        this.nowADType = aDType;
-        if (aDType == ADType.None)
+        this.nowADType = adType;
+        if (adType == ADType.None)
         {
             Debug.Log("调用了没有配置的广告！");
             return;
