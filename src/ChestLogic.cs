@@ -61,9 +61,9 @@ public class ChestLogic : MonoBehaviour
         {
             var itemData = BaseRefDataSingleton<RefEquipList, EquipData>.Instance.Get(_rewards[i]); 
             var item = new ChestItem();
-            var value = itemData == null ? "Icon_Gold" : itemData.IconName;
+            var iconName = itemData == null ? "Icon_Gold" : itemData.IconName;
 
-            item.Chest = GamePool.instance.GetGO(value, true, GamePool.PoolType.Icon);
+            item.Chest = GamePool.instance.GetGO(iconName, true, GamePool.PoolType.Icon);
             // Only the first item carries the gold amount, so the counter is credited once however
             // many icons there are.
             if (i == 0)
@@ -74,7 +74,7 @@ public class ChestLogic : MonoBehaviour
             item.Trans = item.Chest.transform;
             item.Trans.rotation = Quaternion.Euler(-45f, -90f, 0f);
             
-            if (value.Equals("Icon_Gold"))
+            if (iconName.Equals("Icon_Gold"))
             {
                 // Integer division: with i=2 and count=4, 2*5/4 is 2, so the height is 8; this
                 // value is overwritten below.
@@ -82,7 +82,7 @@ public class ChestLogic : MonoBehaviour
                 item.Trans.localScale = Vector3.one * 0.0035f;
                 item.EndPos = _selfTrans.position + Quaternion.Euler(0f, Random.Range(0, 360), 0f) * _selfTrans.forward * (float)Random.Range(4, 7);
             }
-            else if (value.Contains("Equip") || value.Contains("Weapon"))
+            else if (iconName.Contains("Equip") || iconName.Contains("Weapon"))
             {
                 item.MaxHigh = 8f;
                 item.Trans.localScale = Vector3.one * 0.008f;
@@ -97,7 +97,7 @@ public class ChestLogic : MonoBehaviour
                 go.transform.localRotation = Quaternion.identity;
                 go.transform.localScale = new Vector3(300, 100, 300);
             }
-            else if (value.Contains("Item"))
+            else if (iconName.Contains("Item"))
             {
                 item.MaxHigh = 10 - i * 5 / count;
                 item.Trans.localScale = Vector3.one * 0.005f;
