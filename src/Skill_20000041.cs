@@ -40,15 +40,15 @@ public class Skill_20000041 : SkillConfigBase_Abs
         // instance.
         var skillTarget = new SkillTarget(Vector3.zero, Vector3.zero, "0", (SkillTargetEnum)_dt.RuneFxData.SkillTarget);
         ssb.SetSkillTarget(skillTarget);
-        int num1 = 1;
+        int triggerIdx = 1;
         ssb.SetTriggers(new SkillTriggerBase[] {
-            new SkillTrigger_AttackMoveHolding(num1++, ssb, new SkillTriggerCondition_Time(0), true, true,true),
-            new SkillTrigger_PlayAnimation(num1++, ssb, new SkillTriggerCondition_Time(0), _dt.RuneFxData.Animation),
-            new SkillTrigger_PlayAnimation(num1++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, "AniEnd"), "attack_3"),
-            new SkillTrigger_EndTriggerForTime(num1++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl,"AniEnd"),2.1f,true,"walk"),
+            new SkillTrigger_AttackMoveHolding(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), true, true,true),
+            new SkillTrigger_PlayAnimation(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), _dt.RuneFxData.Animation),
+            new SkillTrigger_PlayAnimation(triggerIdx++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, "AniEnd"), "attack_3"),
+            new SkillTrigger_EndTriggerForTime(triggerIdx++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl,"AniEnd"),2.1f,true,"walk"),
 
-            new SkillTrigger_AimTarget(num1++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, "AniEnd"), true, false, 0, true),
-            new SkillTrigger_PlayFxAtAtkPos(num1++, ssb, new SkillTriggerCondition_Time(0), "ScreamingToFuck",0.9f, new Vector3(0, 0, 0), false, true, Vector3.one, false),
+            new SkillTrigger_AimTarget(triggerIdx++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, "AniEnd"), true, false, 0, true),
+            new SkillTrigger_PlayFxAtAtkPos(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), "ScreamingToFuck",0.9f, new Vector3(0, 0, 0), false, true, Vector3.one, false),
         });
         // A NextSkill perf hands off to whatever SetNextSkill assigns. The roar sets no follow-up
         // here.
@@ -57,28 +57,28 @@ public class Skill_20000041 : SkillConfigBase_Abs
         SubSkillBase ssb1 = new SubSkillBase();
         ssb1.Init(ctrl, _dt.SkillId, _dt.SkillId + "1");
         ssb1.SetSkillTarget(skillTarget);
-        num1 = 1;
+        triggerIdx = 1;
         ssb1.SetTriggers(new SkillTriggerBase[] {
-            new SkillTrigger_EndTriggerForTime(num1++, ssb1, new SkillTriggerCondition_AnimaFinish(ssb1.Ctrl, "AniEnd"),0),
+            new SkillTrigger_EndTriggerForTime(triggerIdx++, ssb1, new SkillTriggerCondition_AnimaFinish(ssb1.Ctrl, "AniEnd"),0),
         });
         ssb1.SkillPerf = new SkillPerf_NextSkill(ssb1);
         // The array holds 40 entries as 20 bullet/cast pairs, so it must stay even: the loop
         // writes i and i + 1.
-        int index3 = 40;
-        SubSkillBase[] arr = new SubSkillBase[index3];
+        int subSkillCount = 40;
+        SubSkillBase[] arr = new SubSkillBase[subSkillCount];
         // Each pair fires 0.1 s after the previous one, so the pairs fire at 0, 0.1 … 1.9 s.
-        float index4 = 0;
-        for (int i = 0; i < index3; i += 2)
+        float startTime = 0;
+        for (int i = 0; i < subSkillCount; i += 2)
         {
             // index advances twice per pair, so bullets get even suffixes and casts odd ones. The
             // first pair is 200000412/200000413 and the last is 200000450/200000451.
-            var b1 = GetAnBulletSSBTime(ctrl, index++, index4, "CrossMan_attack03_projectile", _rotateUpdate, _tarScale, _tarSpeed, _tarDistance);
-            var b2 = GetAnEffectSSBTime(ctrl, index++, index4, "CrossMan_attack03_cast");
+            var b1 = GetAnBulletSSBTime(ctrl, index++, startTime, "CrossMan_attack03_projectile", _rotateUpdate, _tarScale, _tarSpeed, _tarDistance);
+            var b2 = GetAnEffectSSBTime(ctrl, index++, startTime, "CrossMan_attack03_cast");
             arr[i] = b1;
             arr[i + 1] = b2;
             // Repeated float addition drifts slightly, so the later start times are only close to
             // exact tenths.
-            index4 += 0.1f;
+            startTime += 0.1f;
         }
 
 
@@ -128,10 +128,10 @@ public class Skill_20000041 : SkillConfigBase_Abs
         SubSkillBase ssb = new SubSkillBase();
         ssb.Init(ctrl, _dt.SkillId, _dt.SkillId + index);
         ssb.SetSkillTarget(new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy));
-        int num1 = 1;
+        int triggerIdx = 1;
         ssb.SetTriggers(new SkillTriggerBase[] {
-            new SkillTrigger_PlayFxAtAtkPos(num1++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, aniFinishName), effectName, 1f, new Vector3(0, 1, 0), false, true, Vector3.one, true),
-            new SkillTrigger_EndTriggerForAni(num1++, ssb, new SkillTriggerCondition_Time(0), "EndAttack", true),
+            new SkillTrigger_PlayFxAtAtkPos(triggerIdx++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, aniFinishName), effectName, 1f, new Vector3(0, 1, 0), false, true, Vector3.one, true),
+            new SkillTrigger_EndTriggerForAni(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), "EndAttack", true),
         });
         ssb.SkillPerf = new SkillPerf_NextSkill(ssb);
         return ssb;
@@ -146,13 +146,13 @@ public class Skill_20000041 : SkillConfigBase_Abs
         SubSkillBase ssb = new SubSkillBase();
         ssb.Init(ctrl, _dt.SkillId, _dt.SkillId + index);
         ssb.SetSkillTarget(new SkillTarget(bulletEuler, Vector3.zero, "0", SkillTargetEnum.Enemy));
-        int num1 = 1;
+        int triggerIdx = 1;
         ssb.SetTriggers(new SkillTriggerBase[] {
-            new SkillTrigger_PlayFx(num1++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, aniFinishName), effectName, "0|0|0", false, 2, _tarScale, 0, true, BodyBips.BodyEffectRoot),
-            new SkillTrigger_EndTriggerForAni(num1++, ssb, new SkillTriggerCondition_Time(0), "EndAttack", false),
-            new SkillTrigger_Fly(num1++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, aniFinishName), FlyType.Line, new FlyAction.FlyParam(_tarSpeed, _tarDistance), 0, true, false),
-            new SkillTrigger_CheckCollider(num1++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, SkillTargetEnum.Enemy),
-            new SkillTrigger_Hit(num1++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
+            new SkillTrigger_PlayFx(triggerIdx++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, aniFinishName), effectName, "0|0|0", false, 2, _tarScale, 0, true, BodyBips.BodyEffectRoot),
+            new SkillTrigger_EndTriggerForAni(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), "EndAttack", false),
+            new SkillTrigger_Fly(triggerIdx++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, aniFinishName), FlyType.Line, new FlyAction.FlyParam(_tarSpeed, _tarDistance), 0, true, false),
+            new SkillTrigger_CheckCollider(triggerIdx++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, SkillTargetEnum.Enemy),
+            new SkillTrigger_Hit(triggerIdx++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
         });
         ssb.SkillPerf = new SkillPerf_NextSkill(ssb);
         return ssb;
@@ -166,10 +166,10 @@ public class Skill_20000041 : SkillConfigBase_Abs
         SubSkillBase ssb = new SubSkillBase();
         ssb.Init(ctrl, _dt.SkillId, _dt.SkillId + index);
         ssb.SetSkillTarget(new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy));
-        int num1 = 1;
+        int triggerIdx = 1;
         ssb.SetTriggers(new SkillTriggerBase[] {
-            new SkillTrigger_PlayFxAtAtkPos(num1++, ssb, new SkillTriggerCondition_Time(delayTime), effectName, 0.9f, new Vector3(0, 1, 0), false, true, Vector3.one, true),
-            new SkillTrigger_EndTriggerForTime(num1++, ssb, new SkillTriggerCondition_Time(delayTime), 0.1f, true, ""),
+            new SkillTrigger_PlayFxAtAtkPos(triggerIdx++, ssb, new SkillTriggerCondition_Time(delayTime), effectName, 0.9f, new Vector3(0, 1, 0), false, true, Vector3.one, true),
+            new SkillTrigger_EndTriggerForTime(triggerIdx++, ssb, new SkillTriggerCondition_Time(delayTime), 0.1f, true, ""),
         });
         ssb.SkillPerf = new SkillPerf_NextSkill(ssb);
         return ssb;
@@ -184,13 +184,13 @@ public class Skill_20000041 : SkillConfigBase_Abs
         SubSkillBase ssb = new SubSkillBase();
         ssb.Init(ctrl, _dt.SkillId, _dt.SkillId + index);
         ssb.SetSkillTarget(new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy));
-        int num1 = 1;
+        int triggerIdx = 1;
         ssb.SetTriggers(new SkillTriggerBase[] {
-            new SkillTrigger_PlayFx(num1++, ssb, new SkillTriggerCondition_Time(startTime), effectName, "0|0|0", false, 2, _tarScale, 0, true, BodyBips.BodyEffectRoot),
-            new SkillTrigger_EndTriggerForTime(num1++, ssb, new SkillTriggerCondition_Time(startTime), 0.1f, false, ""),
-            new SkillTrigger_FlyFromBulletPoint(num1++, ssb, new SkillTriggerCondition_Time(startTime), FlyType.Line, new FlyAction.FlyParam(_tarSpeed, _tarDistance), 0),
-            new SkillTrigger_CheckCollider(num1++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, SkillTargetEnum.Enemy),
-            new SkillTrigger_Hit(num1++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
+            new SkillTrigger_PlayFx(triggerIdx++, ssb, new SkillTriggerCondition_Time(startTime), effectName, "0|0|0", false, 2, _tarScale, 0, true, BodyBips.BodyEffectRoot),
+            new SkillTrigger_EndTriggerForTime(triggerIdx++, ssb, new SkillTriggerCondition_Time(startTime), 0.1f, false, ""),
+            new SkillTrigger_FlyFromBulletPoint(triggerIdx++, ssb, new SkillTriggerCondition_Time(startTime), FlyType.Line, new FlyAction.FlyParam(_tarSpeed, _tarDistance), 0),
+            new SkillTrigger_CheckCollider(triggerIdx++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, SkillTargetEnum.Enemy),
+            new SkillTrigger_Hit(triggerIdx++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
         });
         ssb.SkillPerf = new SkillPerf_NextSkill(ssb);
         return ssb;

@@ -32,29 +32,29 @@ public class Skill_20000043 : SkillConfigBase_Abs
             // All three sub-skills share the suffix "2".
             ssb.Init(ctrl, _dt.SkillId, _dt.SkillId + "2");
             ssb.SetSkillTarget(new SkillTarget(-45 * i * Vector3.up, Vector3.zero, "0", SkillTargetEnum.Enemy));
-            int num1 = 1;
+            int triggerIdx = 1;
             // Only the first bullet turns the character and plays the animation, so the other two
             // share its facing and pose.
             if (i == 0)
             {
                 ssb.SetTriggers(new SkillTriggerBase[] {
-                    new SkillTrigger_AttackMoveHolding(num1++, ssb, new SkillTriggerCondition_Time(0), true, true,true),
-                    new SkillTrigger_AimTarget(num1++, ssb, new SkillTriggerCondition_Time(0), true, false, 0, false),
-                    new SkillTrigger_PlayFx(num1++, ssb,new SkillTriggerCondition_Time(0),_dt.RuneFxData.Projectile, "0|0.5|0",true,2.5f,_tarScale,0,true, BodyBips.BodyEffectRoot),
-                    new SkillTrigger_PlayAnimation(num1++, ssb, new SkillTriggerCondition_Time(0), _dt.RuneFxData.Animation),
-                    new SkillTrigger_CheckCollider(num1++, ssb,new SkillTriggerCondition_Broadcast(ssb.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[] { 12, 19, 20 },SkillTargetEnum.Enemy, 999, .8f),
-                    new SkillTrigger_Hit(num1++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
-                    new SkillTrigger_EndTriggerForAni(num1++, ssb, new SkillTriggerCondition_Time(0), "EndAttack",true),
+                    new SkillTrigger_AttackMoveHolding(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), true, true,true),
+                    new SkillTrigger_AimTarget(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), true, false, 0, false),
+                    new SkillTrigger_PlayFx(triggerIdx++, ssb,new SkillTriggerCondition_Time(0),_dt.RuneFxData.Projectile, "0|0.5|0",true,2.5f,_tarScale,0,true, BodyBips.BodyEffectRoot),
+                    new SkillTrigger_PlayAnimation(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), _dt.RuneFxData.Animation),
+                    new SkillTrigger_CheckCollider(triggerIdx++, ssb,new SkillTriggerCondition_Broadcast(ssb.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[] { 12, 19, 20 },SkillTargetEnum.Enemy, 999, .8f),
+                    new SkillTrigger_Hit(triggerIdx++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
+                    new SkillTrigger_EndTriggerForAni(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), "EndAttack",true),
                 });
             }
             else
             {
                 ssb.SetTriggers(new SkillTriggerBase[] {
-                    new SkillTrigger_AttackMoveHolding(num1++, ssb, new SkillTriggerCondition_Time(0), true, true,true),
-                    new SkillTrigger_PlayFx(num1++, ssb,new SkillTriggerCondition_Time(0),_dt.RuneFxData.Projectile, "0|0.5|0",true,2.5f,_tarScale,0,true, BodyBips.BodyEffectRoot),
-                    new SkillTrigger_CheckCollider(num1++, ssb,new SkillTriggerCondition_Broadcast(ssb.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[] { 12, 19, 20 },SkillTargetEnum.Enemy, 999, .8f),
-                    new SkillTrigger_Hit(num1++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
-                    new SkillTrigger_EndTriggerForAni(num1++, ssb, new SkillTriggerCondition_Time(0), "EndAttack",true),
+                    new SkillTrigger_AttackMoveHolding(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), true, true,true),
+                    new SkillTrigger_PlayFx(triggerIdx++, ssb,new SkillTriggerCondition_Time(0),_dt.RuneFxData.Projectile, "0|0.5|0",true,2.5f,_tarScale,0,true, BodyBips.BodyEffectRoot),
+                    new SkillTrigger_CheckCollider(triggerIdx++, ssb,new SkillTriggerCondition_Broadcast(ssb.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[] { 12, 19, 20 },SkillTargetEnum.Enemy, 999, .8f),
+                    new SkillTrigger_Hit(triggerIdx++, ssb, new SkillTriggerCondition_Broadcast(ssb.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
+                    new SkillTrigger_EndTriggerForAni(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), "EndAttack",true),
                 });
             }
 

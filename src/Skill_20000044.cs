@@ -29,29 +29,29 @@ public class Skill_20000044 : SkillConfigBase_Abs
         ssb.Init(ctrl, _dt.SkillId, _dt.SkillId + "1");
         var skillTarget = new SkillTarget(Vector3.zero, Vector3.zero, "0", (SkillTargetEnum)_dt.RuneFxData.SkillTarget);
         ssb.SetSkillTarget(skillTarget);
-        int num1 = 1;
+        int triggerIdx = 1;
         ssb.SetTriggers(new SkillTriggerBase[] {
-            new SkillTrigger_AttackMoveHolding(num1++, ssb, new SkillTriggerCondition_Time(0), true, true,true),
-             new SkillTrigger_PlayAnimation(num1++, ssb, new SkillTriggerCondition_Time(0), _dt.RuneFxData.Animation),
-            new SkillTrigger_EndTriggerForAni(num1++, ssb, new SkillTriggerCondition_Time(0), "EndAttack",true),
-            new SkillTrigger_AimTarget(num1++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, "Aim"),true, false, 0, true),
+            new SkillTrigger_AttackMoveHolding(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), true, true,true),
+             new SkillTrigger_PlayAnimation(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), _dt.RuneFxData.Animation),
+            new SkillTrigger_EndTriggerForAni(triggerIdx++, ssb, new SkillTriggerCondition_Time(0), "EndAttack",true),
+            new SkillTrigger_AimTarget(triggerIdx++, ssb, new SkillTriggerCondition_AnimaFinish(ssb.Ctrl, "Aim"),true, false, 0, true),
 
-            new SkillTrigger_PlayFxAtAtkPos(num1++, ssb,new SkillTriggerCondition_Time(0),_dt.RuneFxData.Cast, 1f, new Vector3(0, 0, 0), true, true, Vector3.one, false)
+            new SkillTrigger_PlayFxAtAtkPos(triggerIdx++, ssb,new SkillTriggerCondition_Time(0),_dt.RuneFxData.Cast, 1f, new Vector3(0, 0, 0), true, true, Vector3.one, false)
         });
         ssb.SkillPerf = new SkillPerf_NextSkill(ssb);
 
         SubSkillBase ssb2 = new SubSkillBase();
         ssb2.Init(ctrl, _dt.SkillId, _dt.SkillId + "2");
         ssb2.SetSkillTarget(new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy));
-        num1 = 1;
+        triggerIdx = 1;
         ssb2.SetTriggers(new SkillTriggerBase[] {
-            new SkillTrigger_PlayFx(num1++,ssb2,new SkillTriggerCondition_AnimaFinish(ssb2.Ctrl, "StartAttack"), _dt.RuneFxData.Projectile,
+            new SkillTrigger_PlayFx(triggerIdx++,ssb2,new SkillTriggerCondition_AnimaFinish(ssb2.Ctrl, "StartAttack"), _dt.RuneFxData.Projectile,
             "0|0|0",false, 3, _tarScale, 0,true, BodyBips.BodyEffectRoot),
-            new SkillTrigger_Fly(num1++, ssb2,new SkillTriggerCondition_AnimaFinish(ssb2.Ctrl, "StartAttack"),FlyType.Line,
+            new SkillTrigger_Fly(triggerIdx++, ssb2,new SkillTriggerCondition_AnimaFinish(ssb2.Ctrl, "StartAttack"),FlyType.Line,
             new FlyAction.FlyParam(_tarSpeed,_tarDistance),0,false,true),
-            new SkillTrigger_CheckCollider(num1++, ssb2,new SkillTriggerCondition_Broadcast(ssb2.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[] { 12, 19, 20 },SkillTargetEnum.Enemy),
-            new SkillTrigger_Hit(num1++, ssb2, new SkillTriggerCondition_Broadcast(ssb2.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
-            new SkillTrigger_EndTriggerForAni(num1++, ssb2, new SkillTriggerCondition_Time(0), "EndAttack",false),
+            new SkillTrigger_CheckCollider(triggerIdx++, ssb2,new SkillTriggerCondition_Broadcast(ssb2.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[] { 12, 19, 20 },SkillTargetEnum.Enemy),
+            new SkillTrigger_Hit(triggerIdx++, ssb2, new SkillTriggerCondition_Broadcast(ssb2.Notify), DamageType.AttackPercent, 1, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
+            new SkillTrigger_EndTriggerForAni(triggerIdx++, ssb2, new SkillTriggerCondition_Time(0), "EndAttack",false),
         });
         ssb2.SkillPerf = new SkillPerf_NextSkill(ssb2);
 
