@@ -21,13 +21,13 @@ public class Skill_20000053 : SkillTrigger.SkillConfigBase_Abs
         accumulate.Init(ctrl, _dt.SkillId, _dt.SkillId + "1");
         var target = new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy);
         accumulate.SetSkillTarget(target);
-        int tiggerId = 1;
+        int triggerId = 1;
         accumulate.SetTriggers(new SkillTrigger.SkillTriggerBase[]
         {
-            new SkillTrigger_AttackMoveHolding(tiggerId++,accumulate,new SkillTriggerCondition_Time(),true),
-            new SkillTrigger_PlayAnimation(tiggerId++,accumulate,new SkillTriggerCondition_Time(),_dt.RuneFxData.Animation),            
-            new SkillTrigger_EndTriggerForAni(tiggerId++,accumulate,new SkillTriggerCondition_Time(),"EndAttack",true),
-            new SkillTrigger_AimTarget(tiggerId++,accumulate,new SkillTriggerCondition_Time(),true),
+            new SkillTrigger_AttackMoveHolding(triggerId++,accumulate,new SkillTriggerCondition_Time(),true),
+            new SkillTrigger_PlayAnimation(triggerId++,accumulate,new SkillTriggerCondition_Time(),_dt.RuneFxData.Animation),            
+            new SkillTrigger_EndTriggerForAni(triggerId++,accumulate,new SkillTriggerCondition_Time(),"EndAttack",true),
+            new SkillTrigger_AimTarget(triggerId++,accumulate,new SkillTriggerCondition_Time(),true),
         });
         accumulate.SkillPerf = new SkillPerf_NextSkill(accumulate);
         skillList.Add(accumulate);
@@ -37,14 +37,14 @@ public class Skill_20000053 : SkillTrigger.SkillConfigBase_Abs
         spite.SetSkillTarget(new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy));
         // Trigger ids restart at 1 for each sub-skill; they only need to be unique within one
         // sub-skill.
-        tiggerId = 1;
+        triggerId = 1;
         spite.SetTriggers(new SkillTrigger.SkillTriggerBase[]
         {
-            new SkillTrigger_PlayFx(tiggerId++,spite,new SkillTriggerCondition_AnimaFinish(spite.Ctrl,"StartAttack"),"Bee_Attack1","0|0|0",false,0.5f,1f,0f,false,BodyBips.BodyEffectRoot),
-            new SkillTrigger_PlayFxAtAtkPos(tiggerId++,spite,new SkillTriggerCondition_Time(0.3f),"LineWarning",0.8f,new Vector3(0f,1f,1f),true,true,new Vector3(0.5f,1f,_dt.Distance),false),
-            new SkillTrigger_CheckCollider(tiggerId++,spite,new SkillTriggerCondition_Broadcast(spite.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[]{12,19,20},SkillTargetEnum.Enemy,999f,0.05f,false),
-            new SkillTrigger_Hit(tiggerId++,spite,new SkillTriggerCondition_Broadcast(spite.Notify),DamageType.AttackPercent,1f,999,_dt.RuneFxData.Hit,new SkillEffect[]{},"",BodyBips.BodySurroundRoot),
-            new SkillTrigger_EndTriggerForAni(tiggerId++,spite,new SkillTriggerCondition_Time(),"EndAttack",false),
+            new SkillTrigger_PlayFx(triggerId++,spite,new SkillTriggerCondition_AnimaFinish(spite.Ctrl,"StartAttack"),"Bee_Attack1","0|0|0",false,0.5f,1f,0f,false,BodyBips.BodyEffectRoot),
+            new SkillTrigger_PlayFxAtAtkPos(triggerId++,spite,new SkillTriggerCondition_Time(0.3f),"LineWarning",0.8f,new Vector3(0f,1f,1f),true,true,new Vector3(0.5f,1f,_dt.Distance),false),
+            new SkillTrigger_CheckCollider(triggerId++,spite,new SkillTriggerCondition_Broadcast(spite.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[]{12,19,20},SkillTargetEnum.Enemy,999f,0.05f,false),
+            new SkillTrigger_Hit(triggerId++,spite,new SkillTriggerCondition_Broadcast(spite.Notify),DamageType.AttackPercent,1f,999,_dt.RuneFxData.Hit,new SkillEffect[]{},"",BodyBips.BodySurroundRoot),
+            new SkillTrigger_EndTriggerForAni(triggerId++,spite,new SkillTriggerCondition_Time(),"EndAttack",false),
         });
         spite.SkillPerf = new SkillPerf_NextSkillKillReady(spite);
         skillList.Add(spite);

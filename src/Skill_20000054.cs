@@ -21,13 +21,13 @@ public class Skill_20000054 : SkillTrigger.SkillConfigBase_Abs
         accumulate.Init(ctrl, _dt.SkillId, _dt.SkillId + "1");
         var target = new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy);
         accumulate.SetSkillTarget(target);
-        int tiggerId = 1;
+        int triggerId = 1;
         accumulate.SetTriggers(new SkillTrigger.SkillTriggerBase[]
         {
-            new SkillTrigger_AttackMoveHolding(tiggerId++,accumulate,new SkillTriggerCondition_Time(),true),
-            new SkillTrigger_PlayAnimation(tiggerId++,accumulate,new SkillTriggerCondition_Time(),"Bite Attack"),            
-            new SkillTrigger_EndTriggerForAni(tiggerId++,accumulate,new SkillTriggerCondition_Time(),"EndAttack",true),
-            new SkillTrigger_AimTarget(tiggerId++,accumulate,new SkillTriggerCondition_Time(),true),
+            new SkillTrigger_AttackMoveHolding(triggerId++,accumulate,new SkillTriggerCondition_Time(),true),
+            new SkillTrigger_PlayAnimation(triggerId++,accumulate,new SkillTriggerCondition_Time(),"Bite Attack"),            
+            new SkillTrigger_EndTriggerForAni(triggerId++,accumulate,new SkillTriggerCondition_Time(),"EndAttack",true),
+            new SkillTrigger_AimTarget(triggerId++,accumulate,new SkillTriggerCondition_Time(),true),
         });
         accumulate.SkillPerf = new SkillPerf_NextSkill(accumulate);
         skillList.Add(accumulate);
@@ -35,13 +35,13 @@ public class Skill_20000054 : SkillTrigger.SkillConfigBase_Abs
         SubSkillBase suckBlood = new SubSkillBase();
         suckBlood.Init(ctrl, _dt.SkillId, _dt.SkillId + "2");
         suckBlood.SetSkillTarget(new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy));
-        tiggerId = 1;
+        triggerId = 1;
         suckBlood.SetTriggers(new SkillTrigger.SkillTriggerBase[]
         {
-            new SkillTrigger_PlayFxAtTargetIdPos(tiggerId++,suckBlood,new SkillTriggerCondition_AnimaFinish(suckBlood.Ctrl,"StartAttack"),"Flower_attack","0|1|0",false,1.3f,1f,0f,false),
-            new SkillTrigger_CheckCollider(tiggerId++,suckBlood,new SkillTriggerCondition_Broadcast(suckBlood.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[]{12,19,20},SkillTargetEnum.Enemy,999f,1f,false),
-            new SkillTrigger_Hit(tiggerId++,suckBlood,new SkillTriggerCondition_Broadcast(suckBlood.Notify),DamageType.AttackPercent,1f,999,_dt.RuneFxData.Hit,new SkillEffect[]{},"",BodyBips.BodySurroundRoot),
-            new SkillTrigger_EndTriggerForAni(tiggerId++,suckBlood,new SkillTriggerCondition_Time(),"EndAttack",false),
+            new SkillTrigger_PlayFxAtTargetIdPos(triggerId++,suckBlood,new SkillTriggerCondition_AnimaFinish(suckBlood.Ctrl,"StartAttack"),"Flower_attack","0|1|0",false,1.3f,1f,0f,false),
+            new SkillTrigger_CheckCollider(triggerId++,suckBlood,new SkillTriggerCondition_Broadcast(suckBlood.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[]{12,19,20},SkillTargetEnum.Enemy,999f,1f,false),
+            new SkillTrigger_Hit(triggerId++,suckBlood,new SkillTriggerCondition_Broadcast(suckBlood.Notify),DamageType.AttackPercent,1f,999,_dt.RuneFxData.Hit,new SkillEffect[]{},"",BodyBips.BodySurroundRoot),
+            new SkillTrigger_EndTriggerForAni(triggerId++,suckBlood,new SkillTriggerCondition_Time(),"EndAttack",false),
         });
         // The strike step uses the KillReady perf variant; the charge and cast steps use plain
         // SkillPerf_NextSkill.
@@ -51,11 +51,11 @@ public class Skill_20000054 : SkillTrigger.SkillConfigBase_Abs
         SubSkillBase castFx = new SubSkillBase();
         castFx.Init(ctrl, _dt.SkillId, _dt.SkillId + "3");
         castFx.SetSkillTarget(new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy));
-        tiggerId = 1;
+        triggerId = 1;
         castFx.SetTriggers(new SkillTrigger.SkillTriggerBase[]
         {
-            new SkillTrigger_PlayFxAtAtkPos(tiggerId++,castFx,new SkillTriggerCondition_Time(0f),"Flower_attack_cast",0.8f,new Vector3(0f,0.15f,0f),false,true,Vector3.one,false),
-            new SkillTrigger_EndTriggerForAni(tiggerId++,castFx,new SkillTriggerCondition_Time(),"EndAttack",false),
+            new SkillTrigger_PlayFxAtAtkPos(triggerId++,castFx,new SkillTriggerCondition_Time(0f),"Flower_attack_cast",0.8f,new Vector3(0f,0.15f,0f),false,true,Vector3.one,false),
+            new SkillTrigger_EndTriggerForAni(triggerId++,castFx,new SkillTriggerCondition_Time(),"EndAttack",false),
         });
         castFx.SkillPerf = new SkillPerf_NextSkill(castFx);
         skillList.Add(castFx);

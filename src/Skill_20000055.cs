@@ -21,13 +21,13 @@ public class Skill_20000055 : SkillTrigger.SkillConfigBase_Abs
         pounce01.Init(ctrl, _dt.SkillId, _dt.SkillId + "1");
         var target = new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy);
         pounce01.SetSkillTarget(target);
-        int tiggerId = 1;
+        int triggerId = 1;
         pounce01.SetTriggers(new SkillTrigger.SkillTriggerBase[]
         {
-            new SkillTrigger_AttackMoveHolding(tiggerId++,pounce01,new SkillTriggerCondition_Time(),true),
-            new SkillTrigger_PlayAnimation(tiggerId++,pounce01,new SkillTriggerCondition_Time(),_dt.RuneFxData.Animation),            
-            new SkillTrigger_EndTriggerForAni(tiggerId++,pounce01,new SkillTriggerCondition_Time(),"EndAttack",true),
-            new SkillTrigger_AimTarget(tiggerId++,pounce01,new SkillTriggerCondition_Time(),true),
+            new SkillTrigger_AttackMoveHolding(triggerId++,pounce01,new SkillTriggerCondition_Time(),true),
+            new SkillTrigger_PlayAnimation(triggerId++,pounce01,new SkillTriggerCondition_Time(),_dt.RuneFxData.Animation),            
+            new SkillTrigger_EndTriggerForAni(triggerId++,pounce01,new SkillTriggerCondition_Time(),"EndAttack",true),
+            new SkillTrigger_AimTarget(triggerId++,pounce01,new SkillTriggerCondition_Time(),true),
         });
         pounce01.SkillPerf = new SkillPerf_NextSkill(pounce01);
         skillList.Add(pounce01);
@@ -36,14 +36,14 @@ public class Skill_20000055 : SkillTrigger.SkillConfigBase_Abs
         SubSkillBase pounce02 = new SubSkillBase();
         pounce02.Init(ctrl, _dt.SkillId, _dt.SkillId + "2");
         pounce02.SetSkillTarget(new SkillTarget(Vector3.zero, Vector3.zero, "0", SkillTargetEnum.Enemy));
-        tiggerId = 1;
+        triggerId = 1;
         pounce02.SetTriggers(new SkillTrigger.SkillTriggerBase[]
         {
-            new SkillTrigger_PlayFx(tiggerId++,pounce02,new SkillTriggerCondition_AnimaFinish(pounce02.Ctrl,"StartAttack"),"Spider_attack","0|0.5|0",false,6f,1f,0f,true,BodyBips.BodyEffectRoot),
-            new SkillTrigger_Fly(tiggerId++,pounce02,new SkillTriggerCondition_AnimaFinish(pounce02.Ctrl,"StartAttack"),FlyType.Line,new FlyAction.FlyParam(12f,40f),0f,false,true),
-            new SkillTrigger_CheckCollider(tiggerId++,pounce02,new SkillTriggerCondition_Broadcast(pounce02.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[]{12,19,20},SkillTargetEnum.Enemy,999f,0f,false),
-            new SkillTrigger_Hit(tiggerId++,pounce02,new SkillTriggerCondition_Broadcast(pounce02.Notify),DamageType.AttackPercent,1f,_dt.RuneFxData.HitCount,_dt.RuneFxData.Hit,new SkillEffect[]{},"",BodyBips.BodySurroundRoot),
-            new SkillTrigger_EndTriggerForAni(tiggerId++,pounce02,new SkillTriggerCondition_Time(),"EndAttack",false),
+            new SkillTrigger_PlayFx(triggerId++,pounce02,new SkillTriggerCondition_AnimaFinish(pounce02.Ctrl,"StartAttack"),"Spider_attack","0|0.5|0",false,6f,1f,0f,true,BodyBips.BodyEffectRoot),
+            new SkillTrigger_Fly(triggerId++,pounce02,new SkillTriggerCondition_AnimaFinish(pounce02.Ctrl,"StartAttack"),FlyType.Line,new FlyAction.FlyParam(12f,40f),0f,false,true),
+            new SkillTrigger_CheckCollider(triggerId++,pounce02,new SkillTriggerCondition_Broadcast(pounce02.Notify),SkillCollider.OnTriggerType.EnterAndStay,new int[]{12,19,20},SkillTargetEnum.Enemy,999f,0f,false),
+            new SkillTrigger_Hit(triggerId++,pounce02,new SkillTriggerCondition_Broadcast(pounce02.Notify),DamageType.AttackPercent,1f,_dt.RuneFxData.HitCount,_dt.RuneFxData.Hit,new SkillEffect[]{},"",BodyBips.BodySurroundRoot),
+            new SkillTrigger_EndTriggerForAni(triggerId++,pounce02,new SkillTriggerCondition_Time(),"EndAttack",false),
         });
         pounce02.SkillPerf = new SkillPerf_NextSkill(pounce02);
         skillList.Add(pounce02);
