@@ -17,10 +17,10 @@ public class Skill_20000100 : SkillTrigger.SkillConfigBase_Abs
     /// </summary>
     public override List<SubSkillBase> GetFirstSkillBase(CharacterBaseCtrl ctrl)
     {
-        float _moveSpeed = 1;
+        float fxScale = 1;
         // Fly speed and range for every projectile: 60 speed over a 120 range.
-        float _moveInc = 60;
-        float _delET = 120;
+        float flySpeed = 60;
+        float flyDistance = 120;
         float effectEndDur = 0.8f;
         // Long thin warning box, 0.4 wide by 15 deep, shared by all warning triggers so that the
         // marks match.
@@ -55,9 +55,9 @@ public class Skill_20000100 : SkillTrigger.SkillConfigBase_Abs
         skill_2.SetTriggers(
 
             new SkillTrigger_PlayFx(i++, skill_2,
-            new SkillTrigger.SkillTriggerCondition_AnimaFinish(skill_2.Ctrl, "StartAttack"), "CrossMan_attack01_projectile_a", "0|0.5|0", false, 0, _moveSpeed, 0, true, rootPos: BodyBips.BodyEffectRoot),
+            new SkillTrigger.SkillTriggerCondition_AnimaFinish(skill_2.Ctrl, "StartAttack"), "CrossMan_attack01_projectile_a", "0|0.5|0", false, 0, fxScale, 0, true, rootPos: BodyBips.BodyEffectRoot),
             new SkillTrigger_Fly(i++, skill_2, new SkillTrigger.SkillTriggerCondition_AnimaFinish(skill_2.Ctrl, "StartAttack")
-            , FlyType.Line, new FlyAction.FlyParam(_moveInc, _delET), 0, false, true),
+            , FlyType.Line, new FlyAction.FlyParam(flySpeed, flyDistance), 0, false, true),
             new SkillTrigger_CheckCollider(i++, skill_2, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_2.Notify),
             SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 },
             SkillTargetEnum.Enemy, 999, 0, false),
@@ -94,9 +94,9 @@ public class Skill_20000100 : SkillTrigger.SkillConfigBase_Abs
         int m = 1;
         skill_3.SetTriggers(
 
-            new SkillTrigger_PlayFx(m++, skill_3, new SkillTrigger.SkillTriggerCondition_AnimaFinish(skill_3.Ctrl, "StartAttack"), "CrossMan_attack01_projectile_a", "0|0.5|0", false, 0, _moveSpeed, 0, true, rootPos: BodyBips.BodyEffectRoot),
+            new SkillTrigger_PlayFx(m++, skill_3, new SkillTrigger.SkillTriggerCondition_AnimaFinish(skill_3.Ctrl, "StartAttack"), "CrossMan_attack01_projectile_a", "0|0.5|0", false, 0, fxScale, 0, true, rootPos: BodyBips.BodyEffectRoot),
             new SkillTrigger_Fly(m++, skill_3, new SkillTrigger.SkillTriggerCondition_AnimaFinish(skill_3.Ctrl, "StartAttack")
-            , FlyType.Line, new FlyAction.FlyParam(_moveInc, _delET), 0, true, false),
+            , FlyType.Line, new FlyAction.FlyParam(flySpeed, flyDistance), 0, true, false),
             new SkillTrigger_CheckCollider(m++, skill_3, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_3.Notify),
             SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 },
             SkillTargetEnum.Enemy, 999, 0, false),
@@ -118,9 +118,9 @@ public class Skill_20000100 : SkillTrigger.SkillConfigBase_Abs
         int x = 1;
         skill_4.SetTriggers(
 
-            new SkillTrigger_PlayFx(x++, skill_4, new SkillTrigger.SkillTriggerCondition_AnimaFinish(skill_4.Ctrl, "StartAttack"), "CrossMan_attack01_projectile_a", "0|0.5|0", false, 0, _moveSpeed, 0, true, rootPos: BodyBips.BodyEffectRoot),
+            new SkillTrigger_PlayFx(x++, skill_4, new SkillTrigger.SkillTriggerCondition_AnimaFinish(skill_4.Ctrl, "StartAttack"), "CrossMan_attack01_projectile_a", "0|0.5|0", false, 0, fxScale, 0, true, rootPos: BodyBips.BodyEffectRoot),
             new SkillTrigger_Fly(x++, skill_4, new SkillTrigger.SkillTriggerCondition_AnimaFinish(skill_4.Ctrl, "StartAttack")
-            , FlyType.Line, new FlyAction.FlyParam(_moveInc, _delET), 0, true, false),
+            , FlyType.Line, new FlyAction.FlyParam(flySpeed, flyDistance), 0, true, false),
             new SkillTrigger_CheckCollider(x++, skill_4, new SkillTrigger.SkillTriggerCondition_Broadcast(skill_4.Notify),
             SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 },
             SkillTargetEnum.Enemy, 999, 0, false),
