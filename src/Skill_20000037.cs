@@ -53,7 +53,7 @@ public class Skill_20000037 : SkillTrigger.SkillConfigBase_Abs
             },
             new SkillEffect() //免控
             {
-                skillId = _id + "_" + 23,
+                skillId = _id + "_" + (int)DeBuffIDEnum.CantBeSilenced,
                 buffTarget = SkillEffect.BuffTargetType.Atker,
                 effectType = SkillEffectType.ImmuneDeBuff,
                 effectInterval = -1,

@@ -81,7 +81,7 @@ public class Skill_20000045 : SkillConfigBase_Abs
         // used with 100% probability and a single stack.
         buff.SetFunctionBuff(new SkillEffect()
         {
-            skillId = _id + "_" + 23,//免疫减益buff
+            skillId = _id + "_" + (int)DeBuffIDEnum.CantBeSilenced,//免疫减益buff
             buffTarget = SkillEffect.BuffTargetType.Atker,
             effectType = SkillEffectType.ImmuneDeBuff,
             effectInterval = -1,

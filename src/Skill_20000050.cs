@@ -58,7 +58,7 @@ public class Skill_20000050 : SkillConfigBase_Abs
         BuffRuneData buff = new BuffRuneData();
         buff.SetFunctionBuff(new SkillEffect()
         {
-            skillId = _id + "_" + 23,//免疫减益buff
+            skillId = _id + "_" + (int)DeBuffIDEnum.CantBeSilenced,//免疫减益buff
             buffTarget = SkillEffect.BuffTargetType.Atker,
             effectType = SkillEffectType.ImmuneDeBuff,
             effectInterval = -1,

@@ -66,7 +66,7 @@ public class Skill_20000051 : SkillTrigger.SkillConfigBase_Abs
         _id = ID;
         BuffRuneData buffData = new BuffRuneData();
         var skillEffect = new SkillEffect();
-        skillEffect.skillId = _id + "_" + 23;
+        skillEffect.skillId = _id + "_" + (int)DeBuffIDEnum.CantBeSilenced;
         skillEffect.buffTarget = SkillEffect.BuffTargetType.Atker;
         skillEffect.effectType = SkillEffectType.ImmuneDeBuff;
         skillEffect.effectInterval = -1f;

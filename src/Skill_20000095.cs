@@ -220,7 +220,7 @@ public class Skill_20000095 : Skill_20000038
         functionBuffData.SetFunctionBuff(
                 new SkillEffect[]
                 {
-                    new SkillEffect() {skillId = _id + "_" + 23,
+                    new SkillEffect() {skillId = _id + "_" + (int)DeBuffIDEnum.CantBeSilenced,
                     buffTarget = SkillEffect.BuffTargetType.Atker,
                     effectType = SkillEffectType.ImmuneDeBuff,
                     effectInterval = -1,    

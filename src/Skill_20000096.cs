@@ -18,7 +18,7 @@ public class Skill_20000096 : Skill_20000039
         functionBuffData.SetFunctionBuff(
                 new SkillEffect[]
                 {
-                    new SkillEffect() {skillId = _id + "_" + 23,
+                    new SkillEffect() {skillId = _id + "_" + (int)DeBuffIDEnum.CantBeSilenced,
                     buffTarget = SkillEffect.BuffTargetType.Atker,
                     effectType = SkillEffectType.ImmuneDeBuff,
                     effectInterval = -1,

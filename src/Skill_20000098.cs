@@ -17,7 +17,7 @@ public class Skill_20000098 : Skill_20000044
         functionBuffData.SetFunctionBuff(
                 new SkillEffect[]
                 {
-                    new SkillEffect() {skillId = _id + "_" + 23,
+                    new SkillEffect() {skillId = _id + "_" + (int)DeBuffIDEnum.CantBeSilenced,
                     buffTarget = SkillEffect.BuffTargetType.Atker,
                     effectType = SkillEffectType.ImmuneDeBuff,
                     effectInterval = -1,

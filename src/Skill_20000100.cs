@@ -148,7 +148,7 @@ public class Skill_20000100 : SkillTrigger.SkillConfigBase_Abs
         functionBuffData.SetFunctionBuff(
                 new SkillEffect[]
                 {
-                    new SkillEffect() {skillId = _id + "_" + 23,
+                    new SkillEffect() {skillId = _id + "_" + (int)DeBuffIDEnum.CantBeSilenced,
                     buffTarget = SkillEffect.BuffTargetType.Atker,
                     effectType = SkillEffectType.ImmuneDeBuff,
                     effectInterval = -1,

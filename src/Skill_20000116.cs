@@ -53,7 +53,7 @@ public class Skill_20000116 : Skill_20000056
         // Debuff immunity on the caster. Time and interval of -1 keep it for the whole skill, and
         // SuperpositionMax caps it at one stack.
         buffdt.SetFunctionBuff(new SkillEffect[] {
-              new SkillEffect() { skillId = _id + "_" + 23,
+              new SkillEffect() { skillId = _id + "_" + (int)DeBuffIDEnum.CantBeSilenced,
                 buffTarget= SkillEffect.BuffTargetType.Atker,effectType=SkillEffectType.ImmuneDeBuff,effectInterval=-1,
               effectTime=-1,buffProbability=100,FxName=string.Empty,SuperpositionMax=1}
         });

@@ -24,7 +24,7 @@ namespace SkillTrigger.Buff
                 _owner.Base_AddBlood((int)_buffValue, false);
             }
 
-            _owner.Notify.broadcast((ushort)111, ConditionType.RemainHp, new PassiveItemParam(new string[] { _owner.OwnerID }, _owner.OwnerID, _owner.SelfTrans.position));
+            _owner.Notify.broadcast(UtilEvent.OnPassive_Mission_Finish, ConditionType.RemainHp, new PassiveItemParam(new string[] { _owner.OwnerID }, _owner.OwnerID, _owner.SelfTrans.position));
 
             // Finishes at once, so the change stays in place and nothing is undone by Finish.
             Finish();
