@@ -20,7 +20,7 @@ namespace SkillTrigger
             _animaEventName = animaEventName;
             _animFinish = false;
             // The handler is registered in the constructor and released once the animation ends.
-            _ctrl.Notify.add<string>((ushort)EventID.ON_ANIM_END, CheckAnimName);
+            _ctrl.Notify.add<string>(EventID.ON_ANIM_END, CheckAnimName);
         }
 
         public override bool CheckCondition()
@@ -34,7 +34,7 @@ namespace SkillTrigger
             if (_animaEventName.Equals(animaEventName))
             {
                 _animFinish = true;
-                _ctrl.Notify.release<string>((ushort)EventID.ON_ANIM_END, CheckAnimName);
+                _ctrl.Notify.release<string>(EventID.ON_ANIM_END, CheckAnimName);
             }
         }
     }

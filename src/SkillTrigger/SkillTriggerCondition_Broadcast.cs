@@ -17,7 +17,7 @@ namespace SkillTrigger
         public SkillTriggerCondition_Broadcast(EventNotifyBase<ushort> notify)
         {
             _notify = notify;
-            _notify.add((ushort)EventID.SKILLTRIGGER_ON_START, SetResult);
+            _notify.add(EventID.SKILLTRIGGER_ON_START, SetResult);
         }
         public override void Init(string[] param)
         {
@@ -52,7 +52,7 @@ namespace SkillTrigger
             _notify = notify;
             _key = key;
             // The handler is registered for the lifetime of the notify and never released here.
-            _notify.add<string>((ushort)EventID.SKILLTRIGGER_BROADCAST,SetResult);
+            _notify.add<string>(EventID.SKILLTRIGGER_BROADCAST,SetResult);
         }
 
         public override void Init(string[] param)
