@@ -209,7 +209,7 @@ public class SkillMain_Summon : SkillMain
     /// <summary>
     /// 从 ids（"a|b|c"）里随机一个，尽量不和活着的召唤物重复
     /// </summary>
-    public int GetRandomMonsterdID(string ids)
+    public int GetRandomMonsterID(string ids)
     {
         List<int> pool = new List<int>(ValueParseTool.ToInts(ids, '|'));
         pool.RemoveAll(id => liveList.Contains(id.ToString()));

@@ -18,13 +18,13 @@ public class Skill_20000051 : SkillTrigger.SkillConfigBase_Abs
     {
         // Falls back to the caster's own monster id; both branches below overwrite it, so it only
         // survives if the chosen list is empty.
-        int monsterdId = ctrl.ppData.MonsterId;
+        int monsterId = ctrl.ppData.MonsterId;
         SkillMain_Summon summon = GetSummonSkill(ctrl);
         // Reuses the summon state already active on this caster so the pick goes through it;
         // otherwise a plain uniform pick from the same id list.
         if (null != summon)
         {
-            monsterdId = summon.GetRandomMonsterdID("53|54|55|56");
+            monsterId = summon.GetRandomMonsterID("53|54|55|56");
         }
         else
         {
@@ -33,7 +33,7 @@ public class Skill_20000051 : SkillTrigger.SkillConfigBase_Abs
 
             // Random.Range with int bounds excludes the max, so index runs 0..Length-1; with four
             // ids each has a one in four chance.
-            monsterdId = roomMonsterBaseId[Random.Range(0, roomMonsterBaseId.Length)];
+            monsterId = roomMonsterBaseId[Random.Range(0, roomMonsterBaseId.Length)];
         }
 
         List<SubSkillBase> skillList = new List<SubSkillBase>();
@@ -52,7 +52,7 @@ public class Skill_20000051 : SkillTrigger.SkillConfigBase_Abs
             new SkillTrigger_PlayAnimation(idx++,SummonSkill,new SkillTrigger.SkillTriggerCondition_Time(0f),_dt.RuneFxData.Animation),            
             new SkillTrigger_EndTriggerForAni(idx++,SummonSkill,new SkillTrigger.SkillTriggerCondition_Time(),"EndAttack",true),
             new SkillTrigger_AimTarget(idx++,SummonSkill,new SkillTrigger.SkillTriggerCondition_Time(),true),
-            new SkillTrigger_Summon4Boss(idx++,SummonSkill,new SkillTrigger.SkillTriggerCondition_AnimaFinish(SummonSkill.Ctrl,"StartAttack"),monsterdId), 
+            new SkillTrigger_Summon4Boss(idx++,SummonSkill,new SkillTrigger.SkillTriggerCondition_AnimaFinish(SummonSkill.Ctrl,"StartAttack"),monsterId), 
             new SkillTrigger_PlayFxAtAtkPos(idx++,SummonSkill,new SkillTrigger.SkillTriggerCondition_Time(0f),"KingMan_attack2",2.5f,new Vector3(0f,0f,0f),true,true,Vector3.one,false),
         });
         SummonSkill.SkillPerf = new SkillPerf_NextSkill(SummonSkill);

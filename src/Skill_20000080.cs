@@ -21,7 +21,7 @@ public class Skill_20000080: SkillConfigBase_Abs
         // Reuses the live summon controller when there is one, so it picks the minion from the
         // shared list.
         if (skillMain != null)
-            monsterId = skillMain.GetRandomMonsterdID("1013|1014|1015|1016");
+            monsterId = skillMain.GetRandomMonsterID("1013|1014|1015|1016");
         else
         {
             // monsterData1 is fetched but never read; the branch only draws a random id from the
