@@ -24,25 +24,25 @@ public class Skill_20000021 : SkillTrigger.SkillConfigBase_Abs
         subSkillBase.Init(ctrl, _dt.SkillId, _dt.SkillId + "1");
         SkillTarget skillTarget = new SkillTarget(Vector3.zero, Vector3.zero, "0", (SkillTargetEnum)_dt.RuneFxData.SkillTarget, false);
         subSkillBase.SetSkillTarget(skillTarget);
-        // The trigger indices are taken from num in array order, starting at 1.
-        int num = 1;
+        // The trigger indices are taken from triggerIdx in array order, starting at 1.
+        int triggerIdx = 1;
 
         //播放攻击动效后保持原地不动
         subSkillBase.SetTriggers(new SkillTrigger.SkillTriggerBase[]
         {
-            new SkillTrigger_AttackMoveHolding(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, true, true),
-            new SkillTrigger_PlaySound(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(_dt.RuneFxData.FxDelay), _dt.RuneFxData.FxSound, 1f, MgrMusic.SoundType.Sound3D),
-            new SkillTrigger_PlayAnimation(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), _dt.RuneFxData.Animation),
-            new SkillTrigger_AimTarget(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, false, 0f, true),
-            new SkillTrigger_PlayFx(++num, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "StartAttack"), _dt.RuneFxData.Projectile, _dt.RuneFxData.Position, true, 3f, _dt.RuneFxData.FxScale, 0f, true, BodyBips.BodyEffectRoot),
-            new SkillTrigger_AttackMoveHolding(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "StartAttack"), false, true, true),
-            new SkillTrigger_CheckCollider(++num, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[]
+            new SkillTrigger_AttackMoveHolding(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, true, true),
+            new SkillTrigger_PlaySound(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(_dt.RuneFxData.FxDelay), _dt.RuneFxData.FxSound, 1f, MgrMusic.SoundType.Sound3D),
+            new SkillTrigger_PlayAnimation(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), _dt.RuneFxData.Animation),
+            new SkillTrigger_AimTarget(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, false, 0f, true),
+            new SkillTrigger_PlayFx(++triggerIdx, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "StartAttack"), _dt.RuneFxData.Projectile, _dt.RuneFxData.Position, true, 3f, _dt.RuneFxData.FxScale, 0f, true, BodyBips.BodyEffectRoot),
+            new SkillTrigger_AttackMoveHolding(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "StartAttack"), false, true, true),
+            new SkillTrigger_CheckCollider(++triggerIdx, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[]
             {
                 12,
                 19,
                 20
 			}, (SkillTargetEnum)_dt.RuneFxData.SkillTarget, 999f, 0f, false),
-            new SkillTrigger.SkillTrigger_Hit(++num, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), _dt.DamageType, _dt.Damage, _dt.RuneFxData.HitCount, _dt.RuneFxData.Hit, _dt.BuffList.ToArray(), _dt.RuneFxData.HitSound, BodyBips.BodySurroundRoot)
+            new SkillTrigger.SkillTrigger_Hit(++triggerIdx, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), _dt.DamageType, _dt.Damage, _dt.RuneFxData.HitCount, _dt.RuneFxData.Hit, _dt.BuffList.ToArray(), _dt.RuneFxData.HitSound, BodyBips.BodySurroundRoot)
         });
         // SkillPerf_NextSkill is attached after the triggers are set. It is built from the same
         // subSkillBase.
@@ -90,27 +90,27 @@ public class Skill_20000022 : SkillTrigger.SkillConfigBase_Abs
         subSkillBase.Init(ctrl, _dt.SkillId, _dt.SkillId + "1");
         SkillTarget skillTarget = new SkillTarget(Vector3.zero, Vector3.zero, "0", (SkillTargetEnum)_dt.RuneFxData.SkillTarget, false);
         subSkillBase.SetSkillTarget(skillTarget);
-        int num = 1;
+        int triggerIdx = 1;
 
         // Here the aim comes before the sound, unlike Skill_20000021. All steps at time 0 still
         // start together.
         subSkillBase.SetTriggers(new SkillTrigger.SkillTriggerBase[]
         {
-            new SkillTrigger_AttackMoveHolding(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, true, true),
-            new SkillTrigger_AimTarget(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, false, 0f, true),
-            new SkillTrigger_PlaySound(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(_dt.RuneFxData.FxDelay), _dt.RuneFxData.FxSound, 1f, MgrMusic.SoundType.Sound3D),
-            new SkillTrigger_PlayAnimation(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), _dt.RuneFxData.Animation),
-            new SkillTrigger_PlayFx(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "StartAttack"), _dt.RuneFxData.Projectile, _dt.RuneFxData.Position, false, 0f, _dt.RuneFxData.FxScale, 0f, true, BodyBips.BodyEffectRoot),
-            new SkillTrigger_EndTriggerForTime(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "StartAttack"), 0.3f, false, ""),
-            new SkillTrigger_AttackMoveHolding(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "EndAttack"), false, false, true),
-            new SkillTrigger_Fly(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), FlyType.Reflect, new FlyAction.FlyParam_Reflect(_dt.Speed, _dt.Distance, 3, -1f), 0f, true, false),
-            new SkillTrigger_CheckCollider(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), SkillCollider.OnTriggerType.Enter, new int[]
+            new SkillTrigger_AttackMoveHolding(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, true, true),
+            new SkillTrigger_AimTarget(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, false, 0f, true),
+            new SkillTrigger_PlaySound(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(_dt.RuneFxData.FxDelay), _dt.RuneFxData.FxSound, 1f, MgrMusic.SoundType.Sound3D),
+            new SkillTrigger_PlayAnimation(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), _dt.RuneFxData.Animation),
+            new SkillTrigger_PlayFx(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "StartAttack"), _dt.RuneFxData.Projectile, _dt.RuneFxData.Position, false, 0f, _dt.RuneFxData.FxScale, 0f, true, BodyBips.BodyEffectRoot),
+            new SkillTrigger_EndTriggerForTime(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "StartAttack"), 0.3f, false, ""),
+            new SkillTrigger_AttackMoveHolding(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "EndAttack"), false, false, true),
+            new SkillTrigger_Fly(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), FlyType.Reflect, new FlyAction.FlyParam_Reflect(_dt.Speed, _dt.Distance, 3, -1f), 0f, true, false),
+            new SkillTrigger_CheckCollider(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), SkillCollider.OnTriggerType.Enter, new int[]
             {
                 12,
                 19,
                 20
 			}, (SkillTargetEnum)_dt.RuneFxData.SkillTarget, 999f, 0f, false),
-            new SkillTrigger.SkillTrigger_Hit(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), _dt.DamageType, _dt.Damage, _dt.RuneFxData.HitCount, _dt.RuneFxData.Hit, _dt.BuffList.ToArray(), _dt.RuneFxData.HitSound, BodyBips.BodySurroundRoot)
+            new SkillTrigger.SkillTrigger_Hit(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), _dt.DamageType, _dt.Damage, _dt.RuneFxData.HitCount, _dt.RuneFxData.Hit, _dt.BuffList.ToArray(), _dt.RuneFxData.HitSound, BodyBips.BodySurroundRoot)
         });
         subSkillBase.SkillPerf = new SkillPerf_NextSkill(subSkillBase);
         list.Add(subSkillBase);
@@ -152,30 +152,30 @@ public class Skill_20000023 : SkillTrigger.SkillConfigBase_Abs
         subSkillBase.Init(ctrl, _dt.SkillId, _dt.SkillId + "1");
         SkillTarget skillTarget = new SkillTarget(Vector3.zero, Vector3.zero, "0", (SkillTargetEnum)_dt.RuneFxData.SkillTarget, false);
         subSkillBase.SetSkillTarget(skillTarget);
-        int num = 1;
+        int triggerIdx = 1;
         // The hide (0.5s) must come before the flash (0.6s), so the jump happens while the caster
         // is invisible. The reveal must come at or before the animation at 1.1s, or the attack
         // would play on a hidden model. If any of these times change, keep that order.
         subSkillBase.SetTriggers(new SkillTrigger.SkillTriggerBase[]
         {
-            new SkillTrigger_AttackMoveHolding(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, true, true),
-            new SkillTrigger_AimTarget(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, false, 0f, true),
-            new SkillTrigger_PlaySound(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(_dt.RuneFxData.FxDelay), _dt.RuneFxData.FxSound, 1f, MgrMusic.SoundType.Sound3D),
-            new SkillTrigger_PlayFxAtAtkPos(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), "EvilMage_show1", 1.5f, Vector3.zero, true, false, Vector3.one, false),
-            new SkillTrigger_ActiveSelf(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0.5f), false, 12, true),
-            new SkillTrigger_FlashToPosition(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0.6f), false, true, Vector3.zero),
-            new SkillTrigger_PlayFxAtAtkPos(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0.7f), "EvilMage_ring", 1.5f, Vector3.zero, true, true, Vector3.one, false),
-            new SkillTrigger_PlayFxAtAtkPos(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0.7f), "EvilMage_show2", 1.5f, Vector3.zero, true, true, Vector3.one, false),
-            new SkillTrigger_ActiveSelf(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(1.1f), true, 12, true),
-            new SkillTrigger_PlayAnimation(num++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(1.1f), _dt.RuneFxData.Animation),
-            new SkillTrigger_PlayFx(++num, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "StartAttack"), _dt.RuneFxData.Projectile, _dt.RuneFxData.Position, true, 0.6f, _dt.RuneFxData.FxScale, 0f, true, BodyBips.BodyEffectRoot),
-            new SkillTrigger_CheckCollider(++num, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[]
+            new SkillTrigger_AttackMoveHolding(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, true, true),
+            new SkillTrigger_AimTarget(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), true, false, 0f, true),
+            new SkillTrigger_PlaySound(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(_dt.RuneFxData.FxDelay), _dt.RuneFxData.FxSound, 1f, MgrMusic.SoundType.Sound3D),
+            new SkillTrigger_PlayFxAtAtkPos(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0f), "EvilMage_show1", 1.5f, Vector3.zero, true, false, Vector3.one, false),
+            new SkillTrigger_ActiveSelf(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0.5f), false, 12, true),
+            new SkillTrigger_FlashToPosition(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0.6f), false, true, Vector3.zero),
+            new SkillTrigger_PlayFxAtAtkPos(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0.7f), "EvilMage_ring", 1.5f, Vector3.zero, true, true, Vector3.one, false),
+            new SkillTrigger_PlayFxAtAtkPos(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(0.7f), "EvilMage_show2", 1.5f, Vector3.zero, true, true, Vector3.one, false),
+            new SkillTrigger_ActiveSelf(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(1.1f), true, 12, true),
+            new SkillTrigger_PlayAnimation(triggerIdx++, subSkillBase, new SkillTrigger.SkillTriggerCondition_Time(1.1f), _dt.RuneFxData.Animation),
+            new SkillTrigger_PlayFx(++triggerIdx, subSkillBase, new SkillTrigger.SkillTriggerCondition_AnimaFinish(subSkillBase.Ctrl, "StartAttack"), _dt.RuneFxData.Projectile, _dt.RuneFxData.Position, true, 0.6f, _dt.RuneFxData.FxScale, 0f, true, BodyBips.BodyEffectRoot),
+            new SkillTrigger_CheckCollider(++triggerIdx, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[]
             {
                 12,
                 19,
                 20
             }, (SkillTargetEnum)_dt.RuneFxData.SkillTarget, 999f, 0f, false),
-            new SkillTrigger.SkillTrigger_Hit(++num, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), _dt.DamageType, _dt.Damage, _dt.RuneFxData.HitCount, _dt.RuneFxData.Hit, _dt.BuffList.ToArray(), _dt.RuneFxData.HitSound, BodyBips.BodySurroundRoot)
+            new SkillTrigger.SkillTrigger_Hit(++triggerIdx, subSkillBase, new SkillTrigger.SkillTriggerCondition_Broadcast(subSkillBase.Notify), _dt.DamageType, _dt.Damage, _dt.RuneFxData.HitCount, _dt.RuneFxData.Hit, _dt.BuffList.ToArray(), _dt.RuneFxData.HitSound, BodyBips.BodySurroundRoot)
         });
         subSkillBase.SkillPerf = new SkillPerf_NextSkill(subSkillBase);
         list.Add(subSkillBase);
