@@ -21,7 +21,7 @@ public class Skill_20000057 : SkillTrigger.SkillConfigBase_Abs
         #region 散花
         int bulletCount = 20;
         // 360 / 20 = 18 degrees between projectiles.
-        var cspace = 360f / bulletCount;
+        var angleStep = 360f / bulletCount;
         Vector3 startPos = new Vector3(5, 0, 0);
         for (int i = 0; i < bulletCount; i++)
         {
@@ -39,7 +39,7 @@ public class Skill_20000057 : SkillTrigger.SkillConfigBase_Abs
             }
             // Rotates (5,0,0) about Y: i = 5 gives 90 degrees, around (0,0,-5), a ring of radius
             // 5.
-            Vector3 rotEuler = Quaternion.Euler(0, i * cspace, 0) * startPos;
+            Vector3 rotEuler = Quaternion.Euler(0, i * angleStep, 0) * startPos;
             // Pre-increment here versus post-increment for the sound means ids skip one value
             // after the sound trigger.
             actions.Add(new SkillTrigger_PlayCastFx(++flyId, SprayFlowers, new SkillTriggerCondition_Time(), _dt.RuneFxData.Cast, Vector3.up));
@@ -49,7 +49,7 @@ public class Skill_20000057 : SkillTrigger.SkillConfigBase_Abs
             actions.Add(new SkillTrigger_FollowAtker(++flyId, SprayFlowers, new SkillTriggerCondition_Broadcast(SprayFlowers.Notify), rotEuler));
             // Start and end are equal at ring angle + 90, so each projectile holds one fixed
             // heading.
-            actions.Add(new SkillTrigger_FxRotation(++flyId, SprayFlowers, new SkillTriggerCondition_Broadcast(SprayFlowers.Notify), startQua: Quaternion.Euler(0, i * cspace + 90, 0), endQua: Quaternion.Euler(0, i * cspace + 90, 0)));
+            actions.Add(new SkillTrigger_FxRotation(++flyId, SprayFlowers, new SkillTriggerCondition_Broadcast(SprayFlowers.Notify), startQua: Quaternion.Euler(0, i * angleStep + 90, 0), endQua: Quaternion.Euler(0, i * angleStep + 90, 0)));
             // Flight speed and distance come from _dt.Speed and _dt.Distance.
             actions.Add(new SkillTrigger_Fly(++flyId, SprayFlowers, new SkillTriggerCondition_Broadcast(SprayFlowers.Notify), FlyType.Line, new FlyAction.FlyParam(_dt.Speed, _dt.Distance), 1.2f, true, false));
             actions.Add(new SkillTrigger_CheckCollider(++flyId, SprayFlowers, new SkillTriggerCondition_Broadcast(SprayFlowers.Notify), SkillCollider.OnTriggerType.EnterAndStay, new int[] { 12, 19, 20 }, (SkillTargetEnum)_dt.RuneFxData.SkillTarget, 0.3f, 0f));
@@ -71,7 +71,7 @@ public class Skill_20000057 : SkillTrigger.SkillConfigBase_Abs
         int flyId = 1;
         #region 散花
         int bulletCount = 5;
-        var cspace = 360f / bulletCount;
+        var angleStep = 360f / bulletCount;
         Vector3 startPos = new Vector3(5, 0, 0);
         for (int i = 0; i < bulletCount; i++)
         {
@@ -87,10 +87,10 @@ public class Skill_20000057 : SkillTrigger.SkillConfigBase_Abs
             {
                 actions.Add(new SkillTrigger_PlaySound(flyId++, Tornado, new SkillTriggerCondition_Time(_dt.RuneFxData.FxDelay), _dt.RuneFxData.FxSound, 1f, MgrMusic.SoundType.Sound3D));
             }
-            Vector3 rotEuler = Quaternion.Euler(0, i * cspace, 0) * startPos;
+            Vector3 rotEuler = Quaternion.Euler(0, i * angleStep, 0) * startPos;
             actions.Add(new SkillTrigger_PlayFx(++flyId, Tornado, new SkillTriggerCondition_Time(0.1f + 0.05f * i), "109045", rotEuler.x + "|0|" + rotEuler.z,false, 0, 1f, 0f));
             actions.Add(new SkillTrigger_FollowAtker(++flyId, Tornado, new SkillTriggerCondition_Broadcast(Tornado.Notify), rotEuler));
-            actions.Add(new SkillTrigger_FxRotation(++flyId, Tornado, new SkillTriggerCondition_Broadcast(Tornado.Notify), startQua: Quaternion.Euler(0, i * cspace + 90, 0), endQua: Quaternion.Euler(0, i * cspace + 90, 0)));
+            actions.Add(new SkillTrigger_FxRotation(++flyId, Tornado, new SkillTriggerCondition_Broadcast(Tornado.Notify), startQua: Quaternion.Euler(0, i * angleStep + 90, 0), endQua: Quaternion.Euler(0, i * angleStep + 90, 0)));
             // Tornadoes fly at speed 4 over distance 15, both fixed, unlike the configured
             // projectiles.
             actions.Add(new SkillTrigger_Fly(++flyId, Tornado, new SkillTriggerCondition_Broadcast(Tornado.Notify), FlyType.Line, new FlyAction.FlyParam(4, 15), 1.2f, true, false));

@@ -57,13 +57,13 @@ public class Skill_20000081 : SkillConfigBase_Abs
         int angle = 360 / rootCount;
         // Range(0, 2) gives 0 or 1, so half the time the whole fan is turned by 45. For example
         // bullet 2 then sits at 60 * 2 + 45 = 165.
-        int dan = RandomTool.Range(0, 2) == 1 ? 45 : 0;
+        int fanTurn = RandomTool.Range(0, 2) == 1 ? 45 : 0;
         for (int i = 0; i < rootCount; i++)
         {
             SubSkillBase skill3 = new SubSkillBase();
             // The angle is added to the up axis of the forward vector, not applied as a rotation.
             // Bullet 1 with no turn gives forward + (0, 60, 0).
-            Vector3 dir = ctrl.transform.forward + (Vector3.up * (angle * i + dan));
+            Vector3 dir = ctrl.transform.forward + (Vector3.up * (angle * i + fanTurn));
             skill3.Init(ctrl, _dt.SkillId, _dt.SkillId + "3");
             skill3.SetSkillTarget(new SkillTarget(dir, Vector3.zero, "0", SkillTargetEnum.Enemy, false));
             skill3.SetTriggers(

@@ -46,7 +46,7 @@ public class Skill_20000090 : SkillTrigger.SkillConfigBase_Abs
         aoe.SetTriggers(triggers.ToArray());
         // When the thrown object lands, the fly performance starts the burst sub-skills passed in
         // SetNextSkill.
-        aoe.SkillPerf = new SkillPerfFly_NextSkill(aoe,FxName:"109057_3_1_a");
+        aoe.SkillPerf = new SkillPerfFly_NextSkill(aoe,fxName:"109057_3_1_a");
         // The burst skills are built once here, so the random angle offset is rolled once per
         // GetFirstSkillBase call, not once per cast.
         aoe.SkillPerf.SetNextSkill(GetNextSkill(ctrl));
@@ -68,9 +68,9 @@ public class Skill_20000090 : SkillTrigger.SkillConfigBase_Abs
             SubSkillBase aoe = new SubSkillBase(false);
             aoe.Init(ctrl, _dt.SkillId, _dt.SkillId + "_2");
             // 目标
-            SkillTarget targetss = new SkillTarget(Vector3.up * (i * 360.0f / ballCount+offsetAngle), Vector3.zero, "0", (SkillTargetEnum)_dt.RuneFxData.SkillTarget);
-            aoe.SetSkillTarget(targetss);
-            aoe.SetSkillTarget(targetss);
+            SkillTarget shotTarget = new SkillTarget(Vector3.up * (i * 360.0f / ballCount+offsetAngle), Vector3.zero, "0", (SkillTargetEnum)_dt.RuneFxData.SkillTarget);
+            aoe.SetSkillTarget(shotTarget);
+            aoe.SetSkillTarget(shotTarget);
             List<SkillTrigger.SkillTriggerBase> triggers = new List<SkillTrigger.SkillTriggerBase>();
             int index = 0;
             // Indices here start at 0, while the first stage starts at 1.

@@ -63,17 +63,17 @@ public class Skill_20000101 : SkillConfigBase_Abs
         ssb2.SkillPerf = new SkillPerf_NextSkill(ssb2);
         // Holds 40 slots, filled two per pass, giving 20 projectile and cast-effect pairs. It must
         // stay even or the i+1 write overruns the array.
-        int fkIndex = 40;
-        SubSkillBase[] bulletSkills  = new SubSkillBase[fkIndex];
+        int subSkillCount = 40;
+        SubSkillBase[] bulletSkills  = new SubSkillBase[subSkillCount];
         // Each pair starts 0.1 s after the last, so pair 0 starts at 0 s and pair 19 at 1.9 s.
         float startTime = 0;
-        for (int i = 0; i < fkIndex; i=i+2)
+        for (int i = 0; i < subSkillCount; i=i+2)
         {
             // effIndex starts at 2 and rises by one per sub-skill, so the volley's ids run from
             // suffix 2 to suffix 41.
-            SubSkillBase bullentSs = GetAnBulletSSBTime(ctrl,effIndex++, startTime,"CrossMan_attack03_projectile_a",_rotateUpdate, _tarScale,_tarSpeed,_tarDistance);
+            SubSkillBase bulletSs = GetAnBulletSSBTime(ctrl,effIndex++, startTime,"CrossMan_attack03_projectile_a",_rotateUpdate, _tarScale,_tarSpeed,_tarDistance);
             SubSkillBase effectSs = GetAnEffectSSBTime(ctrl, effIndex++, startTime,"CrossMan_attack03_cast_a");
-            bulletSkills[i] = bullentSs;
+            bulletSkills[i] = bulletSs;
             bulletSkills[i+1] = effectSs;
             startTime = startTime + 0.1f;
         }
@@ -143,22 +143,22 @@ public class Skill_20000101 : SkillConfigBase_Abs
     /// </summary>
     private SubSkillBase GetAnBulletSSB(CharacterBaseCtrl ctrl,int index, Vector3 bulletEuler, string aniFinishName, string effectName,bool _rotateUpdate,float _tarScale,float _tarSpeed,float _tarDistance)
     {
-        SubSkillBase bullentSs = new SubSkillBase();
-        bullentSs.Init(ctrl, _dt.SkillId, _dt.SkillId + index);
+        SubSkillBase bulletSs = new SubSkillBase();
+        bulletSs.Init(ctrl, _dt.SkillId, _dt.SkillId + index);
 
-        bullentSs.SetSkillTarget(new SkillTarget(bulletEuler, Vector3.zero, "0", SkillTargetEnum.Enemy));
+        bulletSs.SetSkillTarget(new SkillTarget(bulletEuler, Vector3.zero, "0", SkillTargetEnum.Enemy));
 
         int triggerIdx = 1;
-        bullentSs.SetTriggers(new SkillTriggerBase[]
+        bulletSs.SetTriggers(new SkillTriggerBase[]
         {
-            new SkillTrigger_PlayFx(triggerIdx++, bullentSs, new SkillTriggerCondition_AnimaFinish(bullentSs.Ctrl, aniFinishName), effectName, "0|0|0", false, 2f, _tarScale, 0, true, BodyBips.BodyEffectRoot),
-            new SkillTrigger_EndTriggerForAni(triggerIdx++,bullentSs,new SkillTriggerCondition_Time(0),"EndAttack",false),
-            new SkillTrigger_Fly(triggerIdx++, bullentSs, new SkillTriggerCondition_AnimaFinish(bullentSs.Ctrl, aniFinishName), FlyType.Line, new FlyAction.FlyParam(_tarSpeed, _tarDistance), 0f, true,false),
-            new SkillTrigger_CheckCollider(triggerIdx++, bullentSs, new SkillTriggerCondition_Broadcast(bullentSs.Notify), SkillCollider.OnTriggerType.EnterAndStay,new int[]{(int)CampEnum.Monster, (int)CampEnum.Boss, (int)CampEnum.Biology },SkillTargetEnum.Enemy, 999,0,false),
-            new SkillTrigger_Hit(triggerIdx++, bullentSs, new SkillTriggerCondition_Broadcast(bullentSs.Notify), DamageType.AttackPercent, 1f, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
+            new SkillTrigger_PlayFx(triggerIdx++, bulletSs, new SkillTriggerCondition_AnimaFinish(bulletSs.Ctrl, aniFinishName), effectName, "0|0|0", false, 2f, _tarScale, 0, true, BodyBips.BodyEffectRoot),
+            new SkillTrigger_EndTriggerForAni(triggerIdx++,bulletSs,new SkillTriggerCondition_Time(0),"EndAttack",false),
+            new SkillTrigger_Fly(triggerIdx++, bulletSs, new SkillTriggerCondition_AnimaFinish(bulletSs.Ctrl, aniFinishName), FlyType.Line, new FlyAction.FlyParam(_tarSpeed, _tarDistance), 0f, true,false),
+            new SkillTrigger_CheckCollider(triggerIdx++, bulletSs, new SkillTriggerCondition_Broadcast(bulletSs.Notify), SkillCollider.OnTriggerType.EnterAndStay,new int[]{(int)CampEnum.Monster, (int)CampEnum.Boss, (int)CampEnum.Biology },SkillTargetEnum.Enemy, 999,0,false),
+            new SkillTrigger_Hit(triggerIdx++, bulletSs, new SkillTriggerCondition_Broadcast(bulletSs.Notify), DamageType.AttackPercent, 1f, 999, _dt.RuneFxData.Hit, new SkillEffect[0], "", BodyBips.BodySurroundRoot),
         });
-        bullentSs.SkillPerf = new SkillPerf_NextSkill(bullentSs);
-        return bullentSs;
+        bulletSs.SkillPerf = new SkillPerf_NextSkill(bulletSs);
+        return bulletSs;
     }
     
     
@@ -187,21 +187,21 @@ public class Skill_20000101 : SkillConfigBase_Abs
     /// </summary>
     private SubSkillBase GetAnBulletSSBTime(CharacterBaseCtrl ctrl,int index, float startTime, string effectName,bool _rotateUpdate,float _tarScale,float _tarSpeed,float _tarDistance)
     {
-        SubSkillBase bullentSs = new SubSkillBase();
-        bullentSs.Init(ctrl, _dt.SkillId, _dt.SkillId + index);
+        SubSkillBase bulletSs = new SubSkillBase();
+        bulletSs.Init(ctrl, _dt.SkillId, _dt.SkillId + index);
 
-        bullentSs.SetSkillTarget(new SkillTarget( Vector3.zero,Vector3.zero, "0", SkillTargetEnum.Enemy));
+        bulletSs.SetSkillTarget(new SkillTarget( Vector3.zero,Vector3.zero, "0", SkillTargetEnum.Enemy));
 
         int triggerIdx = 1;
-        bullentSs.SetTriggers(new SkillTriggerBase[]
+        bulletSs.SetTriggers(new SkillTriggerBase[]
         {
-            new SkillTrigger_PlayFx(triggerIdx++, bullentSs, new SkillTriggerCondition_Time(startTime), effectName, "0|0|0", false, 2f, _tarScale, 0, true, BodyBips.BodyEffectRoot),
-            new SkillTrigger_EndTriggerForTime(triggerIdx++,bullentSs,new SkillTriggerCondition_Time(startTime),0.1f, false, ""),
-            new SkillTrigger_FlyFromBulletPoint(triggerIdx++, bullentSs, new SkillTriggerCondition_Time(startTime), FlyType.Line, new FlyAction.FlyParam(_tarSpeed, _tarDistance), 0f),
-            new SkillTrigger_CheckCollider(triggerIdx++, bullentSs, new SkillTriggerCondition_Broadcast(bullentSs.Notify), SkillCollider.OnTriggerType.EnterAndStay,new int[]{(int)CampEnum.Monster, (int)CampEnum.Boss, (int)CampEnum.Biology },SkillTargetEnum.Enemy, 999,0,false),
-            new SkillTrigger_Hit(triggerIdx++, bullentSs, new SkillTriggerCondition_Broadcast(bullentSs.Notify), DamageType.AttackPercent, 1f, 999, _dt.RuneFxData.Hit, new SkillEffect[0],"",BodyBips.BodySurroundRoot),
+            new SkillTrigger_PlayFx(triggerIdx++, bulletSs, new SkillTriggerCondition_Time(startTime), effectName, "0|0|0", false, 2f, _tarScale, 0, true, BodyBips.BodyEffectRoot),
+            new SkillTrigger_EndTriggerForTime(triggerIdx++,bulletSs,new SkillTriggerCondition_Time(startTime),0.1f, false, ""),
+            new SkillTrigger_FlyFromBulletPoint(triggerIdx++, bulletSs, new SkillTriggerCondition_Time(startTime), FlyType.Line, new FlyAction.FlyParam(_tarSpeed, _tarDistance), 0f),
+            new SkillTrigger_CheckCollider(triggerIdx++, bulletSs, new SkillTriggerCondition_Broadcast(bulletSs.Notify), SkillCollider.OnTriggerType.EnterAndStay,new int[]{(int)CampEnum.Monster, (int)CampEnum.Boss, (int)CampEnum.Biology },SkillTargetEnum.Enemy, 999,0,false),
+            new SkillTrigger_Hit(triggerIdx++, bulletSs, new SkillTriggerCondition_Broadcast(bulletSs.Notify), DamageType.AttackPercent, 1f, 999, _dt.RuneFxData.Hit, new SkillEffect[0],"",BodyBips.BodySurroundRoot),
         });
-        bullentSs.SkillPerf = new SkillPerf_NextSkill(bullentSs);
-        return bullentSs;
+        bulletSs.SkillPerf = new SkillPerf_NextSkill(bulletSs);
+        return bulletSs;
     }
 }

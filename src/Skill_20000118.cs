@@ -54,7 +54,7 @@ public class Skill_20000118 : SkillTrigger.SkillConfigBase_Abs
         //一共40颗花粉
         int totalCount = 40;
         //每一颗间隔的旋转角度
-        float flagTrurn = 0;
+        float tilt = 0;
         Vector3 beginPos = new Vector3(0.3f, 0, 0);
         for (int i = 0; i < totalCount; i++)
         {
@@ -75,29 +75,29 @@ public class Skill_20000118 : SkillTrigger.SkillConfigBase_Abs
                   _dt.RuneFxData.FxSound));
             }
             // Facing yaw is -160 + i * 20, which runs alongside the position angle. The tilt
-            // flagTrurn is changed before use, so petal 0 already gets 3.
-            Quaternion beginRotation = Quaternion.Euler(0, -160 + (i * 20), flagTrurn);
+            // is changed before use, so petal 0 already gets 3.
+            Quaternion beginRotation = Quaternion.Euler(0, -160 + (i * 20), tilt);
             // The tilt swings in bands of ten petals: up 3 per petal to 30 at i=9, back down to 0
             // at i=19, up to 30 at i=29, and down to 0 at i=39.
             if (i < 10)
             {
-                flagTrurn += 3;
-                beginRotation = Quaternion.Euler(0, -160 + (i * 20), flagTrurn);
+                tilt += 3;
+                beginRotation = Quaternion.Euler(0, -160 + (i * 20), tilt);
             }
             else if (i >= 10 && i < 20)
             {
-                flagTrurn -= 3;
-                beginRotation = Quaternion.Euler(0, -160 + (i * 20), flagTrurn);
+                tilt -= 3;
+                beginRotation = Quaternion.Euler(0, -160 + (i * 20), tilt);
             }
             else if (i >= 20 && i < 30)
             {
-                flagTrurn += 3;
-                beginRotation = Quaternion.Euler(0, -160 + (i * 20), flagTrurn);
+                tilt += 3;
+                beginRotation = Quaternion.Euler(0, -160 + (i * 20), tilt);
             }
             else
             {
-                flagTrurn -= 3;
-                beginRotation = Quaternion.Euler(0, -160 + (i * 20), flagTrurn);
+                tilt -= 3;
+                beginRotation = Quaternion.Euler(0, -160 + (i * 20), tilt);
             }
 
             triggers.Add(new SkillTrigger_PlayCastFx(++j, skillBase, new SkillTrigger.SkillTriggerCondition_Time(0),

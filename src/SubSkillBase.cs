@@ -452,9 +452,9 @@ public class SkillPerfFly_NextSkill : SkillPerf_NextSkillInheritPos
 {
     private string _fxName;
 
-    public SkillPerfFly_NextSkill(SubSkillBase subSkill, string FxName) : base(subSkill)
+    public SkillPerfFly_NextSkill(SubSkillBase subSkill, string fxName) : base(subSkill)
     {
-        _fxName = FxName;
+        _fxName = fxName;
     }
 
     public override void OnFinish()
