@@ -48,8 +48,8 @@ namespace SkillTrigger
         /// <param name="str"></param>
         public void Parse(string skillId, string str)
         {
-            var temp = str.Split(';');
-            var triggerNum = temp.Length > 1 ? temp.Length - 1 : 0; 
+            var parts = str.Split(';');
+            var triggerNum = parts.Length > 1 ? parts.Length - 1 : 0; 
             SkillTxt skillTxt = new SkillTxt();
             skillTxt.SkillId = skillId;
             skillTxt.TriggerName = new string[triggerNum];
@@ -58,14 +58,14 @@ namespace SkillTrigger
             for (int i = 0; i < triggerNum; i++)
             {
                 // Empty parts leave null name and param at that index.
-                if (temp[i].Length > 0)
+                if (parts[i].Length > 0)
                 {
                     // Name is the text before the first '(' and params are between it and the last
                     // ')'. A part with no '(' makes Substring throw.
-                    int indexLeft = temp[i].IndexOf('(');
-                    int indexRight = temp[i].LastIndexOf(')');
-                    skillTxt.TriggerName[i] = temp[i].Substring(0, indexLeft).Trim();
-                    skillTxt.TriggerParam[i] = temp[i].Substring(indexLeft + 1, indexRight - indexLeft - 1).Trim();
+                    int indexLeft = parts[i].IndexOf('(');
+                    int indexRight = parts[i].LastIndexOf(')');
+                    skillTxt.TriggerName[i] = parts[i].Substring(0, indexLeft).Trim();
+                    skillTxt.TriggerParam[i] = parts[i].Substring(indexLeft + 1, indexRight - indexLeft - 1).Trim();
                 }
             }
 
