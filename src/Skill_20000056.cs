@@ -41,7 +41,7 @@ public class Skill_20000056 : SkillTrigger.SkillConfigBase_Abs
         _id = ID;
         BuffRuneData buffData = new BuffRuneData();
         buffData.SetFunctionBuff(new SkillEffect[]{
-            new SkillEffect(){skillId = _id+"_"+23,buffTarget=SkillEffect.BuffTargetType.Atker,effectType = SkillEffectType.ImmuneDeBuff,effectInterval=-1f,effectTime=-1f,buffProbability=100f,FxName=string.Empty,SuperpositionMax=1}
+            new SkillEffect(){skillId = _id+"_"+(int)DeBuffIDEnum.CantBeSilenced,buffTarget=SkillEffect.BuffTargetType.Atker,effectType = SkillEffectType.ImmuneDeBuff,effectInterval=-1f,effectTime=-1f,buffProbability=100f,FxName=string.Empty,SuperpositionMax=1}
         });
         PointerDt pointDt = new PointerDt(PointerType.Appoint, 10f, 100f);
         RuneFxData fx = new RuneFxData("", "", "", 0f, 0f, "raise_dead", "0|0|0", 0);

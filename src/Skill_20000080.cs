@@ -58,7 +58,7 @@ public class Skill_20000080: SkillConfigBase_Abs
         _id = ID;
         BuffRuneData buffData = new BuffRuneData();
         buffData.SetFunctionBuff(new SkillEffect[] {
-            new SkillEffect(){skillId=_id+"_"+23,buffTarget=SkillEffect.BuffTargetType.Atker,effectType=SkillEffectType.ImmuneDeBuff,effectInterval=-1,effectTime =-1
+            new SkillEffect(){skillId=_id+"_"+(int)DeBuffIDEnum.CantBeSilenced,buffTarget=SkillEffect.BuffTargetType.Atker,effectType=SkillEffectType.ImmuneDeBuff,effectInterval=-1,effectTime =-1
             ,buffProbability=100,FxName = string.Empty,SuperpositionMax = 1}
         });
         PointerDt pointerDt = new PointerDt(PointerType.Appoint, 10, 100);
