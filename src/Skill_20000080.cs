@@ -76,24 +76,24 @@ public class Skill_20000080: SkillConfigBase_Abs
         var ownerCtrl = RoomDataManager.instance.GetGamePlayer(ownerId);
         if (ownerCtrl != null)
         {
-            List<string> _livelist = new List<string>();
-            List<string> _livePlayerIdList = new List<string>();
+            List<string> liveList = new List<string>();
+            List<string> livePlayerIdList = new List<string>();
             var skillMain = GetSummonSkill(ownerCtrl);
             if (skillMain != null)
             {
                 // Carries the live minion lists over from the old summon controller before it is
                 // cleared, so earlier summons still count.
-                _livelist = skillMain.liveList;
-                _livePlayerIdList = skillMain.livePlayerIdList;
+                liveList = skillMain.liveList;
+                livePlayerIdList = skillMain.livePlayerIdList;
                 skillMain.Clear();
             }
-            var tempSkillMain = new SkillMain_Summon();
+            var summonMain = new SkillMain_Summon();
             // GetFirstSkillBase runs while the old controller is already cleared but still listed
             // in the active skills.
-            tempSkillMain.SummonInit(ownerCtrl, _dt.SkillId, GetFirstSkillBase(ownerCtrl),_livelist, _livePlayerIdList,false);
+            summonMain.SummonInit(ownerCtrl, _dt.SkillId, GetFirstSkillBase(ownerCtrl),liveList, livePlayerIdList,false);
             
-            tempSkillMain.AddListener();
-            return tempSkillMain;
+            summonMain.AddListener();
+            return summonMain;
         }
         return null;
     }
