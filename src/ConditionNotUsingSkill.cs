@@ -15,9 +15,9 @@ public class ConditionNotUsingSkill : ConditionBase
     public override bool CheckCondition(CharacterBaseCtrl ctrl)
     {
         bool result = true;
-        foreach (SubSkillBase tempSkill in ctrl.SkillComponent.RunningList)
+        foreach (SubSkillBase runningSkill in ctrl.SkillComponent.RunningList)
         {
-            if (!tempSkill.IsPassiveSkill)
+            if (!runningSkill.IsPassiveSkill)
             {
                 result = false;
             }

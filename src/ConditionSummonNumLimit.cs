@@ -10,15 +10,15 @@ public class ConditionSummonNumLimit : ConditionBase
     {
         // The param is "maxNum|skillId"; with fewer than two parts, maxNum stays 0 and tarSkillID
         // stays null, so the check below finds no match.
-        int[] array = ValueParseTool.ToInts(param, '|');
-        if (array.Length < 2)
+        int[] values = ValueParseTool.ToInts(param, '|');
+        if (values.Length < 2)
         {
             Debug.LogError("ai初始化失败：ConditionSummonNumLimit");
             return;
         }
 
-        maxNum = array[0];
-        tarSkillID = array[1].ToString();
+        maxNum = values[0];
+        tarSkillID = values[1].ToString();
     }
 
     public override bool CheckCondition(CharacterBaseCtrl ctrl)

@@ -19,8 +19,8 @@ namespace SkillTrigger.Buff
             // start adds one.
             _owner.playerStateNum[(int)PlayerStateEnum.SheepFrom]++;
             _owner.playerStateNum[(int)PlayerStateEnum.Sheep]++;
-            GameObject obj = GamePool.instance.GetGO("Sheep", true, GamePool.PoolType.Effect);
-            Sheep = obj.GetComponent<SheepLogic>();
+            GameObject sheepObj = GamePool.instance.GetGO("Sheep", true, GamePool.PoolType.Effect);
+            Sheep = sheepObj.GetComponent<SheepLogic>();
             Sheep.transform.SetParent(_owner.SelfTrans);
             Sheep.transform.localScale = Vector3.one;
             Sheep.transform.localPosition = new Vector3(0, -1.18f, 0);
