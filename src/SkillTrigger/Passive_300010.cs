@@ -55,7 +55,7 @@ namespace SkillTrigger
 
             // Each player on team 2 whose MonsterId is 62 counts as two copies. The split uses 1 /
             // userNum, so each copy's share shrinks as more copies exist.
-            List<PlayerCtrl> teamPlayers = RoomDataManager.instance.GetTeamPlayerCtrl(2);
+            List<PlayerCtrl> teamPlayers = RoomDataManager.instance.GetTeamPlayerCtrl(RoomDataManager.MonsterTeam);
             int cnt = teamPlayers.Count;
             int userNum = 0;
 

@@ -55,7 +55,7 @@ namespace SkillTrigger
 
             // Each player on team 2 whose MonsterId is 1022 adds 2 to userNum. The split then uses
             // 1 / userNum.
-            List<PlayerCtrl> teamPlayers = RoomDataManager.instance.GetTeamPlayerCtrl(2);
+            List<PlayerCtrl> teamPlayers = RoomDataManager.instance.GetTeamPlayerCtrl(RoomDataManager.MonsterTeam);
             int cnt = teamPlayers.Count;
             int userNum = 0;
 
