@@ -16,14 +16,14 @@ public class Skill_20000078: SkillConfigBase_Abs
     {
         var skillCount = 12;
         var skillBases = new List<SubSkillBase>();
-        float _timeCount =0;
+        float shotTime =0;
         for (int i = 0; i < skillCount; i++)
         {
             SubSkillBase subSkill = new SubSkillBase();
             // All twelve sub-skills share the name id + "1".
             subSkill.Init(ctrl, _dt.SkillId, _dt.SkillId + "1");
             // Shot i fires at 0.2 + 0.1*i seconds: the first at 0.2, the last at 1.3.
-            _timeCount = 0.2f+i*0.1f;
+            shotTime = 0.2f+i*0.1f;
             var skillTarget = new SkillTarget(Vector3.zero, Vector3.zero, "0", (SkillTargetEnum)_dt.RuneFxData.SkillTarget);
             subSkill.SetSkillTarget(skillTarget);
             var initTri = new List<SkillTriggerBase>();
@@ -32,20 +32,20 @@ public class Skill_20000078: SkillConfigBase_Abs
             // per shot.
             if (i==0)
             {
-                initTri.Add(new SkillTrigger_AttackMoveHolding(triCount++, subSkill, new SkillTriggerCondition_Time(_timeCount), true, true, true));
-                initTri.Add(new SkillTrigger_PlayAnimation(triCount++, subSkill, new SkillTriggerCondition_Time(_timeCount), _dt.RuneFxData.Animation));
+                initTri.Add(new SkillTrigger_AttackMoveHolding(triCount++, subSkill, new SkillTriggerCondition_Time(shotTime), true, true, true));
+                initTri.Add(new SkillTrigger_PlayAnimation(triCount++, subSkill, new SkillTriggerCondition_Time(shotTime), _dt.RuneFxData.Animation));
             }
-            initTri.Add(new SkillTrigger_AimTarget(triCount++, subSkill, new SkillTriggerCondition_Time(_timeCount), true, true));
-            initTri.Add(new SkillTrigger_PlaySound(triCount++, subSkill, new SkillTriggerCondition_Time(_timeCount), _dt.RuneFxData.FxSound));
+            initTri.Add(new SkillTrigger_AimTarget(triCount++, subSkill, new SkillTriggerCondition_Time(shotTime), true, true));
+            initTri.Add(new SkillTrigger_PlaySound(triCount++, subSkill, new SkillTriggerCondition_Time(shotTime), _dt.RuneFxData.FxSound));
             // Even shots spawn 0.8 to the left and odd shots 0.8 to the right, so the volley
             // alternates sides.
-            initTri.Add(new SkillTrigger_PlayFx(triCount++, subSkill, new SkillTriggerCondition_Time(_timeCount), _dt.RuneFxData.Projectile, i%2==0?"-0.8|0|0":"0.8|0|0", false, 0, _dt.RuneFxData.FxScale));
+            initTri.Add(new SkillTrigger_PlayFx(triCount++, subSkill, new SkillTriggerCondition_Time(shotTime), _dt.RuneFxData.Projectile, i%2==0?"-0.8|0|0":"0.8|0|0", false, 0, _dt.RuneFxData.FxScale));
             // Only the last shot frees movement, so the caster stays rooted for the whole volley.
             if (i==(skillCount-1))
             {
-                initTri.Add(new SkillTrigger_AttackMoveHolding(triCount++, subSkill, new SkillTriggerCondition_Time(_timeCount), false, false, true));
+                initTri.Add(new SkillTrigger_AttackMoveHolding(triCount++, subSkill, new SkillTriggerCondition_Time(shotTime), false, false, true));
             }
-            initTri.Add(new SkillTrigger_EndTriggerForTime(triCount++, subSkill, new SkillTriggerCondition_Time(_timeCount), .15f));
+            initTri.Add(new SkillTrigger_EndTriggerForTime(triCount++, subSkill, new SkillTriggerCondition_Time(shotTime), .15f));
             // Each shot flies straight at _dt.Speed and rebounds, updated every frame, until it
             // has covered _dt.Distance.
             initTri.Add(new SkillTrigger_Fly(triCount++, subSkill, new SkillTriggerCondition_Broadcast(subSkill.Notify),
