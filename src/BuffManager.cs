@@ -11,7 +11,7 @@ public class BufferAddition
     public float PlayerHpPer;
     public float PlayerSpeedPer;
     public float GoldPer;
-    public float MissionCompeleteRecoverHpPer;
+    public float MissionCompleteRecoverHpPer;
     public float BeDamageInCreaseValue;
     public float DamageReductionValue;
     public float KnifeRadius_1;
@@ -26,7 +26,7 @@ public class BufferAddition
             PlayerHpPer = a.PlayerHpPer + b.PlayerHpPer,
             PlayerSpeedPer = a.PlayerSpeedPer + b.PlayerSpeedPer,
             GoldPer = a.GoldPer + b.GoldPer,
-            MissionCompeleteRecoverHpPer = a.MissionCompeleteRecoverHpPer + b.MissionCompeleteRecoverHpPer,
+            MissionCompleteRecoverHpPer = a.MissionCompleteRecoverHpPer + b.MissionCompleteRecoverHpPer,
             BeDamageInCreaseValue = a.BeDamageInCreaseValue + b.BeDamageInCreaseValue,
             DamageReductionValue = a.DamageReductionValue + b.DamageReductionValue,
             KnifeRadius_1 = a.KnifeRadius_1 + b.KnifeRadius_1,

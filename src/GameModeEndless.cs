@@ -154,11 +154,11 @@ public class GameModeEndless : GameModeBasic
             return;
         }
         //任务结束如果有回血天赋，按血上限比例回复
-        if (PlayerCtrl.LocalPlayerInstance.TotalAddition.Add.MissionCompeleteRecoverHpPer>0)
+        if (PlayerCtrl.LocalPlayerInstance.TotalAddition.Add.MissionCompleteRecoverHpPer>0)
         {
             // The heal is rounded up, so a fractional 50.5 restores 51.
             int value = Mathf.CeilToInt(FightTools.GetDamage(DamageType.SelfMaxHpPercent, PlayerCtrl.LocalPlayerInstance,
-                PlayerCtrl.LocalPlayerInstance, PlayerCtrl.LocalPlayerInstance.TotalAddition.Add.MissionCompeleteRecoverHpPer));
+                PlayerCtrl.LocalPlayerInstance, PlayerCtrl.LocalPlayerInstance.TotalAddition.Add.MissionCompleteRecoverHpPer));
             PlayerCtrl.LocalPlayerInstance.Base_AddBlood(value);
         }
 

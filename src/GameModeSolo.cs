@@ -207,13 +207,13 @@ public class GameModeSolo : GameModeBasic
             return;  
         }
         //任务结束如果有回血天赋，按血上限比例回复
-        if (PlayerCtrl.LocalPlayerInstance.TotalAddition.Add.MissionCompeleteRecoverHpPer>0)
+        if (PlayerCtrl.LocalPlayerInstance.TotalAddition.Add.MissionCompleteRecoverHpPer>0)
         {
             CharacterBaseCtrl player = PlayerCtrl.LocalPlayerInstance;
             // The heal is rounded to the nearest value with halves going to even: 50.5 restores 50
             // and 51.5 restores 52.
             int value = Mathf.RoundToInt(FightTools.GetDamage(DamageType.SelfMaxHpPercent, player,
-                player, player.TotalAddition.Add.MissionCompeleteRecoverHpPer));
+                player, player.TotalAddition.Add.MissionCompleteRecoverHpPer));
             GameObject go = GamePool.instance.GetGO("Rune_baoqi", true, GamePool.PoolType.Effect);
             go.transform.SetParent(player.TranFx);
             // The effect goes at the player's x and z but at TranFx's height.
