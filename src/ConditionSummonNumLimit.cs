@@ -25,7 +25,7 @@ public class ConditionSummonNumLimit : ConditionBase
     {
         for (int i = 0; i < ctrl.SkillComponent.ActiveSkills.Count; i++)
         {
-            if (ctrl.SkillComponent.ActiveSkills[i].RuneskillData.SkillId == tarSkillID)
+            if (ctrl.SkillComponent.ActiveSkills[i].RuneSkillData.SkillId == tarSkillID)
             {
                 // A summon skill with no SkillMain yet counts as under the limit.
                 if (ctrl.SkillComponent.ActiveSkills[i].SkillMain == null)

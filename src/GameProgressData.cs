@@ -95,7 +95,7 @@ public class GameProgressData
         int iCount = 0;
         for (int i = 0; i < count; i++)
         {
-            PassiveData data = RefPassiveDataList.Instance.Get(skills[i].RuneskillData.SkillId);
+            PassiveData data = RefPassiveDataList.Instance.Get(skills[i].RuneSkillData.SkillId);
             if (data == null) continue;
 
             if (iCount > 0)

@@ -70,7 +70,7 @@ public class SkillComponent_Normal : SkillComponent_Abs
         SkillEntity entity = new SkillEntity
         {
             SkillId = skillId,
-            RuneskillData = dt,
+            RuneSkillData = dt,
             NeedAI = needAI,
             CdEndTime = dt.IgnoreInitCd ? 0 : Time.time + dt.CD,
         };
@@ -110,7 +110,7 @@ public class SkillComponent_Normal : SkillComponent_Abs
         SkillEntity_Passive entity = new SkillEntity_Passive
         {
             SkillId = subPassiveId,
-            RuneskillData = ParseSkillTxt.Instance.GetRuneSkillData(subPassiveId),
+            RuneSkillData = ParseSkillTxt.Instance.GetRuneSkillData(subPassiveId),
             ConfigItem = item,
         };
         _skills.Add(entity);
@@ -191,7 +191,7 @@ public class SkillComponent_Normal : SkillComponent_Abs
         {
             if (entity.NeedAI && !entity.InCD && IsPublicCDReady() && !IsUsingActiveSkill())
             {
-                SkillTarget target = SearchTarget(entity.RuneskillData);
+                SkillTarget target = SearchTarget(entity.RuneSkillData);
                 if (target != null)
                 {
                     UseSkill(entity.SkillId, target, 0);
@@ -255,7 +255,7 @@ public class SkillComponent_Normal : SkillComponent_Abs
             return;
         }
         CurUseSkillId = skillId;
-        entity.CdEndTime = Time.time + entity.RuneskillData.CD;
+        entity.CdEndTime = Time.time + entity.RuneSkillData.CD;
         GoToPublicCD();
         StartMain(entity, skillTarget, false);
         // 释放时按技能的设置震屏（只震本机主角的屏幕）

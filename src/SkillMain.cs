@@ -227,7 +227,7 @@ public class SkillMain_Summon : SkillMain
 public class SkillEntityBase
 {
     public string SkillId;
-    public RuneSkillData RuneskillData;
+    public RuneSkillData RuneSkillData;
     public SkillMain SkillMain;
     /// <summary>
     /// 冷却结束的时间（Time.time）

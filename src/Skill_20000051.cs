@@ -117,7 +117,7 @@ public class Skill_20000051 : SkillTrigger.SkillConfigBase_Abs
         // that SkillMain is not a SkillMain_Summon.
         for (int i = 0; i < _ctrl.SkillComponent.ActiveSkills.Count; i++)
         {
-            if (_ctrl.SkillComponent.ActiveSkills[i].RuneskillData.SkillId == ID
+            if (_ctrl.SkillComponent.ActiveSkills[i].RuneSkillData.SkillId == ID
                 && _ctrl.SkillComponent.ActiveSkills[i].SkillMain != null)
                 return (SkillMain_Summon)_ctrl.SkillComponent.ActiveSkills[i].SkillMain;
         }

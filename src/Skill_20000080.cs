@@ -106,7 +106,7 @@ public class Skill_20000080: SkillConfigBase_Abs
     {
         for (int i = 0; i < _ctrl.SkillComponent.ActiveSkills.Count; i++)
         {
-            if (_ctrl.SkillComponent.ActiveSkills[i].RuneskillData.SkillId == ID)
+            if (_ctrl.SkillComponent.ActiveSkills[i].RuneSkillData.SkillId == ID)
             {
                 if (_ctrl.SkillComponent.ActiveSkills[i].SkillMain != null)
                     return (SkillMain_Summon)_ctrl.SkillComponent.ActiveSkills[i].SkillMain;
