@@ -30,7 +30,7 @@ public class Skill_20000057 : SkillTrigger.SkillConfigBase_Abs
             SprayFlowers.Init(ctrl, _dt.SkillId, _dt.SkillId + i);
             var target = new SkillTarget(Vector3.zero, Vector3.zero, "0", (SkillTargetEnum)_dt.RuneFxData.SkillTarget);
             SprayFlowers.SetSkillTarget(target);
-            int layer = ((Component)ctrl).gameObject.layer;
+            int layer = ctrl.gameObject.layer;
             List<SkillTrigger.SkillTriggerBase> actions = new List<SkillTriggerBase>();
             // Only the first projectile plays the cast sound so it is heard once per burst.
             if (i == 0)
@@ -81,7 +81,7 @@ public class Skill_20000057 : SkillTrigger.SkillConfigBase_Abs
             Tornado.Init(ctrl, _dt.SkillId, _dt.SkillId + i + "_2");
             var target = new SkillTarget(Vector3.zero, Vector3.zero, "0", (SkillTargetEnum)_dt.RuneFxData.SkillTarget);
             Tornado.SetSkillTarget(target);
-            int layer = ((Component)ctrl).gameObject.layer;
+            int layer = ctrl.gameObject.layer;
             List<SkillTrigger.SkillTriggerBase> actions = new List<SkillTriggerBase>();
             if (i == 0)
             {

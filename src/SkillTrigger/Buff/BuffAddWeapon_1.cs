@@ -31,7 +31,7 @@ namespace SkillTrigger.Buff
             {
                 for (int i = 0; i < count; i++)
                 {
-                    (_owner.SkillComponent as SkillComponent_Normal).Around_Outside.AddSkillBase();                    
+                    _owner.SkillComponent.Around_Outside.AddSkillBase();                    
                 }                
             }
             else
@@ -39,7 +39,7 @@ namespace SkillTrigger.Buff
                 // A negative count walks down to it, removing one blade per step.
                 for (int i = 0; i > count; i--)
                 {
-                    (_owner.SkillComponent as SkillComponent_Normal).Around_Outside.RemoveSkillBase();
+                    _owner.SkillComponent.Around_Outside.RemoveSkillBase();
                 }
             }
             base.StartLogic();
@@ -64,14 +64,14 @@ namespace SkillTrigger.Buff
                 {
                     for (int i = 0; i < count; i++)
                     {
-                        (_owner.SkillComponent as SkillComponent_Normal).Around_Outside.AddSkillBase();
+                        _owner.SkillComponent.Around_Outside.AddSkillBase();
                     }
                 }
                 else
                 {
                     for (int i = 0; i > count; i--)
                     {
-                        (_owner.SkillComponent as SkillComponent_Normal).Around_Outside.RemoveSkillBase();
+                        _owner.SkillComponent.Around_Outside.RemoveSkillBase();
                     }
                 }
 
@@ -87,7 +87,7 @@ namespace SkillTrigger.Buff
         {
             for (int i = 0; i < _addKnifeCount; i++)
             {
-                (_owner.SkillComponent as SkillComponent_Normal).Around_Outside.AddSkillBase();
+                _owner.SkillComponent.Around_Outside.AddSkillBase();
             }
         }
 
@@ -98,7 +98,7 @@ namespace SkillTrigger.Buff
         {
             for (int i = 0; i < _addKnifeCount; i++)
             {
-                (_owner.SkillComponent as SkillComponent_Normal).Around_Outside.RemoveSkillBase();
+                _owner.SkillComponent.Around_Outside.RemoveSkillBase();
             }
             base.Finish();
         }

@@ -30,7 +30,7 @@ namespace SkillTrigger.Buff
             {
                 for (int i = 0; i < count; i++)
                 {
-                    (_owner.SkillComponent as SkillComponent_Normal).Around_Inside.AddSkillBase();
+                    _owner.SkillComponent.Around_Inside.AddSkillBase();
                 }
             }
             else
@@ -38,7 +38,7 @@ namespace SkillTrigger.Buff
                 // A negative count walks down to it, removing one inner blade per step.
                 for (int i = 0; i > count; i--)
                 {
-                    (_owner.SkillComponent as SkillComponent_Normal).Around_Inside.RemoveSkillBase();
+                    _owner.SkillComponent.Around_Inside.RemoveSkillBase();
                 }
             }
                                                 
@@ -63,14 +63,14 @@ namespace SkillTrigger.Buff
                 {
                     for (int i = 0; i < count; i++)
                     {
-                        (_owner.SkillComponent as SkillComponent_Normal).Around_Inside.AddSkillBase();
+                        _owner.SkillComponent.Around_Inside.AddSkillBase();
                     }
                 }
                 else
                 {
                     for (int i = 0; i > count; i--)
                     {
-                        (_owner.SkillComponent as SkillComponent_Normal).Around_Inside.RemoveSkillBase();
+                        _owner.SkillComponent.Around_Inside.RemoveSkillBase();
                     }
                 }
 
@@ -86,7 +86,7 @@ namespace SkillTrigger.Buff
         {
             for (int i = 0; i < _addKnifeCount; i++)
             {
-                (_owner.SkillComponent as SkillComponent_Normal).Around_Inside.AddSkillBase();
+                _owner.SkillComponent.Around_Inside.AddSkillBase();
             }
         }
 
@@ -97,7 +97,7 @@ namespace SkillTrigger.Buff
         {
             for (int i = 0; i < _addKnifeCount; i++)
             {
-                (_owner.SkillComponent as SkillComponent_Normal).Around_Inside.RemoveSkillBase();
+                _owner.SkillComponent.Around_Inside.RemoveSkillBase();
             }
             base.Finish();
         }
