@@ -21,7 +21,7 @@ public class Skill_20000080: SkillConfigBase_Abs
         // Reuses the live summon controller when there is one, so it picks the minion from the
         // shared list.
         if (skillMain != null)
-            monsterId = skillMain.GetRandomMonsterdID("1013|1014|1015|1016");
+            monsterId = skillMain.GetRandomMonsterID("1013|1014|1015|1016");
         else
         {
             // monsterData1 is fetched but never read; the branch only draws a random id from the
@@ -58,7 +58,7 @@ public class Skill_20000080: SkillConfigBase_Abs
         _id = ID;
         BuffRuneData buffData = new BuffRuneData();
         buffData.SetFunctionBuff(new SkillEffect[] {
-            new SkillEffect(){skillId=_id+"_"+23,buffTarget=SkillEffect.BuffTargetType.Atker,effectType=SkillEffectType.ImmuneDeBuff,effectInterval=-1,effectTime =-1
+            new SkillEffect(){skillId=_id+"_"+(int)DeBuffIDEnum.CantBeSilenced,buffTarget=SkillEffect.BuffTargetType.Atker,effectType=SkillEffectType.ImmuneDeBuff,effectInterval=-1,effectTime =-1
             ,buffProbability=100,FxName = string.Empty,SuperpositionMax = 1}
         });
         PointerDt pointerDt = new PointerDt(PointerType.Appoint, 10, 100);
@@ -76,24 +76,24 @@ public class Skill_20000080: SkillConfigBase_Abs
         var ownerCtrl = RoomDataManager.instance.GetGamePlayer(ownerId);
         if (ownerCtrl != null)
         {
-            List<string> _livelist = new List<string>();
-            List<string> _livePlayerIdList = new List<string>();
+            List<string> liveList = new List<string>();
+            List<string> livePlayerIdList = new List<string>();
             var skillMain = GetSummonSkill(ownerCtrl);
             if (skillMain != null)
             {
                 // Carries the live minion lists over from the old summon controller before it is
                 // cleared, so earlier summons still count.
-                _livelist = skillMain.liveList;
-                _livePlayerIdList = skillMain.livePlayerIdList;
+                liveList = skillMain.liveList;
+                livePlayerIdList = skillMain.livePlayerIdList;
                 skillMain.Clear();
             }
-            var tempSkillMain = new SkillMain_Summon();
+            var summonMain = new SkillMain_Summon();
             // GetFirstSkillBase runs while the old controller is already cleared but still listed
             // in the active skills.
-            tempSkillMain.SummonInit(ownerCtrl, _dt.SkillId, GetFirstSkillBase(ownerCtrl),_livelist, _livePlayerIdList,false);
+            summonMain.SummonInit(ownerCtrl, _dt.SkillId, GetFirstSkillBase(ownerCtrl),liveList, livePlayerIdList,false);
             
-            tempSkillMain.AddListener();
-            return tempSkillMain;
+            summonMain.AddListener();
+            return summonMain;
         }
         return null;
     }
@@ -106,7 +106,7 @@ public class Skill_20000080: SkillConfigBase_Abs
     {
         for (int i = 0; i < _ctrl.SkillComponent.ActiveSkills.Count; i++)
         {
-            if (_ctrl.SkillComponent.ActiveSkills[i].RuneskillData.SkillId == ID)
+            if (_ctrl.SkillComponent.ActiveSkills[i].RuneSkillData.SkillId == ID)
             {
                 if (_ctrl.SkillComponent.ActiveSkills[i].SkillMain != null)
                     return (SkillMain_Summon)_ctrl.SkillComponent.ActiveSkills[i].SkillMain;
