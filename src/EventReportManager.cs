@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 数据上报。Each report is written to the log; nothing is sent.
+/// 数据上报。Plain stand-in for the analytics service the game reports to: each report is written
+/// to the log, nothing is sent.
 /// </summary>
 public class EventReportManager
 {
